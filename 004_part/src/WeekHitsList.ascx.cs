@@ -1,0 +1,59 @@
+using System;
+using System.Web.UI;
+using System.Web.SessionState;
+using System.Web;
+using System.Web.Security;
+using System.Web.Profile;
+using System.Data.OleDb;
+using System.Drawing.Imaging;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+
+/// <summary>
+/// Lists the ten most-read articles added in the last seven days, with newer articles first when
+/// hits tie.
+/// </summary>
+public class Controls_WeekHitsList : UserControl {
+    
+    protected Literal NoWeekHitsLit;
+    
+    protected Repeater ArticleRpt;
+    
+    protected void Page_Load(object sender, EventArgs e) {
+        this.DataLoad();
+    }
+    
+    private void DataLoad() {
+        OleDbConnection conn = new OleDbConnection(DataProvider.ConnectionString);
+        OleDbCommand cmd = new OleDbCommand();
+        cmd.Connection = conn;
+        // Datediff in days below 7 covers today and the six days before it.
+        cmd.CommandText = "Select Top 10 Articleid,Title,AddTime,HighLight From Article Where Datediff(\'D\',AddTime,Now())<7 Order By Hits Desc,Articleid Desc";
+        conn.Open();
+        // Binding reads the whole reader, and it must happen before the connection is disposed.
+        ArticleRpt.DataSource = cmd.ExecuteReader();
+        ArticleRpt.DataBind();
+        conn.Dispose();
+        cmd.Dispose();
+        ArticleRpt.Visible = (ArticleRpt.Items.Count != 0);
+        NoWeekHitsLit.Visible = !(ArticleRpt.Visible);
+        this.EnableViewState = false;
+    }
+    
+    protected static string GetNewsLink(int Pageid, string PageTitle, int Count, bool HighLight) {
+        return TextConvert.GetNewsLink(Pageid, PageTitle, Count, HighLight);
+    }
+    
+    protected new DefaultProfile Profile {
+        get {
+            return ((DefaultProfile)(this.Context.Profile));
+        }
+    }
+    
+    protected new ASP.global_asax ApplicationInstance {
+        get {
+            return ((ASP.global_asax)(this.Context.ApplicationInstance));
+        }
+    }
+}
