@@ -6,7 +6,7 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Data.OleDb;
-using Common;
+using static Common;
 using WebPagedDataSet.OleDb;
 using WebPagedLink;
 using HtmlTextFormat;

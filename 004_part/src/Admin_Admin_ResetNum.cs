@@ -7,7 +7,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.OleDb;
 using System.Xml;
-using Common;
+using static Common;
 
 public class Admin_Admin_ResetNum : System.Web.UI.Page
 {

@@ -49,8 +49,9 @@ protected string UrlParameter;
 		MyPaged.DataSource("Article_nc","Articleid","Articleid,Classid,Title,AddTime,ImgNews",SqlWhere,"Articleid",PagedDataSet.SortBy.Desc,20,Convert.ToInt32(Request.QueryString["page"]));
 		MyPaged.DataBind();
 
-		NextPrev = PagedLink.GetNextPrev("admin_articlechk.aspx",UrlParameter,MyPaged.PageCount,MyPaged.CurrentPage,true);
-		Pagination = PagedLink.GetNumericPages("admin_articlechk.aspx",UrlParameter,MyPaged.PageCount,MyPaged.CurrentPage,false,true);
+		string PageParameter = (SqlWhere == null) ? null : SqlWhere.StartsWith("Classid=") ? "id=" + Convert.ToInt32(Request.QueryString["id"]) : "keyword=" + Server.UrlEncode(Request.QueryString["keyword"]);
+		NextPrev = PagedLink.GetNextPrev("admin_articlechk.aspx",PageParameter,MyPaged.PageCount,MyPaged.CurrentPage,true);
+		Pagination = PagedLink.GetNumericPages("admin_articlechk.aspx",PageParameter,MyPaged.PageCount,MyPaged.CurrentPage,false,true);
 
 		UrlParameter = (Request.Url.Query != string.Empty) ? "&url=" + Server.UrlEncode(Request.Url.Query.TrimStart('?')) : null;
 

@@ -31,7 +31,7 @@ public partial class Admin_Admin_Bulletin : System.Web.UI.Page
     private void DataLoad()
     {
         PagedDataSet PDS = new PagedDataSet(DataProvider.ConnectionString);
-        PDS.DataSource("aBulletin", "Bulletinid", "*", "Bulletinid", PagedDataSet.SortBy.Descending, 20,
+        PDS.DataSource("aBulletin", "Bulletinid", "*", "Bulletinid", PagedDataSet.SortBy.Desc, 20,
             Convert.ToInt32(Request.QueryString["page"]));
         NextPrev = PagedLink.GetNextPrev("admin_bulletin.aspx", PDS.PageCount, PDS.CurrentPage, true);
         Pagination = PagedLink.GetNumericPages("admin_bulletin.aspx", PDS.PageCount, PDS.CurrentPage, false, true);

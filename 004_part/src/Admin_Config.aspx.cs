@@ -225,6 +225,7 @@ XmlNodeList NodeList;
 		Command.ExecuteNonQuery();
 		Connection.Dispose();
 		Command.Dispose();
+		Common.ConfigInfo.DateInfo = DateTime.Today.AddDays(-1).DayOfWeek;
 
 		Response.Redirect("admin_main.aspx");
 	}

@@ -19,7 +19,7 @@ public partial class Admin_Admin_Login : Page
                 DataLoad();
         }
         else
-            Response.Redirect("Admin_Error.aspx?error=logout");
+            Response.Redirect("admin_error.aspx?error=logout");
     }
 
     private void DataLoad()

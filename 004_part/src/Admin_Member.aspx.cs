@@ -75,7 +75,7 @@ public partial class Admin_Admin_Member : System.Web.UI.Page
 
         PagedDataSet PagedTable = new PagedDataSet(DataProvider.ConnectionString);
         PagedTable.DataSource("Member", "Memberid", "Memberid,MemberName,AddNum,Groupid,AddDate,Sex,Vip,MemberLock",
-                                sWhere, "Memberid", PagedDataSet.SortBy.Descending, 20,
+                                sWhere, "Memberid", PagedDataSet.SortBy.Desc, 20,
                                 Convert.ToInt32(Request.QueryString["page"]));
         PagedTable.DataBind();
 

@@ -31,7 +31,7 @@ public partial class Admin_Admin_Message : System.Web.UI.Page
     {
 
         PagedDataSet PagedTable = new PagedDataSet(DataProvider.ConnectionString);
-        PagedTable.DataSource("GuestBook", "Messageid", "*", "Messageid", PagedDataSet.SortBy.Descending, 20,
+        PagedTable.DataSource("GuestBook", "Messageid", "*", "Messageid", PagedDataSet.SortBy.Desc, 20,
                                 Convert.ToInt32(Request.QueryString["page"]));
 
         NextPrev = PagedLink.GetNextPrev("admin_message.aspx",

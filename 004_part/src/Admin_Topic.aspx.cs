@@ -55,9 +55,9 @@ public partial class Admin_Admin_Topic : Page
             Connection.Open();
             Command.CommandText = "Delete From aTopic Where Topicid=" + Convert.ToInt32(TopicGrid.DataKeys[e.Item.ItemIndex]);
             Command.ExecuteNonQuery();
-            Command.CommandText = "Update Article Set Topicid=null Where Topicid=" + Convert.ToInt32(TopicGrid.DataKeys[e.Item.ItemIndex]);
+            Command.CommandText = "Update Article Set Topicid=0 Where Topicid=" + Convert.ToInt32(TopicGrid.DataKeys[e.Item.ItemIndex]);
             Command.ExecuteNonQuery();
-            Command.CommandText = "Update Article_nc Set Topicid=null Where Topicid=" + Convert.ToInt32(TopicGrid.DataKeys[e.Item.ItemIndex]);
+            Command.CommandText = "Update Article_nc Set Topicid=0 Where Topicid=" + Convert.ToInt32(TopicGrid.DataKeys[e.Item.ItemIndex]);
             Command.ExecuteNonQuery();
             Command.CommandText = "Insert Into Logs (MemberName,LogContent) Values(?,'删除新闻专题')";
             Command.Parameters.AddWithValue("MemberName", TextFormat.InString(Request.Cookies["MemberName"].Value));

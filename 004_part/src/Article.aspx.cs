@@ -75,11 +75,12 @@ public partial class Admin_Admin_Article : System.Web.UI.Page
         PagedDataSet data = new PagedDataSet(DataProvider.ConnectionString);
         // This lists 20 articles per page, newest Articleid first. The page number comes straight
         // from the query string, and a missing value converts to 0.
-        data.DataSource("Article", "Articleid", "Articleid,Classid,Title,AddTime,ImgNews", SqlCondition, "Articleid", PagedDataSet.SortBy.DESC, 20, Convert.ToInt32(Request.QueryString["page"]));
+        data.DataSource("Article", "Articleid", "Articleid,Classid,Title,AddTime,ImgNews", SqlCondition, "Articleid", PagedDataSet.SortBy.Desc, 20, Convert.ToInt32(Request.QueryString["page"]));
         data.DataBind();
 
-        this.NextPrev = PagedLink.GetNextPrev("admin_article.aspx", this.UrlParameter, data.PageCount, data.CurrentPage, true); //上下页
-        this.Pagination = PagedLink.GetNumericPages("admin_article.aspx", this.UrlParameter, data.PageCount, data.CurrentPage, false, true); //数字分页
+        string PageParameter = SqlCondition == null ? null : SqlCondition.StartsWith("Classid=") ? "id=" + Convert.ToInt32(Request.QueryString["id"]) : "keyword=" + Server.UrlEncode(Request.QueryString["keyword"]);
+        this.NextPrev = PagedLink.GetNextPrev("admin_article.aspx", PageParameter, data.PageCount, data.CurrentPage, true); //上下页
+        this.Pagination = PagedLink.GetNumericPages("admin_article.aspx", PageParameter, data.PageCount, data.CurrentPage, false, true); //数字分页
         // This holds the current query string URL-encoded as an "&url=" value, or null when there
         // is none.
         this.UrlParameter = Request.Url.Query == string.Empty ? null : "&url=" + Server.UrlEncode(Request.Url.Query.TrimStart('?')); //当前提交页面参数

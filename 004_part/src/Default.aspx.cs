@@ -4,7 +4,7 @@ using System.Data.OleDb;
 using System.Text;
 using System.Xml;
 using System.Web;
-using Common;
+using static Common;
 using WebMessageBox;
 
 public partial class Index : System.Web.UI.Page

@@ -28,7 +28,7 @@ public partial class Admin_Admin_GroupAdd : System.Web.UI.Page
     }
     private void DataLoad()
     {
-        Header.Title = ApplicationInfo.ApplicationName + " - 添加新闻";
+        Header.Title = ApplicationInfo.ApplicationName + " - 添加会员组";
         
         HeaderTextInfo.Initialization();
         HeaderTextInfo.GetAdminHeader(this, null);

@@ -56,9 +56,9 @@ public class Controls_ImageNewsList : UserControl {
         }
     }
     
-    protected new ASP.global_asax ApplicationInstance {
+    protected new Global ApplicationInstance {
         get {
-            return ((ASP.global_asax)(this.Context.ApplicationInstance));
+            return ((Global)(this.Context.ApplicationInstance));
         }
     }
 }

@@ -33,7 +33,7 @@ public partial class Admin_Admin_Key : System.Web.UI.Page
     private void DataLoad()
     {
         PagedDataSet PagedDataSetMyDataSet = new PagedDataSet(DataProvider.ConnectionString);
-        PagedDataSetMyDataSet.DataSource("aKey", "Keyid", "*", "KeyName", PagedDataSet.SortBy.ASC, 20, Convert.ToInt32(Request.QueryString["page"]));
+        PagedDataSetMyDataSet.DataSource("aKey", "Keyid", "*", "KeyName", PagedDataSet.SortBy.Asc, 20, Convert.ToInt32(Request.QueryString["page"]));
         NextPrev = PagedLink.GetNextPrev("admin_key.aspx", PagedDataSetMyDataSet.PageCount, PagedDataSetMyDataSet.CurrentPage, true);
         Pagination = PagedLink.GetNumericPages("admin_key.aspx", PagedDataSetMyDataSet.PageCount, PagedDataSetMyDataSet.CurrentPage, false, true);
         PagedDataSetMyDataSet.Connection.Open();

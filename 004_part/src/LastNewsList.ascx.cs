@@ -31,9 +31,9 @@ public class Controls_LastNewsList : UserControl {
         }
     }
     
-    protected new ASP.global_asax ApplicationInstance {
+    protected new Global ApplicationInstance {
         get {
-            return ((ASP.global_asax)(this.Context.ApplicationInstance));
+            return ((Global)(this.Context.ApplicationInstance));
         }
     }
     

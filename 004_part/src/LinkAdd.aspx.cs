@@ -2,7 +2,7 @@ using HtmlTextFormat;
 using System;
 using System.Data.OleDb;
 using WebMessageBox;
-using Common;
+using static Common;
 
 public partial class LinkAdd : System.Web.UI.Page
 {

@@ -8,7 +8,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.OleDb;
 using HtmlTextFormat;
-using Common;
+using static Common;
 
 /// <summary>
 /// 友情链接类
@@ -62,11 +62,11 @@ public partial class LinkEdit : System.Web.UI.Page
             }
             DataReader.Close();
 
-            Command.CommandText = "Select LinkName,LinkUrl,LinkRemark,LinkLogo,LinkIndex From aLink Where Linkid=" + Convert.ToInt32(Request.QueryString["id"]);
+            Command.CommandText = "Select LinkName,LinkUrl,LinkRemark,LinkLogo,LinkIndex,MemberName From aLink Where Linkid=" + Convert.ToInt32(Request.QueryString["id"]);
             DataReader = Command.ExecuteReader();
             if (DataReader.Read())
             {
-                if (DataReader.GetString(1) == MemberName || Groupid == 1)
+                if (DataReader.GetString(5) == MemberName || Groupid == 1)
                 {
                     LinkNameTxt.Text = TextFormat.OutString(DataReader.GetString(0));
                     LinkUrlTxt.Text = DataReader.GetString(1);
@@ -129,7 +129,7 @@ public partial class LinkEdit : System.Web.UI.Page
         }
         DataReader.Close();
 
-        Command.CommandText = "Select LinkUrl From aLink Where Linkid=" + Linkid;
+        Command.CommandText = "Select MemberName From aLink Where Linkid=" + Linkid;
         DataReader = Command.ExecuteReader();
         bool Editable = DataReader.Read() && (DataReader.GetString(0) == MemberName || Groupid == 1);
         DataReader.Close();

@@ -1,5 +1,5 @@
 using System;
-using Common;
+using static Common;
 using System.Data;
 using System.Data.OleDb;
 using HtmlTextFormat;

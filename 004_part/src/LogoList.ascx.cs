@@ -25,9 +25,9 @@ public class Controls_LogoList : UserControl {
         }
     }
     
-    protected new ASP.global_asax ApplicationInstance {
+    protected new Global ApplicationInstance {
         get {
-            return ((ASP.global_asax)(this.Context.ApplicationInstance));
+            return ((Global)(this.Context.ApplicationInstance));
         }
     }
     

@@ -11,7 +11,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Xml;
 using JRO;
-using Common;
+using static Common;
 public partial class Admin_Admin_Maintain : System.Web.UI.Page
 {
 	private OleDbConnection Connection;
@@ -99,7 +99,7 @@ public partial class Admin_Admin_Maintain : System.Web.UI.Page
 		Command.ExecuteNonQuery();
 		Connection.Dispose();
 		Command.Dispose();
-		Application.Remove("ConfigInfo");
+		ConfigInfo.DateInfo = DateTime.Today.AddDays(-1).DayOfWeek;
 		Response.Redirect("admin_maintain.aspx");
 	}
 

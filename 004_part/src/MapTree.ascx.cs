@@ -38,9 +38,9 @@ public class Controls_MapTree : UserControl {
         }
     }
     
-    protected new ASP.global_asax ApplicationInstance {
+    protected new Global ApplicationInstance {
         get {
-            return ((ASP.global_asax)(this.Context.ApplicationInstance));
+            return ((Global)(this.Context.ApplicationInstance));
         }
     }
 }

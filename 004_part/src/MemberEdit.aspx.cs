@@ -216,7 +216,7 @@ public partial class Admin_Admin_MemberEdit : System.Web.UI.Page
             {
                 Connection.Dispose();
                 Command.Dispose();
-                Response.Redirect("error.aspx?error=modify");
+                Response.Redirect("admin_error.aspx?error=modify");
             }
             else
             {

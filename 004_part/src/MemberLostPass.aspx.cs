@@ -8,7 +8,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.OleDb;
 using HtmlTextFormat;
-using Common;
+using static Common;
 
 /// <summary>
 /// 会员找回密码类

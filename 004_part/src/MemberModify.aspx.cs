@@ -3,7 +3,7 @@ using System.Web;
 using System.Web.UI;
 using System.Data.OleDb;
 using System.Text;
-using Common;
+using static Common;
 using HtmlTextFormat;
 using System.Web.UI.WebControls;
 

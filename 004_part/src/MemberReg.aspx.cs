@@ -1,5 +1,5 @@
 using System;
-using Common;
+using static Common;
 using System.Data.OleDb;
 using HtmlTextFormat;
 
@@ -86,7 +86,7 @@ public partial class MemberReg : System.Web.UI.Page
             Header.Title = ApplicationInfo.ApplicationName + " - 会员注册";
             HeaderTextInfo HeaderText = new HeaderTextInfo();
             HeaderText.DefaultStyle = ConfigInfo.StyleSheet;
-            HeaderText.GetDefaultHeader(this, "	<script language=\"javascript\" src=\"jscript/dateinput.js\" type=\"text/javascript\"></script>\r\n");
+            HeaderText.GetDefaultHeader(this, "	<script language=\"javascript\" src=\"JScript/DateInput.js\" type=\"text/javascript\"></script>\r\n");
         }
         else
         {

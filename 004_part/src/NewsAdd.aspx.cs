@@ -50,11 +50,11 @@ public class NewsAdd : System.Web.UI.Page,System.Web.SessionState.IRequiresSessi
 		}
 	}
 
-	protected ASP.global_asax ApplicationInstance
+	protected Global ApplicationInstance
 	{
 		get 
 		{
-			return((ASP.global_asax)Context.ApplicationInstance);
+			return((Global)Context.ApplicationInstance);
 		}
 	}
 

@@ -8,7 +8,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.OleDb;
 using System.Text;
-using Common;
+using static Common;
 using System.Xml;
 using HtmlTextFormat;
 
@@ -98,7 +98,7 @@ public partial class NewsList : System.Web.UI.Page
             //绑定文章列表
             string FieldSelect = "Articleid,Title,Summary,TitleImg,SortTop,AddTime,HighLight,Hits";
             WebPagedDataSet.OleDb.PagedDataSet PagedDataTable = new WebPagedDataSet.OleDb.PagedDataSet(DataProvider.ConnectionString);
-            PagedDataTable.DataSource("Article", "Articleid", FieldSelect, "Classid in (" + ClassCollect + ")", "SortTop,Articleid", WebPagedDataSet.OleDb.PagedDataSet.SortBy.DESC, ConfigInfo.ListNum, Convert.ToInt32(Request.QueryString["page"]));
+            PagedDataTable.DataSource("Article", "Articleid", FieldSelect, "Classid in (" + ClassCollect + ")", "SortTop,Articleid", WebPagedDataSet.OleDb.PagedDataSet.SortBy.Desc, ConfigInfo.ListNum, Convert.ToInt32(Request.QueryString["page"]));
 
             //绑定上一页下一页及中英文页数
             if (ConfigInfo.Rewriter)

@@ -89,9 +89,9 @@ public class Controls_PollList : UserControl {
         }
     }
     
-    protected new ASP.global_asax ApplicationInstance {
+    protected new Global ApplicationInstance {
         get {
-            return ((ASP.global_asax)(this.Context.ApplicationInstance));
+            return ((Global)(this.Context.ApplicationInstance));
         }
     }
 }

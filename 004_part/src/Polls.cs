@@ -22,7 +22,7 @@ public partial class Polls : System.Web.UI.Page
     private void DataLoad()
     {
         PagedDataSet Data = new PagedDataSet(DataProvider.ConnectionString);
-        Data.DataSource("aPoll", "Voteid", "Voteid,VoteTitle,VoteNum", "Voteid", PagedDataSet.SortBy.Ascending, 20, Convert.ToInt32(Request.QueryString["page"]));  //实例化
+        Data.DataSource("aPoll", "Voteid", "Voteid,VoteTitle,VoteNum", "Voteid", PagedDataSet.SortBy.Asc, 20, Convert.ToInt32(Request.QueryString["page"]));  //实例化
         Data.DataBind();
         NextPrev = PagedLink.GetNextPrev("polls.aspx", Data.PageCount, Data.CurrentPage, true);
         Pagination = PagedLink.GetNumericPages("polls.aspx", Data.PageCount, Data.CurrentPage, false, true);

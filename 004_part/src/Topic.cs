@@ -31,7 +31,7 @@ public partial class Topic : System.Web.UI.Page
     private void DataLoad()
     {
         PagedDataSet Data = new PagedDataSet(DataProvider.ConnectionString);
-        Data.DataSource("aTopic", "Topicid", "Topicid,Topic,AddTime", "Topicid", PagedDataSet.SortBy.Descending, 10, Convert.ToInt32(Request.QueryString["page"]));  //实例化
+        Data.DataSource("aTopic", "Topicid", "Topicid,Topic,AddTime", "Topicid", PagedDataSet.SortBy.Desc, 10, Convert.ToInt32(Request.QueryString["page"]));  //实例化
         Data.DataBind();
         Data.PagedTable.TableName = "Topic";
         DataSet Topic = new DataSet();

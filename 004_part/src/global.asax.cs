@@ -268,7 +268,7 @@ public class Global : System.Web.HttpApplication {
             OldUrlPath = @"(.*)/(firstrun)(.*)";
             Expressions = new Regex(OldUrlPath, RegexOptions.IgnoreCase);
             if (!Expressions.IsMatch(Request.Url.ToString())) {
-                Context.Response.Redirect("~/utility/firstrun.aspx");
+                Context.Response.Redirect("~/Utility/FirstRun.aspx");
             }
         } else {
             Application["Actived"] = false;

@@ -53,7 +53,7 @@ public partial class MemberList : System.Web.UI.Page
         OleDbConnection Connection = new OleDbConnection(DataProvider.ConnectionString);
         string strFields = "Memberid,MemberName,LogTimes,Groupid,Email,HideEmail,AddDate,Sex,Vip,MemberLock";
         PagedDataSet MemberData = new PagedDataSet(Connection);
-        MemberData.DataSource("Member", "Memberid", strFields, strWhere, "Memberid", PagedDataSet.SortBy.Descending, 20, Convert.ToInt32(Request.QueryString["page"]));
+        MemberData.DataSource("Member", "Memberid", strFields, strWhere, "Memberid", PagedDataSet.SortBy.Desc, 20, Convert.ToInt32(Request.QueryString["page"]));
         MemberData.DataBind();
         NextPrev = PagedLink.GetNextPrev("memberlist.aspx", strParam, MemberData.PageCount, MemberData.CurrentPage, true);
         Pagination = PagedLink.GetNumericPages("memberlist.aspx", strParam, MemberData.PageCount, MemberData.CurrentPage, false, true);

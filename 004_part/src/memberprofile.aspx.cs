@@ -1,4 +1,4 @@
-using Common;
+using static Common;
 using HtmlTextFormat;
 using System;
 using System.Data.OleDb;
@@ -80,7 +80,7 @@ public partial class MemberProfile : System.Web.UI.Page
                 string SqlStr = "AddUserName='" + MemberName + "'";
                 string ParamStr = "id=" + Convert.ToInt32(Request.QueryString["id"]);
                 PagedDataSet PageSet = new PagedDataSet(DataProvider.ConnectionString);
-                PageSet.DataSource("Article", "Articleid", Field, SqlStr, "Articleid", PagedDataSet.SortBy.DESC, 20, Convert.ToInt32(Request.QueryString["page"]));
+                PageSet.DataSource("Article", "Articleid", Field, SqlStr, "Articleid", PagedDataSet.SortBy.Desc, 20, Convert.ToInt32(Request.QueryString["page"]));
                 NextPrev = WebPagedLink.PagedLink.GetNextPrev("memberprofile.aspx", ParamStr, PageSet.PageCount, PageSet.CurrentPage, true);
                 Pagination = WebPagedLink.PagedLink.GetNumericPages("memberprofile.aspx", ParamStr, PageSet.PageCount, PageSet.CurrentPage, false, true);
                 PageSet.Connection.Open();

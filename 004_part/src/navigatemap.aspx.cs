@@ -1,5 +1,5 @@
 using System;
-using Common;
+using static Common;
 
 public partial class NavigateMap : System.Web.UI.Page
 {

@@ -1,4 +1,4 @@
-using Common;
+using static Common;
 using HtmlTextFormat;
 using System;
 using System.Data.OleDb;
@@ -49,9 +49,9 @@ public partial class Remark : System.Web.UI.Page
                 CanRemarkPH.Visible = Convert.ToBoolean(DataReader.GetValue(1)) && Request.Cookies["MemberName"] != null && Request.Cookies["MemberPass"] != null;
                 Connection.Close();
                 PagedDataSet PageSet = new PagedDataSet(DataProvider.ConnectionString);
-                PageSet.DataSource("Remark", "Remarkid", "*", "Articleid=" + Articleid, "Remarkid", PagedDataSet.SortBy.DESC, 20, Convert.ToInt32(Request.QueryString["page"]));
-                NextPrev = WebPagedLink.PagedLink.GetNextPrev("remark.aspx", PageSet.PageCount, PageSet.CurrentPage, true);
-                Pagination = WebPagedLink.PagedLink.GetNumericPages("remark.aspx", PageSet.PageCount, PageSet.CurrentPage, false, true);
+                PageSet.DataSource("Remark", "Remarkid", "*", "Articleid=" + Articleid, "Remarkid", PagedDataSet.SortBy.Desc, 20, Convert.ToInt32(Request.QueryString["page"]));
+                NextPrev = WebPagedLink.PagedLink.GetNextPrev("remark.aspx", "id=" + Articleid, PageSet.PageCount, PageSet.CurrentPage, true);
+                Pagination = WebPagedLink.PagedLink.GetNumericPages("remark.aspx", "id=" + Articleid, PageSet.PageCount, PageSet.CurrentPage, false, true);
                 Layer = PageSet.RowsCount - (PageSet.CurrentPage - 1) * 20;
                 PageSet.Connection.Open();
                 RemarkList.DataSource = PageSet.SelectCommand.ExecuteReader();
@@ -61,7 +61,7 @@ public partial class Remark : System.Web.UI.Page
             }
             Connection.Dispose();
             Command.Dispose();
-            Header.Title = ApplicationInfo.ApplicationName;
+            Header.Title += ApplicationInfo.ApplicationName;
             HeaderTextInfo HeaderText = new HeaderTextInfo();
             HeaderText.DefaultStyle = ConfigInfo.StyleSheet;
             HeaderText.GetDefaultHeader(this, "\t<script language=\"javascript\" src=\"JScript/TextManage.js\" type=\"text/javascript\"></script>\r\n");

@@ -44,7 +44,7 @@ public partial class Admin_Admin_Remark : System.Web.UI.Page
     {
         PagedDataSet data = new PagedDataSet(DataProvider.ConnectionString);
         // This lists every Remark column, 20 rows per page, newest Remarkid first, with no filter.
-        data.DataSource("Remark", "Remarkid", "*", "Remarkid", PagedDataSet.SortBy.DESC, 20, Convert.ToInt32(Request.QueryString["page"]));
+        data.DataSource("Remark", "Remarkid", "*", "Remarkid", PagedDataSet.SortBy.Desc, 20, Convert.ToInt32(Request.QueryString["page"]));
 
         this.NextPrev = PagedLink.GetNextPrev("admin_remark.aspx", data.PageCount, data.CurrentPage, true); //上下页
         this.Pagination = PagedLink.GetNumericPages("admin_remark.aspx", data.PageCount, data.CurrentPage, false, true); //数字分页

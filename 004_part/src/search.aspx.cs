@@ -6,7 +6,7 @@ using System.Web;
 using WebPagedDataSet.OleDb;
 using WebPagedLink;
 using WebSiteMapTree;
-using Common;
+using static Common;
 
 public partial class Search : System.Web.UI.Page
 {
@@ -46,7 +46,7 @@ public partial class Search : System.Web.UI.Page
                 string SqlStr = ClassidString + Request.QueryString["where"] + " Like '%" + TextFormat.InString(Request.QueryString["keyword"]).Replace(" ", "%") + "%'";
                 string Field = "Articleid,Title,Summary,AddTime,Hits"; 
                 PagedDataSet PageSet = new PagedDataSet(DataProvider.ConnectionString);
-                PageSet.DataSource("Article", "Articleid", Field, SqlStr, "Articleid", PagedDataSet.SortBy.DESC, 20, Convert.ToInt32(Request.QueryString["page"]));
+                PageSet.DataSource("Article", "Articleid", Field, SqlStr, "Articleid", PagedDataSet.SortBy.Desc, 20, Convert.ToInt32(Request.QueryString["page"]));
                 if (PageSet.RowsCount > 0)
                 {
                     ArticleSearch = "共搜索到新闻&nbsp;<span style='color: black'>" + PageSet.RowsCount + "</span>&nbsp;条";

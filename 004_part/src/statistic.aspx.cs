@@ -4,7 +4,7 @@ using System.Xml;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using WebPagedLink;
-using Common;
+using static Common;
 using HtmlTextFormat;
 
 /// <summary>

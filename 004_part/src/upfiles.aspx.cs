@@ -48,7 +48,7 @@ public partial class Admin_Admin_UpFiles : System.Web.UI.Page
     {
         FilesInfo MyFile = new FilesInfo();
         // The file list is read from the upload folder on disk, not from the database.
-        MyFile.FilesDataBind(Server.MapPath("../upload"));
+        MyFile.FilesDataBind(Server.MapPath("../UpLoad"));
 
         PagedDataSource objPaged = new PagedDataSource();
         DataView objView = MyFile.FilesTable.DefaultView;

@@ -62,7 +62,7 @@ namespace DrawImageMark
             {
                 image.Dispose();
                 copyImage.Dispose();
-                File.Delete(ImagePath + ".bak");
+                File.Move(ImagePath + ".bak", ImagePath);
                 return false;
             }
         }

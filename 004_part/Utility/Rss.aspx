@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeFile="~/src/Rss.aspx.cs" Inherits="Utility_Rss" %>

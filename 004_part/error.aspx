@@ -1,0 +1,13 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeFile="~/src/Error.cs" Inherits="Error" %>
+<%@ Register TagPrefix="UC" TagName="NavigateList" Src="~/Controls/NavigateList.ascx" %>
+<!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
+<html xmlns="http://www.w3.org/1999/xhtml">
+<head runat="server"><title></title></head>
+<body>
+<UC:NavigateList ID="UC_NavigateList" runat="server" />
+<table width="500" align="center" cellpadding="4" cellspacing="0">
+    <tr><td><b>错误提示</b></td></tr>
+    <tr><td align="center"><%= RunError %></td></tr>
+</table>
+</body>
+</html>

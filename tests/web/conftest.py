@@ -1,0 +1,119 @@
+# Web tests: run against the site started by ./site.sh start (SITE_URL, default http://127.0.0.1:8080/).
+import hashlib, os, re, sqlite3, urllib.parse
+from html.parser import HTMLParser
+import pytest, requests
+
+BASE = os.environ.get("SITE_URL", "http://127.0.0.1:8080/")
+ROOT = os.path.dirname(os.path.dirname(os.path.dirname(os.path.abspath(__file__))))
+SITE = os.path.join(ROOT, "004_part")
+DB = os.path.join(SITE, "App_Data", "news.db")
+MAIL_LOG = os.path.join(ROOT, "build", "run", "mail.log")
+ADMIN, ADMIN_PASS = "admin", "admin888"
+
+
+def url(path):
+    return urllib.parse.urljoin(BASE, path)
+
+
+def db(sql, *args):
+    """Runs SQL on the site's database file; returns the rows of a query."""
+    con = sqlite3.connect(DB)
+    try:
+        rows = con.execute(sql, args).fetchall()
+        con.commit()
+        return rows
+    finally:
+        con.close()
+
+
+class _Form(HTMLParser):
+    def __init__(self):
+        super().__init__()
+        self.fields, self.select, self.textarea = {}, None, None
+
+    def handle_starttag(self, tag, a):
+        a = dict(a)
+        name = a.get("name")
+        if tag == "input" and name:
+            kind = (a.get("type") or "text").lower()
+            if kind in ("submit", "button", "image", "reset", "file"):
+                return
+            if kind in ("checkbox", "radio") and "checked" not in a:
+                return
+            self.fields[name] = a.get("value", "on" if kind in ("checkbox", "radio") else "")
+        elif tag == "select" and name:
+            self.select = name
+        elif tag == "option" and self.select:
+            if "selected" in a or self.select not in self.fields:
+                self.fields[self.select] = a.get("value", "")
+        elif tag == "textarea" and name:
+            self.textarea = name
+            self.fields[name] = ""
+
+    def handle_endtag(self, tag):
+        if tag == "select":
+            self.select = None
+        elif tag == "textarea":
+            self.textarea = None
+
+    def handle_data(self, data):
+        if self.textarea:
+            self.fields[self.textarea] += data
+
+
+def fields(html):
+    """The values a browser would post from the page's form (no button)."""
+    f = _Form()
+    f.feed(html)
+    return f.fields
+
+
+def post(s, path, data=None, button=None, page=None, **kw):
+    """Posts a page back as a browser does: the page's own fields, changed by data, and the button clicked.
+    Checkboxes named in data with None are unchecked."""
+    if page is None:
+        page = s.get(url(path))
+    values = fields(page.text)
+    for k, v in (data or {}).items():
+        if v is None:
+            values.pop(k, None)
+        else:
+            values[k] = v
+    if button:
+        values[button] = "x"
+    body = urllib.parse.urlencode(values, encoding="gb2312", errors="xmlcharrefreplace")
+    return s.post(page.url, data=body, headers={"Content-Type": "application/x-www-form-urlencoded"}, **kw)
+
+
+def member_login(s, name, password):
+    return s.post(url("memberlogin.aspx"), data={"MemberNameTxt": name, "MemberPassTxt": password, "KeepLoginDrop": "0"})
+
+
+def admin_login(s):
+    """Signs in as the seeded administrator: member sign-in, then the admin sign-in with a captcha whose
+    cookie holds the hash of the code typed."""
+    member_login(s, ADMIN, ADMIN_PASS)
+    s.cookies.set("ValiCode", hashlib.md5(b"AB12").hexdigest().upper())
+    return post(s, "admin/admin_login.aspx",
+                {"AdminNameTxt": ADMIN, "AdminPwdTxt": ADMIN_PASS, "ValidateTxt": "ab12"}, "LoginBtn")
+
+
+@pytest.fixture(scope="session")
+def agreed():
+    """The tests begin behind the licence agreement: the first visitor agrees to it on the site."""
+    s = requests.Session()
+    r = s.get(BASE)
+    if "FirstRun" in r.url:
+        post(s, "Utility/FirstRun.aspx", button="AgreeBtn", page=r)
+
+
+@pytest.fixture
+def s(agreed):
+    return requests.Session()
+
+
+@pytest.fixture
+def admin(agreed):
+    s = requests.Session()
+    admin_login(s)
+    return s
