@@ -12,7 +12,7 @@
 	<tr class="tdbg"><td align="right">密码：</td><td><asp:TextBox ID="MemberPassTxt" runat="server" TextMode="Password" MaxLength="50" Width="200" />（不修改请留空）</td></tr>
 	<tr class="tdbg"><td align="right">确认密码：</td><td><asp:TextBox ID="ReMemberPassTxt" runat="server" TextMode="Password" MaxLength="50" Width="200" />
 		<asp:CompareValidator ID="MemberPassValC" runat="server" ControlToValidate="ReMemberPassTxt" ControlToCompare="MemberPassTxt" Display="Dynamic" ErrorMessage="两次输入的密码不一致" /></td></tr>
-	<tr class="tdbg"><td align="right">会员组：</td><td><asp:DropDownList ID="GroupDrop" runat="server"><asp:ListItem Value="0">普通会员</asp:ListItem></asp:DropDownList></td></tr>
+	<tr class="tdbg"><td align="right">会员组：</td><td><asp:DropDownList ID="GroupDrop" runat="server" /></td></tr>
 	<tr class="tdbg"><td align="right">电子邮件：</td><td><asp:TextBox ID="EmailTxt" runat="server" MaxLength="100" Width="200" />
 		<asp:CheckBox ID="HideEmailChk" runat="server" Text="隐藏邮件地址" />
 		<asp:RequiredFieldValidator ID="EmailValR" runat="server" ControlToValidate="EmailTxt" Display="Dynamic" ErrorMessage="请输入电子邮件" />

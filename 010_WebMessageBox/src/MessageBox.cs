@@ -21,11 +21,10 @@ namespace WebMessageBox
         {
             HttpContext context = HttpContext.Current;
             context.Response.Write("<script language='javascript' type='text/javascript'>" + script + "</script>");
-            // Response.End would throw ThreadAbortException into the callers' try/catch: the
-            // script is sent now, and what the page writes after it is dropped.
+            // 脚本先发出；随后结束响应，之后的代码不再执行，之后写出的内容也不再发送
             context.Response.Flush();
             context.Response.SuppressContent = true;
-            context.ApplicationInstance.CompleteRequest();
+            context.Response.End();
         }
     }
 }

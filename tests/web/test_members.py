@@ -1,0 +1,162 @@
+# The member pages: registration, sign-in, profile, lost password, member news, upload, mail and the captcha.
+import base64, hashlib, itertools, os, re, struct, time, uuid, zlib
+from conftest import MAIL_LOG, SITE, db, fields, member_login, post, url
+
+# A white 48x48 JPEG.
+PHOTO = base64.b64decode(
+    "/9j/4AAQSkZJRgABAQAAAQABAAD/2wBDAAgGBgcGBQgHBwcJCQgKDBQNDAsLDBkSEw8UHRofHh0aHBwgJC4nICIsIxwcKDcpLDAxNDQ0Hyc5PTgy"
+    "PC4zNDL/2wBDAQkJCQwLDBgNDRgyIRwhMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjL/wAARCAAwADAD"
+    "ASIAAhEBAxEB/8QAHwAAAQUBAQEBAQEAAAAAAAAAAAECAwQFBgcICQoL/8QAtRAAAgEDAwIEAwUFBAQAAAF9AQIDAAQRBRIhMUEGE1FhByJxFDKB"
+    "kaEII0KxwRVS0fAkM2JyggkKFhcYGRolJicoKSo0NTY3ODk6Q0RFRkdISUpTVFVWV1hZWmNkZWZnaGlqc3R1dnd4eXqDhIWGh4iJipKTlJWWl5iZ"
+    "mqKjpKWmp6ipqrKztLW2t7i5usLDxMXGx8jJytLT1NXW19jZ2uHi4+Tl5ufo6erx8vP09fb3+Pn6/8QAHwEAAwEBAQEBAQEBAQAAAAAAAAECAwQF"
+    "BgcICQoL/8QAtREAAgECBAQDBAcFBAQAAQJ3AAECAxEEBSExBhJBUQdhcRMiMoEIFEKRobHBCSMzUvAVYnLRChYkNOEl8RcYGRomJygpKjU2Nzg5"
+    "OkNERUZHSElKU1RVVldYWVpjZGVmZ2hpanN0dXZ3eHl6goOEhYaHiImKkpOUlZaXmJmaoqOkpaanqKmqsrO0tba3uLm6wsPExcbHyMnK0tPU1dbX"
+    "2Nna4uPk5ebn6Onq8vP09fb3+Pn6/9oADAMBAAIRAxEAPwD3+iiigAooooAKKKKACiiigAooooAKKKKACiiigAooooAKKKKAP//Z")
+
+
+def tag():
+    return uuid.uuid4().hex[:8]
+
+
+def register(s, name=None, email=None):
+    """Registers a member through the form; the session then holds the member's cookies."""
+    name = name or "m6" + tag()
+    r = s.get(url("memberreg.aspx?agree=1"))
+    data = {"MemberNameTxt": name, "MemberPassTxt": "pw123", "ReMemberPassTxt": "pw123",
+            "EmailTxt": email or name + "@localhost", "QuestionTxt": "宠物的名字", "AnswerTxt": "小白"}
+    return name, post(s, "memberreg.aspx?agree=1", data, "RegBtn", page=r)
+
+
+def callback(s, path, arg, page):
+    """A client callback as WebForm_DoCallback sends it, with the argument escape()d by the page's script."""
+    escaped = "".join(c if c.isascii() and (c.isalnum() or c in "@*_+-./") else
+                      "%%%02X" % ord(c) if ord(c) < 256 else "%%u%04X" % ord(c) for c in arg)
+    data = {"__CALLBACKID": "__Page", "__CALLBACKPARAM": escaped}
+    return post(s, path, data, page=page).text
+
+
+def set_config(name, value):
+    """Sets one value of Config/AppConfig.config; returns the old one."""
+    path = os.path.join(SITE, "Config", "AppConfig.config")
+    text = open(path, encoding="utf-8").read()
+    old = re.search('<%s value="([^"]*)"' % name, text).group(1)
+    open(path, "w", encoding="utf-8").write(text.replace('<%s value="%s"' % (name, old), '<%s value="%s"' % (name, value)))
+    return old
+
+
+def test_register_then_sign_in(s):
+    name, r = register(s)
+    assert r.url == url("index.aspx") and s.cookies.get("MemberName") == name
+    assert db("Select Email,Answer From Member Where MemberName=?", name) == [(name + "@localhost", "小白")]
+    s.cookies.clear()
+    r = member_login(s, name, "pw123")
+    assert r.url == url("memberlogin.aspx?log=pass") and "登陆成功" in r.text
+    assert s.cookies.get("MemberPass") == hashlib.md5(b"pw123").hexdigest().upper()
+    assert "<strong>%s</strong>" % name in s.get(url("Utility/LoginFrame.aspx")).text
+
+
+def test_wrong_password_and_locked_member_refused(s):
+    name, _ = register(s)
+    s.cookies.clear()
+    assert member_login(s, name, "other").url == url("memberlogin.aspx?log=error")
+    db("Update Member Set MemberLock=1 Where MemberName=?", name)
+    assert member_login(s, name, "pw123").url == url("memberlogin.aspx?log=lock")
+    assert s.cookies.get("MemberName") is None
+
+
+def test_taken_name_refused(s):
+    name, _ = register(s)
+    _, r = register(s, name, "other" + tag() + "@localhost")
+    assert r.url == url("error.aspx?error=reg")
+    assert len(db("Select Memberid From Member Where MemberName=?", name)) == 1
+
+
+def test_edit_profile_field(s):
+    name, _ = register(s)
+    r = post(s, "membermodify.aspx", {"RealNameTxt": "张三", "JobDrop": "教师"}, "EditBtn")
+    assert r.url == url("index.aspx")
+    assert db("Select RealName,Job,Answer From Member Where MemberName=?", name) == [("张三", "教师", "小白")]
+    page = s.get(url("membermodify.aspx")).text
+    assert 'value="张三"' in page and '<option selected="selected" value="教师">' in page
+
+
+def test_reset_lost_password(s):
+    name, _ = register(s)
+    s.cookies.clear()
+    page = s.get(url("memberlostpass.aspx"))
+    email = name + "@localhost"
+    assert callback(s, "memberlostpass.aspx", email, page).endswith("宠物的名字")
+    assert callback(s, "memberlostpass.aspx", email + "\n大黄", page).endswith("|")
+    assert callback(s, "memberlostpass.aspx", email + "\n小白", page).endswith("True")
+    post(s, "memberlostpass.aspx", {"EmailTxt": email, "AnswerTxt": "大黄", "NewPassTxt": "wrong1"}, "NewPassBtn", page=page)
+    assert member_login(s, name, "wrong1").url == url("memberlogin.aspx?log=error")
+    r = post(s, "memberlostpass.aspx", {"EmailTxt": email, "AnswerTxt": "小白", "NewPassTxt": "new123"}, "NewPassBtn", page=page)
+    assert r.url == url("index.aspx") and s.cookies.get("MemberName") == name
+    assert member_login(s, name, "new123").url == url("memberlogin.aspx?log=pass")
+
+
+def test_submit_two_page_news(s, admin):
+    name, _ = register(s)
+    t = tag()
+    db("Update Member Set Vip=1 Where MemberName=?", name)
+    db("Insert Into aClass (ClassName) Values (?)", "稿" + t)
+    post(admin, "admin/admin_maintain.aspx", button="UpdateCacheBtn")
+    page = s.get(url("newsadd.aspx"))
+    cid = re.search(r'<option value="(\d+)">[^<]*稿%s</option>' % t, page.text).group(1)
+    assert callback(s, "newsadd.aspx", "1,0,1,%s&第一页<caption>甲文%s" % (name, t), page).endswith("1,1&")
+    r = post(s, "newsadd.aspx", {"ClassDrop": cid, "TitleTxt": "稿" + t, "SummaryTxt": "摘要", "PageCaption": "1,2&第二页",
+                                 "PageContent": "乙文" + t}, "ArticleAddBtn", page=page)
+    assert r.url == url("index.aspx")
+    assert db("Select Classid,Content,AddUserName From Article_nc Where Title=?", "稿" + t) == \
+        [(int(cid), "第一页<caption>甲文%s<page>第二页<caption>乙文%s" % (t, t), name)]
+
+
+def png(w, h):
+    """A black RGB PNG."""
+    chunk = lambda kind, data: struct.pack(">I", len(data)) + kind + data + struct.pack(">I", zlib.crc32(kind + data))
+    rows = b"".join(b"\0" + b"\0" * 3 * w for _ in range(h))
+    return b"\x89PNG\r\n\x1a\n" + chunk(b"IHDR", struct.pack(">IIBBBBB", w, h, 8, 2, 0, 0, 0)) + \
+        chunk(b"IDAT", zlib.compress(rows)) + chunk(b"IEND", b"")
+
+
+def test_upload_image_with_watermark(s):
+    register(s)
+    mark = os.path.join(SITE, "UpLoad", "mark%s.png" % tag())
+    open(mark, "wb").write(png(8, 8))
+    old = set_config("Mark", "UpLoad/" + os.path.basename(mark))
+    try:
+        page = s.get(url("Utility/upfiles.aspx"))
+        f = fields(page.text)
+        f["UploadBtn"] = "x"
+        r = s.post(page.url, data=f, files={"FileUpld": ("photo.jpg", PHOTO, "image/jpeg")})
+    finally:
+        set_config("Mark", old)
+        os.remove(mark)
+    stored = re.search(r'value="UpLoad/(\d{14}\.JPG)"', r.text).group(1)
+    data = open(os.path.join(SITE, "UpLoad", stored), "rb").read()
+    os.remove(os.path.join(SITE, "UpLoad", stored))
+    assert data[:2] == b"\xff\xd8" and data != PHOTO
+
+
+def test_recommend_by_mail(s):
+    register(s)
+    t = tag()
+    db("Insert Into Article (Classid,Title,Content,Summary) Values (0,?,'页<caption>文','摘要')", "荐" + t)
+    aid = db("Select Articleid From Article Where Title=?", "荐" + t)[0][0]
+    data = {"UserNameTxt": "小明", "MailFromTxt": "me@localhost", "MailToTxt": "friend%s@localhost" % t}
+    r = post(s, "Utility/Mail.aspx?id=%d" % aid, data, "MailSendBtn")
+    assert "邮件已发送成功" in r.text
+    time.sleep(1)
+    log = open(MAIL_LOG, encoding="utf-8", errors="replace").read()
+    assert "friend%s@localhost" % t in log and "shownews.aspx?id=%d" % aid in log
+    r = post(s, "Utility/Mail.aspx?id=%d" % aid, dict(data, MailToTxt="again%s@localhost" % t), "MailSendBtn")
+    assert "60秒内只能推荐一次" in r.text
+    time.sleep(1)
+    assert "again%s@localhost" % t not in open(MAIL_LOG, encoding="utf-8", errors="replace").read()
+
+
+def test_captcha_is_a_gif_with_its_cookie(s):
+    r = s.get(url("Utility/VerifyImg.aspx"))
+    assert r.headers["Content-Type"].startswith("image/gif") and r.content[:4] == b"GIF8"
+    codes = ("".join(c) for c in itertools.product("0123456789ABCDEF", repeat=4))
+    assert any(hashlib.md5(c.encode()).hexdigest().upper() == r.cookies["ValiCode"] for c in codes)
