@@ -16,11 +16,10 @@
 <UC:NavigateList ID="UC_NavigateList" runat="server" />
 <table cellpadding="4" cellspacing="0" width="100%">
 	<tr>
-		<td colspan="3"><%= GetBulletin("Images/bulletin.gif", "left", true) %></td>
-	</tr>
-	<tr>
 		<td valign="top" width="200">
 			<%= LoginWindow %>
+			<div class="tdbg-dark"><b>网站公告</b></div>
+			<%= GetBulletin("Images/bulletin.gif", "up", true) %>
 			<div class="tdbg-dark"><b>新闻分类</b></div>
 			<UC:ClassNavList ID="UC_ClassNavList" runat="server" />
 			<div class="tdbg-dark"><b>站点统计</b></div>

@@ -8,7 +8,7 @@
 				<td align="right"><%# GetClassImgLink(Convert.ToInt32(Eval("Classid")), (string)Eval("ClassName"), "更多&gt;&gt;", false) %></td>
 			</tr>
 			<tr>
-				<td valign="top" width="80"><%# GetClassImgLink(Convert.ToInt32(Eval("Classid")), (string)Eval("ClassName"), Eval("ClassPic") as string ?? "", 60, 80, false) %></td>
+				<td valign="top"><%# string.IsNullOrEmpty(Eval("ClassPic") as string) ? null : GetClassImgLink(Convert.ToInt32(Eval("Classid")), (string)Eval("ClassName"), (string)Eval("ClassPic"), 60, 80, false) %></td>
 				<td colspan="2" valign="top"><%# Eval("ClassSummary") %></td>
 			</tr>
 			<asp:Repeater ID="ChildRpt" runat="server" DataSource='<%# ((DataRowView)Container.DataItem).CreateChildView("Relation_Article") %>'>

@@ -48,6 +48,7 @@ public partial class Admin_Admin_BulletinEdit : System.Web.UI.Page
                 BulletinTitleTxt.Text = TextFormat.OutString(DataReader.GetValue(0).ToString());
                 BulletinBodyTxt.Text = DataReader.GetValue(1).ToString();
                 EndDate = DataReader.GetDateTime(2).ToShortDateString();
+                EndDateTxt.Text = EndDate;
                 Connection.Dispose();
                 Command.Dispose();
 

@@ -124,12 +124,12 @@ public partial class Admin_Admin_ClassEdit : System.Web.UI.Page
             {
                 Connection.Dispose();
                 Command.Dispose();
-                Response.Redirect("Admin_Error.aspx?error=dataload");
+                Response.Redirect("admin_error.aspx?error=dataload");
             }
         }
         else
         {
-            Response.Redirect("Admin_Error.aspx?error=dataload");
+            Response.Redirect("admin_error.aspx?error=dataload");
         }
     }
     //-------------------------点击更新按扭------------------------------------

@@ -116,7 +116,7 @@ public partial class Admin_Admin_KeyEdit : System.Web.UI.Page
                 DataReader.Close();
                 Command.CommandText = "Update aKey Set "
                                     + "KeyName='" + TextFormat.InString(KeyNameTxt.Text) + "',"
-                                    + "KeyUrl='" + TextFormat.InString(KeyUrlTxt.Text) + "',"
+                                    + "KeyUrl='" + TextFormat.InStrUrl(KeyUrlTxt.Text) + "',"
                                     + "KeyAlt=" + KeyAltTxt.Text +
                                     " Where Keyid=" + Convert.ToInt32(Request.QueryString["id"]);
                 Command.ExecuteNonQuery();

@@ -84,7 +84,7 @@ public partial class Admin_Admin_Poll : Page
         }
         Response.Redirect("admin_poll.aspx");
     }
-    protected void PollGrid_ItemCommand(object source, DataGridCommandEventArgs e)
+    protected void PollGrid_ItemDataBound(object source, DataGridItemEventArgs e)
     {
         if (e.Item.ItemType != ListItemType.Header && e.Item.ItemType != ListItemType.Footer)
         {

@@ -62,7 +62,6 @@ public partial class Admin_Admin_Maintain : System.Web.UI.Page
 		UpdateCacheBtn.OnClientClick = "return confirm('此操作将销毁所有缓存对象，重建缓存时间可能会很长，确实要执行吗？')";
 		UpdateHtmlBtn.OnClientClick = "return confirm('此操作可能需要等待很长的时间，确实要执行吗？')";
 		MessageTxt.EnableViewState = false;
-		CloseBtn.EnableViewState = false;
 		CompressBtn.EnableViewState = false;
 		UpdateCacheBtn.EnableViewState = false;
 		UpdateHtmlBtn.EnableViewState = false;

@@ -82,7 +82,6 @@ public partial class Admin_Admin_MemberAdd : System.Web.UI.Page
 		HideEmailChk.EnableViewState = false;
 		QuestionTxt.EnableViewState = false;
 		AnswerTxt.EnableViewState = false;
-		GroupDrop.EnableViewState = false;
 		QQTxt.EnableViewState = false;
 		IcqTxt.EnableViewState = false;
 		MsnTxt.EnableViewState = false;

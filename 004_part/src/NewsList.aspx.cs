@@ -59,7 +59,6 @@ public partial class NewsList : System.Web.UI.Page
             TextInfo.DefaultStyle = ConfigInfo.StyleSheet;
 
             this.EnableViewState = false;
-            Response.BufferOutput = false;
 
             //获取绑定数据
             Classid = Convert.ToInt32(DataReader.GetValue(0));

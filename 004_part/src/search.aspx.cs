@@ -69,7 +69,6 @@ public partial class Search : System.Web.UI.Page
         HeaderText.DefaultStyle = ConfigInfo.StyleSheet;
         HeaderText.GetDefaultHeader(this, null);
         EnableViewState = false;
-        Response.BufferOutput = false;
     }
     #endregion
 

@@ -52,7 +52,6 @@ public partial class ShowNews : System.Web.UI.Page
                 HeaderTextInfo HeaderText = new HeaderTextInfo();
                 HeaderText.DefaultStyle = Common.ConfigInfo.StyleSheet;
                 EnableViewState = false;
-                Response.BufferOutput = false;
                 Articleid = Convert.ToInt32(DataReader.GetValue(0));
                 ClassID = Convert.ToInt32(DataReader.GetValue(1));
                 Header.Title = DataReader.GetString(2) + " - " + Header.Title;

@@ -76,7 +76,6 @@ public partial class Admin_Admin_UpFiles : System.Web.UI.Page
         HeaderTextInfo.Initialization();
         HeaderTextInfo.GetAdminHeader(this, "	<script language=\"javascript\" src=\"../JScript/CheckAll.js\" type=\"text/javascript\"></script>\r\n");
 
-        this.FilesGrid.Controls[0].EnableViewState = false;
         this.DeleteBtn.EnableViewState = false;
     }
 

@@ -1,5 +1,5 @@
 # The member pages: registration, sign-in, profile, lost password, member news, upload, mail and the captcha.
-import base64, hashlib, itertools, os, re, struct, time, uuid, zlib
+import base64, email, hashlib, itertools, os, re, struct, time, uuid, zlib
 from conftest import MAIL_LOG, SITE, db, fields, member_login, post, url
 
 # A white 48x48 JPEG.
@@ -23,7 +23,7 @@ def register(s, name=None, email=None):
     name = name or "m6" + tag()
     r = s.get(url("memberreg.aspx?agree=1"))
     data = {"MemberNameTxt": name, "MemberPassTxt": "pw123", "ReMemberPassTxt": "pw123",
-            "EmailTxt": email or name + "@localhost", "QuestionTxt": "宠物的名字", "AnswerTxt": "小白"}
+            "EmailTxt": email or name + "@mail.test", "QuestionTxt": "宠物的名字", "AnswerTxt": "小白"}
     return name, post(s, "memberreg.aspx?agree=1", data, "RegBtn", page=r)
 
 
@@ -47,7 +47,7 @@ def set_config(name, value):
 def test_register_then_sign_in(s):
     name, r = register(s)
     assert r.url == url("index.aspx") and s.cookies.get("MemberName") == name
-    assert db("Select Email,Answer From Member Where MemberName=?", name) == [(name + "@localhost", "小白")]
+    assert db("Select Email,Answer From Member Where MemberName=?", name) == [(name + "@mail.test", "小白")]
     s.cookies.clear()
     r = member_login(s, name, "pw123")
     assert r.url == url("memberlogin.aspx?log=pass") and "登陆成功" in r.text
@@ -59,14 +59,14 @@ def test_wrong_password_and_locked_member_refused(s):
     name, _ = register(s)
     s.cookies.clear()
     assert member_login(s, name, "other").url == url("memberlogin.aspx?log=error")
-    db("Update Member Set MemberLock=1 Where MemberName=?", name)
+    db("Update Member Set MemberLock=-1 Where MemberName=?", name)
     assert member_login(s, name, "pw123").url == url("memberlogin.aspx?log=lock")
     assert s.cookies.get("MemberName") is None
 
 
 def test_taken_name_refused(s):
     name, _ = register(s)
-    _, r = register(s, name, "other" + tag() + "@localhost")
+    _, r = register(s, name, "other" + tag() + "@mail.test")
     assert r.url == url("error.aspx?error=reg")
     assert len(db("Select Memberid From Member Where MemberName=?", name)) == 1
 
@@ -84,7 +84,7 @@ def test_reset_lost_password(s):
     name, _ = register(s)
     s.cookies.clear()
     page = s.get(url("memberlostpass.aspx"))
-    email = name + "@localhost"
+    email = name + "@mail.test"
     assert callback(s, "memberlostpass.aspx", email, page).endswith("宠物的名字")
     assert callback(s, "memberlostpass.aspx", email + "\n大黄", page).endswith("|")
     assert callback(s, "memberlostpass.aspx", email + "\n小白", page).endswith("True")
@@ -98,7 +98,7 @@ def test_reset_lost_password(s):
 def test_submit_two_page_news(s, admin):
     name, _ = register(s)
     t = tag()
-    db("Update Member Set Vip=1 Where MemberName=?", name)
+    db("Update Member Set Vip=-1 Where MemberName=?", name)
     db("Insert Into aClass (ClassName) Values (?)", "稿" + t)
     post(admin, "admin/admin_maintain.aspx", button="UpdateCacheBtn")
     page = s.get(url("newsadd.aspx"))
@@ -138,21 +138,29 @@ def test_upload_image_with_watermark(s):
     assert data[:2] == b"\xff\xd8" and data != PHOTO
 
 
+def mails():
+    """The messages the local mail server received: (recipient, decoded body)."""
+    text = open(MAIL_LOG, encoding="utf-8", errors="replace").read()
+    found = [email.message_from_string(m.strip()) for m in re.findall(r"MESSAGE FOLLOWS -+\n(.*?)-+ END MESSAGE", text, re.S)]
+    return [(m["To"], m.get_payload(decode=True).decode("utf-8")) for m in found]
+
+
 def test_recommend_by_mail(s):
     register(s)
     t = tag()
     db("Insert Into Article (Classid,Title,Content,Summary) Values (0,?,'页<caption>文','摘要')", "荐" + t)
     aid = db("Select Articleid From Article Where Title=?", "荐" + t)[0][0]
-    data = {"UserNameTxt": "小明", "MailFromTxt": "me@localhost", "MailToTxt": "friend%s@localhost" % t}
-    r = post(s, "Utility/Mail.aspx?id=%d" % aid, data, "MailSendBtn")
+    data = {"UserNameTxt": "小明", "MailFromTxt": "me@mail.test", "MailToTxt": "friend%s@localhost" % t}
+    page = s.get(url("Utility/Mail.aspx?id=%d" % aid))
+    r = post(s, page.url, data, "MailSendBtn", page=page)
     assert "邮件已发送成功" in r.text
     time.sleep(1)
-    log = open(MAIL_LOG, encoding="utf-8", errors="replace").read()
-    assert "friend%s@localhost" % t in log and "shownews.aspx?id=%d" % aid in log
-    r = post(s, "Utility/Mail.aspx?id=%d" % aid, dict(data, MailToTxt="again%s@localhost" % t), "MailSendBtn")
+    body = dict(mails())["friend%s@localhost" % t]
+    assert "小明" in body and "《荐%s》" % t in body and "/shownews.aspx?id=%d" % aid in body
+    r = post(s, page.url, dict(data, MailToTxt="again%s@localhost" % t), "MailSendBtn", page=page)
     assert "60秒内只能推荐一次" in r.text
     time.sleep(1)
-    assert "again%s@localhost" % t not in open(MAIL_LOG, encoding="utf-8", errors="replace").read()
+    assert "again%s@localhost" % t not in dict(mails())
 
 
 def test_captcha_is_a_gif_with_its_cookie(s):

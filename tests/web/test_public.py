@@ -1,9 +1,17 @@
 # The public pages: articles, category lists, search, comments, polls, guestbook, links and the small pages.
-import hashlib, re, uuid
+import hashlib, html, re, uuid
 import xml.etree.ElementTree as ET
 from datetime import datetime, timedelta
-from urllib.parse import quote, urljoin
+from urllib.parse import quote, urlencode
+import pytest
 from conftest import db, member_login, post, url
+
+
+@pytest.fixture
+def s(s):
+    """The pages are gb2312 (their meta tags), while the Content-Type header names no charset."""
+    s.hooks["response"].append(lambda r, *a, **k: setattr(r, "encoding", "gb2312"))
+    return s
 
 
 def tag():
@@ -23,6 +31,18 @@ def article(cid, title, content="页<caption>正文", **cols):
     return db("Select Articleid From Article Where Title=?", title)[0][0]
 
 
+def page_link(r, page, id, n):
+    """The URL of the page's link to its page n."""
+    link = re.search(r'href="(%s\.aspx\?id=%d&(amp;)?page=%d)"' % (page, id, n), r.text).group(1)
+    return url(html.unescape(link))
+
+
+def send(s, path, data):
+    """Posts a plain form of the site's pages, gb2312 as a browser sends it."""
+    return s.post(url(path), data=urlencode(data, encoding="gb2312"),
+                  headers={"Content-Type": "application/x-www-form-urlencoded"})
+
+
 def member(s):
     """A member put into the database, signed in on session s."""
     name = "p5" + tag()
@@ -38,8 +58,7 @@ def test_article_pages_read_and_hits_counted(s):
     aid = article(category("类" + t), "文" + t, "第一页" + t + "<caption>甲正文<page>第二页" + t + "<caption>乙正文")
     r = s.get(url("shownews.aspx?id=%d" % aid))
     assert "第一页" + t in r.text and "甲正文" in r.text and "乙正文" not in r.text
-    link = re.search(r'href="(shownews\.aspx\?id=%d&amp;page=2)"' % aid, r.text).group(1)
-    r = s.get(url(link.replace("&amp;", "&")))
+    r = s.get(page_link(r, "shownews", aid, 2))
     assert "第二页" + t in r.text and "乙正文" in r.text
     assert db("Select Hits From Article Where Articleid=?", aid)[0][0] == 2
 
@@ -56,8 +75,7 @@ def test_category_list_paged(s):
         article(cid, "列%s-%02d" % (t, i))
     r = s.get(url("newslist.aspx?id=%d" % cid))
     assert "列%s-11" % t in r.text and "列%s-01" % t not in r.text
-    link = re.search(r'href="(newslist\.aspx\?id=%d&amp;page=2)"' % cid, r.text).group(1)
-    r = s.get(url(link.replace("&amp;", "&")))
+    r = s.get(page_link(r, "newslist", cid, 2))
     assert "列%s-01" % t in r.text and "列%s-00" % t in r.text and "列%s-02" % t not in r.text
 
 
@@ -73,21 +91,20 @@ def test_comment_posted_and_listed_on_page_2(s):
     aid = article(category("评" + t), "评" + t, ReMark=-1)
     r = s.get(url("remark.aspx?id=%d" % aid))
     assert 'name="body"' in r.text
-    r = s.post(url("remark.aspx"), data={"id": aid, "body": "首条评论" + t, "face": ""})
+    r = send(s, "remark.aspx", {"id": aid, "body": "首条评论" + t, "face": ""})
     assert r.url == url("remark.aspx?id=%d" % aid) and "首条评论" + t in r.text
     for i in range(20):
         db("Insert Into Remark (Articleid,MemberName,RemarkBody) Values (?,?,?)", aid, name, "后来%02d" % i)
     r = s.get(url("remark.aspx?id=%d" % aid))
     assert "首条评论" + t not in r.text
-    link = re.search(r'href="(remark\.aspx\?id=%d&amp;page=2)"' % aid, r.text).group(1)
-    r = s.get(url(link.replace("&amp;", "&")))
+    r = s.get(page_link(r, "remark", aid, 2))
     assert "首条评论" + t in r.text and "第 1 楼" in r.text
 
 
 def test_empty_comment_is_not_posted(s):
     member(s)
     aid = article(category("空" + tag()), "空评" + tag(), ReMark=-1)
-    r = s.post(url("remark.aspx"), data={"id": aid, "body": "  ", "face": ""})
+    r = send(s, "remark.aspx", {"id": aid, "body": "  ", "face": ""})
     assert r.url == url("remark.aspx?id=%d" % aid)
     assert db("Select Count(*) From Remark Where Articleid=?", aid)[0][0] == 0
 
@@ -98,9 +115,9 @@ def test_vote_counted_once(s):
     vid = db("Select Voteid From aPoll Where VoteTitle=?", "调查" + t)[0][0]
     r = s.get(url("pollview.aspx?id=%d" % vid))
     assert 'name="item"' in r.text
-    r = s.post(url("pollview.aspx"), data={"id": vid, "item": "1"})
+    r = send(s, "pollview.aspx", {"id": vid, "item": "1"})
     assert r.url == url("pollview.aspx?id=%d&poll=over" % vid) and "总投票数：1" in r.text
-    r = s.post(url("pollview.aspx"), data={"id": vid, "item": "1"})
+    r = send(s, "pollview.aspx", {"id": vid, "item": "1"})
     assert "总投票数：1" in r.text
     assert db("Select VoteNum From aPoll Where Voteid=?", vid)[0][0].split() == ["0", "1"]
 
@@ -116,7 +133,7 @@ def test_poll_list_sums_votes(s):
 
 def test_guestbook_message_posted(s):
     t = tag()
-    form = {"TitleTxt": "留言" + t, "UserNameTxt": "访客", "EmailTxt": "guest@localhost", "ContentTxt": "第一行\n第二行"}
+    form = {"TitleTxt": "留言" + t, "UserNameTxt": "访客", "EmailTxt": "guest@example.com", "ContentTxt": "第一行\n第二行"}
     r = post(s, "message.aspx", form, "MessageAddBtn")
     assert "留言" + t in r.text and "第一行<br />第二行" in r.text
     r = post(s, "message.aspx", dict(form, TitleTxt=""), "MessageAddBtn")
@@ -194,6 +211,7 @@ def test_rss_of_one_category(s):
     cid = category("订" + t)
     aid = article(cid, "订阅" + t)
     r = s.get(url("Utility/Rss.aspx?id=%d" % cid))
-    items = ET.fromstring(r.content).findall("channel/item")
+    rss = ET.fromstring(r.content.decode("gb2312").encode(), ET.XMLParser(encoding="utf-8"))
+    items = rss.findall("channel/item")
     assert [i.findtext("title") for i in items] == ["订阅" + t]
     assert items[0].findtext("link").endswith("/shownews.aspx?id=%d" % aid)

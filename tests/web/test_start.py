@@ -22,11 +22,12 @@ def test_first_visit_agrees_then_home_shows_the_database():
     tag = uuid.uuid4().hex[:8]
     cls, title, bulletin = "分类" + tag, "文章" + tag, "公告" + tag
     now = datetime.now()
+    day = lambda d: d.strftime("%Y-%m-%d %H:%M:%S")
     db("Insert Into aClass (ClassName,Parentid,Orderid,Depth) Values (?,0,0,0)", cls)
     cid = db("Select Classid From aClass Where ClassName=?", cls)[0][0]
-    db("Insert Into Article (Classid,Title,Content,Summary,AddTime) Values (?,?,'正文','摘要',?)", cid, title, now)
+    db("Insert Into Article (Classid,Title,Content,Summary,AddTime) Values (?,?,'正文','摘要',?)", cid, title, day(now))
     db("Insert Into aBulletin (BulletinTitle,BulletinBody,AddDate,EndDate) Values (?,'内容',?,?)",
-       bulletin, now, now + timedelta(days=3))
+       bulletin, day(now), day(now + timedelta(days=3)))
     reginfo("true")
     try:
         # A site that was agreed keeps that in memory: restarting the application makes it fresh.
@@ -45,6 +46,7 @@ def test_first_visit_agrees_then_home_shows_the_database():
         r = post(s, "Utility/FirstRun.aspx", button="AgreeBtn", page=r)
         assert r.url == url("index.aspx")
         assert 'FirstRun value="false"' in reginfo()
+        r.encoding = "gb2312"  # as the page's meta tag says; the header names no charset
         assert cls in r.text and title in r.text and bulletin in r.text
     finally:
         reginfo("false")
@@ -53,7 +55,9 @@ def test_first_visit_agrees_then_home_shows_the_database():
 def test_wrong_activation_code_is_refused(s):
     code = "0" * 32
     r = post(s, "Utility/ProductReg.aspx", {"ActivationTxt": code}, "ActivationBtn")
+    r.encoding = "gb2312"
     assert "感谢您激活本产品" in r.text and code in reginfo()
     r = s.get(url("Utility/ProductReg.aspx"))
+    r.encoding = "gb2312"
     assert "激活码无效" in r.text and code not in reginfo()
     assert re.search(r'id="CopyTxt"[^>]*>[0-9A-F]{64,}</textarea>', r.text)

@@ -1,0 +1,127 @@
+# Admin pages of issue 9: navigation menu, bulletins, polls, links and the guestbook, seen on the public site.
+import re, uuid
+from conftest import db, post, url
+
+
+def tag():
+    return uuid.uuid4().hex[:8]
+
+
+def html(s, path):
+    """The page as text (the site answers in gb2312 without naming it in the header)."""
+    return s.get(url(path)).content.decode("gbk")
+
+
+def row(html, text):
+    """The grid row (<tr>...</tr>) that shows text."""
+    return next(r for r in html.split("<tr")[1:] if text in r)
+
+
+def check(s, path, text, button):
+    """Ticks the row box of the grid row showing text and clicks button."""
+    page = s.get(url(path))
+    box = re.search(r'name="([^"]+Chk)"', row(page.content.decode("gbk"), text)).group(1)
+    return post(s, path, {box: "on"}, button, page=page)
+
+
+def command(s, path, text, name):
+    """Clicks the grid row's link button (a __doPostBack link) whose id ends with name."""
+    page = s.get(url(path))
+    target = re.search(r"__doPostBack\(&#39;([^&]+\$%s)&#39;" % name, row(page.content.decode("gbk"), text)).group(1)
+    return post(s, path, {"__EVENTTARGET": target, "__EVENTARGUMENT": ""}, page=page)
+
+
+def add_menu(s, name, parent="0"):
+    r = post(s, "admin/admin_navmenuadd.aspx", {"MenuTypeDrop": parent, "MenuNameTxt": name,
+             "MenuUrlTxt": "http://menu.test/" + name}, "MenuAddBtn")
+    assert r.url == url("admin/admin_navmenu.aspx")
+    return str(db("Select Menuid From PopMenu Where MenuName=?", name)[0][0])
+
+
+def test_menu_item_in_public_menu_and_deleted_with_its_children(admin):
+    top, sub = "菜" + tag(), "子" + tag()
+    top_id = add_menu(admin, top)
+    add_menu(admin, sub, top_id)
+    assert "├\u3000" + sub in html(admin, "admin/admin_navmenu.aspx")
+    post(admin, "admin/admin_maintain.aspx", button="UpdateCacheBtn")
+    menu = html(admin, "links.aspx")
+    assert "showmenu(event,%s,1,false)" % top_id in menu and ">%s</a>" % top in menu
+    assert re.search(r"linkset\[%s\]\[0\] = .*>%s</a>" % (top_id, sub), menu)
+    command(admin, "admin/admin_navmenu.aspx", ">%s</a>" % top, "DeleteBtn")
+    assert db("Select Menuid From PopMenu Where MenuName In (?,?)", top, sub) == []
+
+
+def test_menu_order_up(admin):
+    top = "序" + tag()
+    top_id = add_menu(admin, top)
+    a, b = add_menu(admin, "甲" + tag(), top_id), add_menu(admin, "乙" + tag(), top_id)
+    command(admin, "admin/admin_navmenu.aspx", "admin_navmenuedit.aspx?id=%s\"" % b, "OrderUpBtn")
+    assert db("Select Menuid,Orderid From PopMenu Where Parentid=? Order By Orderid", top_id) == [(int(b), 1), (int(a), 2)]
+    command(admin, "admin/admin_navmenu.aspx", ">%s</a>" % top, "DeleteBtn")
+
+
+def add_bulletin(s, title, end):
+    r = post(s, "admin/admin_bulletinadd.aspx", {"BulletinTitleTxt": title, "EndDateTxt": end,
+             "BulletinBodyTxt": "<p>公告内容</p>"}, "BulletinAddBtn")
+    assert r.url == url("admin/admin_bulletin.aspx")
+    return db("Select Bulletinid,EndDate From aBulletin Where BulletinTitle=?", title)[0]
+
+
+def test_bulletin_on_home_page_and_untouched_edit_keeps_end_date(admin):
+    title = "告" + tag()
+    bid, end = add_bulletin(admin, title, "2030-12-31")
+    assert end.startswith("2030-12-31")
+    assert 'href="bulletin.aspx?id=%d"' % bid in html(admin, "index.aspx")
+    page = admin.get(url("admin/admin_bulletinedit.aspx?id=%d" % bid))
+    page.encoding = "gbk"  # post() takes the untouched fields from page.text
+    r = post(admin, None, button="BulletinEditBtn", page=page)
+    assert r.url == url("admin/admin_bulletin.aspx")
+    assert db("Select BulletinTitle,EndDate From aBulletin Where Bulletinid=?", bid) == [(title, end)]
+
+
+def test_expired_bulletin_marked_and_not_on_home_page(admin):
+    title = "旧" + tag()
+    bid, _ = add_bulletin(admin, title, "2001-01-01")
+    assert "color: Red'>Yes" in row(html(admin, "admin/admin_bulletin.aspx"), title)
+    assert 'bulletin.aspx?id=%d"' % bid not in admin.get(url("index.aspx")).text
+
+
+def test_public_vote_counted_in_admin_poll_list(admin, s):
+    title = "票" + tag()
+    r = post(admin, "admin/admin_polladd.aspx", {"VoteTitleTxt": title, "VoteItemsTxt": "甲\r\n乙\r\n丙"}, "PollAddBtn")
+    assert r.url == url("admin/admin_poll.aspx")
+    vid = db("Select Voteid From aPoll Where VoteTitle=?", title)[0][0]
+    r = s.post(url("pollview.aspx"), data={"id": vid, "item": "1"})
+    assert r.url == url("pollview.aspx?id=%d&poll=over" % vid)
+    # The list runs oldest first: the last page (the page number is capped) holds the new poll.
+    assert "<td>1</td>" in row(html(admin, "admin/admin_poll.aspx?page=9999"), title)
+    check(admin, "admin/admin_poll.aspx?page=9999", title, "DeleteBtn")
+    assert db("Select Voteid From aPoll Where Voteid=?", vid) == []
+
+
+def test_empty_poll_items_refused(admin):
+    title = "空" + tag()
+    post(admin, "admin/admin_polladd.aspx", {"VoteTitleTxt": title, "VoteItemsTxt": ""}, "PollAddBtn")
+    assert db("Select Voteid From aPoll Where VoteTitle=?", title) == []
+
+
+def test_approved_link_shows_on_links_page(admin):
+    name = "0链" + tag()
+    post(admin, "linkadd.aspx", {"LinkNameTxt": name, "LinkUrlTxt": "http://link.test/" + name[2:],
+         "LinkRemarkTxt": "简介"}, "LinkAddBtn")
+    assert db("Select LinkPassed From aLink Where LinkName=?", name) == [(0,)]
+    assert name not in html(admin, "links.aspx")
+    r = check(admin, "admin/admin_link.aspx", name, "LinkChkBtn")
+    assert r.url == url("admin/admin_link.aspx")
+    assert name in html(admin, "links.aspx")
+    check(admin, "admin/admin_link.aspx", name, "DeleteBtn")
+    assert db("Select Linkid From aLink Where LinkName=?", name) == []
+
+
+def test_delete_guestbook_message(admin, s):
+    title = "留" + tag()
+    post(s, "message.aspx", {"TitleTxt": title, "UserNameTxt": "访客", "EmailTxt": "guest@mail.test",
+         "ContentTxt": "你好"}, "MessageAddBtn")
+    assert len(db("Select Messageid From GuestBook Where Title=?", title)) == 1
+    check(admin, "admin/admin_message.aspx", title, "DeleteBtn")
+    assert db("Select Messageid From GuestBook Where Title=?", title) == []
