@@ -54,6 +54,8 @@ class _Form(HTMLParser):
         if tag == "select":
             self.select = None
         elif tag == "textarea":
+            v = self.fields[self.textarea]   # a browser drops the line break that starts a text area
+            self.fields[self.textarea] = v[2:] if v.startswith("\r\n") else v[1:] if v.startswith("\n") else v
             self.textarea = None
 
     def handle_data(self, data):

@@ -6,18 +6,6 @@ from conftest import SITE, ADMIN, ADMIN_PASS, db, member_login, post, url
 CONFIG = os.path.join(SITE, "Config")
 
 
-@pytest.fixture(autouse=True)
-def gb2312(monkeypatch):
-    """Pages are read as the browser reads them: gb2312, as their meta tag says (the header names no charset)."""
-    send = requests.Session.send
-    def read(self, *args, **kwargs):
-        r = send(self, *args, **kwargs)
-        if r.headers.get("Content-Type") == "text/html":
-            r.encoding = "gb2312"
-        return r
-    monkeypatch.setattr(requests.Session, "send", read)
-
-
 def md5(text):
     return hashlib.md5(text.encode()).hexdigest().upper()
 

@@ -178,9 +178,10 @@ def test_bulletin_shown(s):
     assert "公告" + t in r.text and "公告正文" + t in r.text
 
 
-def test_hot_lists_top_category_articles(s):
+def test_hot_lists_top_category_articles(s, admin):
     t = tag()
     article(category("热" + t), "热文" + t, Hits=5)
+    post(admin, "admin/admin_maintain.aspx", button="UpdateCacheBtn")  # the category tree is read at start
     assert "热文" + t in s.get(url("hot.aspx")).text
 
 
