@@ -7,11 +7,6 @@ def tag():
     return uuid.uuid4().hex[:8]
 
 
-def html(s, path):
-    """The page as text (the site answers in gb2312 without naming it in the header)."""
-    return s.get(url(path)).content.decode("gbk")
-
-
 def row(html, text):
     """The grid row (<tr>...</tr>) that shows text."""
     return next(r for r in html.split("<tr")[1:] if text in r)
@@ -20,14 +15,14 @@ def row(html, text):
 def check(s, path, text, button):
     """Ticks the row box of the grid row showing text and clicks button."""
     page = s.get(url(path))
-    box = re.search(r'name="([^"]+Chk)"', row(page.content.decode("gbk"), text)).group(1)
+    box = re.search(r'name="([^"]+Chk)"', row(page.text, text)).group(1)
     return post(s, path, {box: "on"}, button, page=page)
 
 
 def command(s, path, text, name):
     """Clicks the grid row's link button (a __doPostBack link) whose id ends with name."""
     page = s.get(url(path))
-    target = re.search(r"__doPostBack\(&#39;([^&]+\$%s)&#39;" % name, row(page.content.decode("gbk"), text)).group(1)
+    target = re.search(r"__doPostBack\(&#39;([^&]+\$%s)&#39;" % name, row(page.text, text)).group(1)
     return post(s, path, {"__EVENTTARGET": target, "__EVENTARGUMENT": ""}, page=page)
 
 
@@ -42,9 +37,9 @@ def test_menu_item_in_public_menu_and_deleted_with_its_children(admin):
     top, sub = "菜" + tag(), "子" + tag()
     top_id = add_menu(admin, top)
     add_menu(admin, sub, top_id)
-    assert "├\u3000" + sub in html(admin, "admin/admin_navmenu.aspx")
+    assert "├\u3000" + sub in admin.get(url("admin/admin_navmenu.aspx")).text
     post(admin, "admin/admin_maintain.aspx", button="UpdateCacheBtn")
-    menu = html(admin, "links.aspx")
+    menu = admin.get(url("links.aspx")).text
     assert "showmenu(event,%s,1,false)" % top_id in menu and ">%s</a>" % top in menu
     assert re.search(r"linkset\[%s\]\[0\] = .*>%s</a>" % (top_id, sub), menu)
     command(admin, "admin/admin_navmenu.aspx", ">%s</a>" % top, "DeleteBtn")
@@ -71,10 +66,8 @@ def test_bulletin_on_home_page_and_untouched_edit_keeps_end_date(admin):
     title = "告" + tag()
     bid, end = add_bulletin(admin, title, "2030-12-31")
     assert end.startswith("2030-12-31")
-    assert 'href="bulletin.aspx?id=%d"' % bid in html(admin, "index.aspx")
-    page = admin.get(url("admin/admin_bulletinedit.aspx?id=%d" % bid))
-    page.encoding = "gbk"  # post() takes the untouched fields from page.text
-    r = post(admin, None, button="BulletinEditBtn", page=page)
+    assert 'href="bulletin.aspx?id=%d"' % bid in admin.get(url("index.aspx")).text
+    r = post(admin, "admin/admin_bulletinedit.aspx?id=%d" % bid, button="BulletinEditBtn")
     assert r.url == url("admin/admin_bulletin.aspx")
     assert db("Select BulletinTitle,EndDate From aBulletin Where Bulletinid=?", bid) == [(title, end)]
 
@@ -82,7 +75,7 @@ def test_bulletin_on_home_page_and_untouched_edit_keeps_end_date(admin):
 def test_expired_bulletin_marked_and_not_on_home_page(admin):
     title = "旧" + tag()
     bid, _ = add_bulletin(admin, title, "2001-01-01")
-    assert "color: Red'>Yes" in row(html(admin, "admin/admin_bulletin.aspx"), title)
+    assert "color: Red'>Yes" in row(admin.get(url("admin/admin_bulletin.aspx")).text, title)
     assert 'bulletin.aspx?id=%d"' % bid not in admin.get(url("index.aspx")).text
 
 
@@ -94,7 +87,7 @@ def test_public_vote_counted_in_admin_poll_list(admin, s):
     r = s.post(url("pollview.aspx"), data={"id": vid, "item": "1"})
     assert r.url == url("pollview.aspx?id=%d&poll=over" % vid)
     # The list runs oldest first: the last page (the page number is capped) holds the new poll.
-    assert "<td>1</td>" in row(html(admin, "admin/admin_poll.aspx?page=9999"), title)
+    assert "<td>1</td>" in row(admin.get(url("admin/admin_poll.aspx?page=9999")).text, title)
     check(admin, "admin/admin_poll.aspx?page=9999", title, "DeleteBtn")
     assert db("Select Voteid From aPoll Where Voteid=?", vid) == []
 
@@ -110,10 +103,10 @@ def test_approved_link_shows_on_links_page(admin):
     post(admin, "linkadd.aspx", {"LinkNameTxt": name, "LinkUrlTxt": "http://link.test/" + name[2:],
          "LinkRemarkTxt": "简介"}, "LinkAddBtn")
     assert db("Select LinkPassed From aLink Where LinkName=?", name) == [(0,)]
-    assert name not in html(admin, "links.aspx")
+    assert name not in admin.get(url("links.aspx")).text
     r = check(admin, "admin/admin_link.aspx", name, "LinkChkBtn")
     assert r.url == url("admin/admin_link.aspx")
-    assert name in html(admin, "links.aspx")
+    assert name in admin.get(url("links.aspx")).text
     check(admin, "admin/admin_link.aspx", name, "DeleteBtn")
     assert db("Select Linkid From aLink Where LinkName=?", name) == []
 

@@ -1,5 +1,5 @@
 # The member pages: registration, sign-in, profile, lost password, member news, upload, mail and the captcha.
-import base64, email, hashlib, itertools, os, re, struct, time, uuid, zlib
+import base64, email, hashlib, itertools, os, re, struct, uuid, zlib
 from conftest import MAIL_LOG, SITE, db, fields, member_login, post, url
 
 # A white 48x48 JPEG.
@@ -53,15 +53,17 @@ def test_register_then_sign_in(s):
     assert r.url == url("memberlogin.aspx?log=pass") and "登陆成功" in r.text
     assert s.cookies.get("MemberPass") == hashlib.md5(b"pw123").hexdigest().upper()
     assert "<strong>%s</strong>" % name in s.get(url("Utility/LoginFrame.aspx")).text
+    s.get(url("memberlogout.aspx"))
+    assert s.cookies.get("MemberName") is None and 'name="MemberNameTxt"' in s.get(url("Utility/LoginFrame.aspx")).text
 
 
-def test_wrong_password_and_locked_member_refused(s):
+def test_wrong_password_refused_and_locked_member_signed_out(s):
     name, _ = register(s)
-    s.cookies.clear()
-    assert member_login(s, name, "other").url == url("memberlogin.aspx?log=error")
     db("Update Member Set MemberLock=-1 Where MemberName=?", name)
+    assert 'name="MemberNameTxt"' in s.get(url("Utility/LoginFrame.aspx")).text and s.cookies.get("MemberName") is None
     assert member_login(s, name, "pw123").url == url("memberlogin.aspx?log=lock")
-    assert s.cookies.get("MemberName") is None
+    db("Update Member Set MemberLock=0 Where MemberName=?", name)
+    assert member_login(s, name, "other").url == url("memberlogin.aspx?log=error")
 
 
 def test_taken_name_refused(s):
@@ -93,6 +95,17 @@ def test_reset_lost_password(s):
     r = post(s, "memberlostpass.aspx", {"EmailTxt": email, "AnswerTxt": "小白", "NewPassTxt": "new123"}, "NewPassBtn", page=page)
     assert r.url == url("index.aspx") and s.cookies.get("MemberName") == name
     assert member_login(s, name, "new123").url == url("memberlogin.aspx?log=pass")
+
+
+def test_member_list_and_profile(s):
+    name, _ = register(s)
+    t = tag()
+    db("Insert Into Article (Classid,Title,Content,Summary,AddUserName) Values (0,?,'页<caption>文','摘要',?)", "员" + t, name)
+    mid = db("Select Memberid From Member Where MemberName=?", name)[0][0]
+    r = s.get(url("memberlist.aspx"), params={"who": name})
+    assert 'href="memberprofile.aspx?id=%d"' % mid in r.text and "查看所有会员" in r.text
+    r = s.get(url("memberprofile.aspx?id=%d" % mid))
+    assert name + " 的个人资料" in r.text and "员" + t in r.text
 
 
 def test_submit_two_page_news(s, admin):
@@ -132,9 +145,9 @@ def test_upload_image_with_watermark(s):
     finally:
         set_config("Mark", old)
         os.remove(mark)
-    stored = re.search(r'value="UpLoad/(\d{14}\.JPG)"', r.text).group(1)
-    data = open(os.path.join(SITE, "UpLoad", stored), "rb").read()
-    os.remove(os.path.join(SITE, "UpLoad", stored))
+    stored = re.search(r'value="(UpLoad/\d{14}\.JPG)"', r.text).group(1)
+    data = s.get(url(stored)).content
+    os.remove(os.path.join(SITE, stored))
     assert data[:2] == b"\xff\xd8" and data != PHOTO
 
 
@@ -154,12 +167,10 @@ def test_recommend_by_mail(s):
     page = s.get(url("Utility/Mail.aspx?id=%d" % aid))
     r = post(s, page.url, data, "MailSendBtn", page=page)
     assert "邮件已发送成功" in r.text
-    time.sleep(1)
     body = dict(mails())["friend%s@localhost" % t]
     assert "小明" in body and "《荐%s》" % t in body and "/shownews.aspx?id=%d" % aid in body
     r = post(s, page.url, dict(data, MailToTxt="again%s@localhost" % t), "MailSendBtn", page=page)
     assert "60秒内只能推荐一次" in r.text
-    time.sleep(1)
     assert "again%s@localhost" % t not in dict(mails())
 
 
@@ -168,3 +179,11 @@ def test_captcha_is_a_gif_with_its_cookie(s):
     assert r.headers["Content-Type"].startswith("image/gif") and r.content[:4] == b"GIF8"
     codes = ("".join(c) for c in itertools.product("0123456789ABCDEF", repeat=4))
     assert any(hashlib.md5(c.encode()).hexdigest().upper() == r.cookies["ValiCode"] for c in codes)
+
+
+def test_weekday_styles_written(admin, s):
+    page = admin.get(url("Utility/StyleConfig.aspx"))
+    old = fields(page.text)["MondayStyleTxt"]
+    r = post(admin, "Utility/StyleConfig.aspx", {"MondayStyleTxt": "Styles/Monday.css"}, "AdvancedStyleBtn", page=page)
+    assert "self.close()" in r.text and set_config("MondayStyle", old) == "Styles/Monday.css"
+    assert "self.close()" in s.get(url("Utility/StyleConfig.aspx")).text
