@@ -9,7 +9,7 @@
     <Columns>
         <asp:TemplateColumn HeaderText="网站" ItemStyle-Width="200">
             <ItemTemplate>
-                <a href="<%# Eval("LinkUrl") %>" target="_blank"><%# GetLogo(Eval("LinkLogo")) %><br /><%# Eval("LinkName") %></a>
+                <a href="<%# Eval("LinkUrl") %>" target="_blank"><%# GetLogo(Eval("LinkLogo")) %> <%# Eval("LinkName") %></a>
             </ItemTemplate>
         </asp:TemplateColumn>
         <asp:TemplateColumn HeaderText="简介">

@@ -1,27 +1,39 @@
 # The public pages: articles, category lists, search, comments, polls, guestbook, links and the small pages.
-import hashlib, html, re, uuid
+import hashlib, html, os, re, uuid
 import xml.etree.ElementTree as ET
 from datetime import datetime, timedelta
 from urllib.parse import quote, urlencode
 import pytest
-from conftest import db, member_login, post, url
-
-
-@pytest.fixture
-def s(s):
-    """The pages are gb2312 (their meta tags), while the Content-Type header names no charset."""
-    s.hooks["response"].append(lambda r, *a, **k: setattr(r, "encoding", "gb2312"))
-    return s
+from conftest import SITE, db, member_login, post, url
 
 
 def tag():
     return uuid.uuid4().hex[:8]
 
 
+made = []  # the categories this module made: each category makes the site's category tree slower to build
+
+
 def category(name, **cols):
     names = ["ClassName", "Parentid", "Depth"] + list(cols)
     db("Insert Into aClass (%s) Values (%s)" % (",".join(names), ",".join("?" * len(names))), name, 0, 0, *cols.values())
-    return db("Select Classid From aClass Where ClassName=?", name)[0][0]
+    made.append(db("Select Classid From aClass Where ClassName=?", name)[0][0])
+    return made[-1]
+
+
+@pytest.fixture(scope="module", autouse=True)
+def remove_categories():
+    yield
+    ids = ",".join(map(str, made)) or "0"
+    db("Delete From Remark Where Articleid In (Select Articleid From Article Where Classid In (%s))" % ids)
+    db("Delete From Article Where Classid In (%s)" % ids)
+    db("Delete From aClass Where Classid In (%s)" % ids)
+
+
+@pytest.fixture(scope="module")
+def cid():
+    """A category for the tests that need any one."""
+    return category("类" + tag())
 
 
 def article(cid, title, content="页<caption>正文", **cols):
@@ -53,9 +65,9 @@ def member(s):
     return name
 
 
-def test_article_pages_read_and_hits_counted(s):
+def test_article_pages_read_and_hits_counted(s, cid):
     t = tag()
-    aid = article(category("类" + t), "文" + t, "第一页" + t + "<caption>甲正文<page>第二页" + t + "<caption>乙正文")
+    aid = article(cid, "文" + t, "第一页" + t + "<caption>甲正文<page>第二页" + t + "<caption>乙正文")
     r = s.get(url("shownews.aspx?id=%d" % aid))
     assert "第一页" + t in r.text and "甲正文" in r.text and "乙正文" not in r.text
     r = s.get(page_link(r, "shownews", aid, 2))
@@ -79,16 +91,16 @@ def test_category_list_paged(s):
     assert "列%s-01" % t in r.text and "列%s-00" % t in r.text and "列%s-02" % t not in r.text
 
 
-def test_search_hit_highlighted(s):
+def test_search_hit_highlighted(s, cid):
     t = tag()
-    article(category("搜" + t), "关于搜索%s的新闻" % t)
+    article(cid, "关于搜索%s的新闻" % t)
     r = s.get(url("search.aspx?keyword=%s&where=title&id=0" % quote("搜索" + t, encoding="gb2312")))
     assert '<span class="highlight">搜索%s</span>' % t in r.text and "共搜索到新闻" in r.text
 
 
-def test_comment_posted_and_listed_on_page_2(s):
+def test_comment_posted_and_listed_on_page_2(s, cid):
     name, t = member(s), tag()
-    aid = article(category("评" + t), "评" + t, ReMark=-1)
+    aid = article(cid, "评" + t, ReMark=-1)
     r = s.get(url("remark.aspx?id=%d" % aid))
     assert 'name="body"' in r.text
     r = send(s, "remark.aspx", {"id": aid, "body": "首条评论" + t, "face": ""})
@@ -101,9 +113,9 @@ def test_comment_posted_and_listed_on_page_2(s):
     assert "首条评论" + t in r.text and "第 1 楼" in r.text
 
 
-def test_empty_comment_is_not_posted(s):
+def test_empty_comment_is_not_posted(s, cid):
     member(s)
-    aid = article(category("空" + tag()), "空评" + tag(), ReMark=-1)
+    aid = article(cid, "空评" + tag(), ReMark=-1)
     r = send(s, "remark.aspx", {"id": aid, "body": "  ", "face": ""})
     assert r.url == url("remark.aspx?id=%d" % aid)
     assert db("Select Count(*) From Remark Where Articleid=?", aid)[0][0] == 0
@@ -178,11 +190,14 @@ def test_bulletin_shown(s):
     assert "公告" + t in r.text and "公告正文" + t in r.text
 
 
-def test_hot_lists_top_category_articles(s, admin):
+def test_hot_lists_top_category_articles(s, cid, request):
     t = tag()
-    article(category("热" + t), "热文" + t, Hits=5)
-    post(admin, "admin/admin_maintain.aspx", button="UpdateCacheBtn")  # the category tree is read at start
-    assert "热文" + t in s.get(url("hot.aspx")).text
+    article(cid, "热文" + t, Hits=5)
+    r = s.get(url("hot.aspx"))
+    if "热文" + t not in r.text:  # the page lists nothing while the category tree read at start is empty
+        post(request.getfixturevalue("admin"), "admin/admin_maintain.aspx", button="UpdateCacheBtn")
+        r = s.get(url("hot.aspx"))
+    assert "热文" + t in r.text
 
 
 def test_picture_lists_image_news(s):
@@ -192,18 +207,19 @@ def test_picture_lists_image_news(s):
     assert "图文" + t in r.text and 'src="UpLoad/x.gif"' in r.text
 
 
-def test_topic_lists_its_articles(s):
+def test_topic_lists_its_articles(s, cid):
     t = tag()
     db("Insert Into aTopic (Topic) Values (?)", "专题" + t)
     tid = db("Select Topicid From aTopic Where Topic=?", "专题" + t)[0][0]
-    article(category("题" + t), "专文" + t, Topicid=tid)
+    article(cid, "专文" + t, Topicid=tid)
     r = s.get(url("topic.aspx"))
     assert "专题" + t in r.text and "专文" + t in r.text
 
 
 def test_site_map_about_and_error_pages(s):
-    assert "网站地图" in s.get(url("navigatemap.aspx")).text
-    assert "关于我们" in s.get(url("aboutus.aspx")).text
+    assert re.search(r"<title>[^<]*网站地图", s.get(url("navigatemap.aspx")).text)
+    about = ET.parse(os.path.join(SITE, "Config", "About.xml")).findtext("About")
+    assert about in s.get(url("aboutus.aspx")).text
     assert "未登录用户无法使用此服务" in s.get(url("error.aspx?error=logout")).text
 
 
