@@ -10,7 +10,7 @@
 	<tr class="tdbg"><td align="right">网站Logo：</td><td><asp:TextBox ID="LogoTxt" runat="server" Width="300" /></td></tr>
 	<tr class="tdbg"><td align="right">网站横幅：</td><td><asp:TextBox ID="BannerTxt" runat="server" Width="300" /></td></tr>
 	<tr class="tdbg"><td align="right">网站样式表：</td><td><asp:TextBox ID="StyleTxt" runat="server" Width="300" />
-		<asp:CheckBox ID="AdvancedStyleChk" runat="server" Text="按星期使用不同样式" /></td></tr>
+		<asp:CheckBox ID="AdvancedStyleChk" runat="server" Text="按星期使用不同样式" /> <a href="javascript:ShowDialog('../Utility/StyleConfig.aspx',450,330)">按星期设置</a></td></tr>
 	<tr class="tdbg"><td align="right">功能选项：</td><td>
 		<asp:CheckBox ID="RewriterChk" runat="server" Text="是否启用地址重写" /><br />
 		<asp:CheckBox ID="CreateHtmlChk" runat="server" Text="是否启用动态生成HTML" /><br />
