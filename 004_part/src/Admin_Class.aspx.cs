@@ -206,6 +206,7 @@ public partial class Admin_Admin_Class : System.Web.UI.Page
         Command.ExecuteNonQuery();
         Connection.Dispose();
         Command.Dispose();
+        new WebSiteInfo().SiteNavTreeInit();
         Response.Redirect("admin_class.aspx");
     }
     protected void UpdateHtmlBtn_Click(object sender, EventArgs e)

@@ -77,6 +77,30 @@ def test_delete_category_with_its_children_and_articles(admin):
     assert "删子" + u not in get(admin, "navigatemap.aspx").text
 
 
+def test_edit_category_moves_it_under_a_parent(admin):
+    u = uid()
+    pid, cid = add_class(admin, "父" + u), add_class(admin, "移" + u)
+    post(admin, None, {"ClassNameTxt": "改" + u, "ClassDrop": str(pid)}, "ClassEditBtn",
+         page=get(admin, "admin/admin_classedit.aspx?id=%d" % cid))
+    assert db("select ClassName, Parentid, Depth from aClass where Classid=?", cid) == [("改" + u, pid, 1)]
+    with open(os.path.join(SITE, "Config", "Web.sitemap"), encoding="utf-8") as f:
+        assert re.search(r'<siteMapNode id="%d"[^>]*>\s*<siteMapNode id="%d"' % (pid, cid), f.read())
+
+
+def test_unknown_category_goes_to_the_error_page(admin):
+    assert get(admin, "admin/admin_classedit.aspx?id=999999").url.endswith("admin/admin_error.aspx?error=dataload")
+
+
+def test_order_down_swaps_a_category_with_the_next(admin):
+    u = uid()
+    pid = add_class(admin, "序" + u)
+    a, b = add_class(admin, "前" + u, pid), add_class(admin, "后" + u, pid)
+    r = get(admin, "admin/admin_class.aspx")
+    target = re.search(r"__doPostBack\((?:'|&#39;)([^'&]+OrderDownBtn)", row(r.text, "前" + u)).group(1)
+    post(admin, None, {"__EVENTTARGET": target}, page=r)
+    assert db("select Classid, Orderid, LastNode from aClass where Parentid=? order by Orderid", pid) == [(b, 1, 0), (a, 2, -1)]
+
+
 def test_write_two_page_article(admin):
     u = uid()
     cid = add_class(admin, "子" + u, add_class(admin, "类" + u))
@@ -140,14 +164,15 @@ def test_list_pages_keep_the_category(admin, page, table):
 
 def test_keyword_add_and_edit(admin):
     u = uid()
-    aid = add_article(add_class(admin, "词" + u), "关键字" + u, "页<caption>说到词%s了" % u)
+    aid = add_article(add_class(admin, "词" + u), "关键字" + u, "页<caption>说到词%s新了" % u)
     post(admin, "admin/admin_keyadd.aspx", {"KeyNameTxt": "词" + u, "KeyUrlTxt": "http://a.example/" + u,
                                             "KeyAltTxt": "提示"}, "KeyAddBtn")
     [(kid,)] = db("select Keyid from aKey where KeyName=?", "词" + u)
     assert '<a href="http://a.example/%s" title="提示"' % u in get(admin, "shownews.aspx?id=%d" % aid).text
-    post(admin, None, {"KeyUrlTxt": "http://b.example/" + u}, "KeyEditBtn", page=get(admin, "admin/admin_keyedit.aspx?id=%d" % kid))
-    assert db("select KeyName, KeyUrl, KeyAlt from aKey where Keyid=?", kid) == [("词" + u, "http://b.example/" + u, "提示")]
-    assert '<a href="http://b.example/%s"' % u in get(admin, "shownews.aspx?id=%d" % aid).text
+    post(admin, None, {"KeyNameTxt": "词%s新" % u, "KeyUrlTxt": "http://b.example/?a=1&b=" + u}, "KeyEditBtn",
+         page=get(admin, "admin/admin_keyedit.aspx?id=%d" % kid))
+    assert db("select KeyName, KeyUrl, KeyAlt from aKey where Keyid=?", kid) == [("词%s新" % u, "http://b.example/?a=1&b=" + u, "提示")]
+    assert '<a href="http://b.example/?a=1&b=%s"' % u in get(admin, "shownews.aspx?id=%d" % aid).text
 
 
 def test_delete_comment(admin):
