@@ -19,7 +19,7 @@ stop() {
 
 start() {
 	stop
-	mkdir -p "$RUN"
+	mkdir -p "$RUN" "$SITE/UpLoad"
 	if [ ! -f "$SITE/App_Data/news.db" ]; then
 		sqlite3 "$SITE/App_Data/news.db" < "$SITE/App_Data/schema.sql" || exit 1
 	fi

@@ -46,7 +46,6 @@ def test_first_visit_agrees_then_home_shows_the_database():
         r = post(s, "Utility/FirstRun.aspx", button="AgreeBtn", page=r)
         assert r.url == url("index.aspx")
         assert 'FirstRun value="false"' in reginfo()
-        r.encoding = "gb2312"  # as the page's meta tag says; the header names no charset
         assert cls in r.text and title in r.text and bulletin in r.text
     finally:
         reginfo("false")
@@ -55,9 +54,12 @@ def test_first_visit_agrees_then_home_shows_the_database():
 def test_wrong_activation_code_is_refused(s):
     code = "0" * 32
     r = post(s, "Utility/ProductReg.aspx", {"ActivationTxt": code}, "ActivationBtn")
-    r.encoding = "gb2312"
     assert "感谢您激活本产品" in r.text and code in reginfo()
     r = s.get(url("Utility/ProductReg.aspx"))
-    r.encoding = "gb2312"
     assert "激活码无效" in r.text and code not in reginfo()
     assert re.search(r'id="CopyTxt"[^>]*>[0-9A-F]{64,}</textarea>', r.text)
+
+
+def test_version_dialog_shows_version_and_copyright(s):
+    r = s.get(url("Utility/Imprint.aspx"))
+    assert re.search(r"版本号：\d+\.\d+\.\d+\.\d+", r.text) and "Copyright (C)" in r.text
