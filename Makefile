@@ -57,7 +57,7 @@ build/UnitTests.dll: $(wildcard tests/unit/*.cs) $(LIBS)
 	$(MCS) -out:$@ $(FX) -pkg:nunit -r:Mono.Data.Sqlite $(IN)
 
 test: all
-	MONO_PATH=$(BIN) nunit-console build/UnitTests.dll -nologo -noshadow
+	MONO_PATH=$(BIN) nunit-console build/UnitTests.dll -nologo -noshadow -noresult
 	/usr/bin/python3 -m pytest -q tests/web
 
 clean:
