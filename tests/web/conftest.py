@@ -1,5 +1,5 @@
 # Web tests: run against the site started by ./site.sh start (SITE_URL, default http://127.0.0.1:8080/).
-import hashlib, os, re, sqlite3, urllib.parse
+import hashlib, os, re, sqlite3, urllib.parse, uuid
 from html.parser import HTMLParser
 import pytest, requests
 
@@ -13,6 +13,27 @@ ADMIN, ADMIN_PASS = "admin", "admin888"
 
 def url(path):
     return urllib.parse.urljoin(BASE, path)
+
+
+def tag():
+    """A unique suffix for the names a test makes: the tests share one database and run repeatedly."""
+    return uuid.uuid4().hex[:8]
+
+
+def row(html, text):
+    """The grid row (<tr>...</tr>) that shows text."""
+    return next(r for r in re.findall(r"<tr[^>]*>.*?</tr>", html, re.S) if text in r)
+
+
+def control(html, text, name):
+    """The form name of the control `name` in the grid row that shows `text`."""
+    return re.search(r'(?:name|href)="[^"]*?(\w+\$\w+\$%s)' % name, row(html, text)).group(1)
+
+
+def click(s, path, text, name):
+    """Clicks the link button `name` in the grid row showing `text`, as its __doPostBack link does."""
+    page = s.get(url(path))
+    return post(s, path, {"__EVENTTARGET": control(page.text, text, name), "__EVENTARGUMENT": ""}, page=page)
 
 
 def db(sql, *args):

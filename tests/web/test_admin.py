@@ -1,7 +1,7 @@
 # The admin pages: sign-in, the frame, settings, maintenance, statistics, logs, files, members and groups.
-import hashlib, itertools, os, re, uuid
+import hashlib, itertools, os, re
 import pytest, requests
-from conftest import SITE, ADMIN, ADMIN_PASS, db, member_login, post, url
+from conftest import SITE, ADMIN, ADMIN_PASS, click, control, db, member_login, post, tag, url
 
 CONFIG = os.path.join(SITE, "Config")
 
@@ -23,16 +23,8 @@ def last_log(like):
     return db("Select LogContent From Logs Where LogContent Like ? Order By Logid Desc Limit 1", like)[0][0]
 
 
-def control(html, text, name):
-    """The form name of the control `name` in the grid row that shows `text`."""
-    row = next(r for r in re.findall(r"<tr.*?</tr>", html, re.S) if text in r)
-    return re.search(r'(?:name|href)="[^"]*?(\w+\$\w+\$%s)' % name, row).group(1)
 
 
-def click(s, path, text, name):
-    """Clicks the link button `name` in the row showing `text` of a grid page."""
-    page = s.get(url(path))
-    return post(s, path, {"__EVENTTARGET": control(page.text, text, name), "__EVENTARGUMENT": ""}, page=page)
 
 
 def add_member(admin, name, group="0", password="pass1234"):
@@ -93,7 +85,7 @@ def test_sign_out(admin):
 def test_settings_change_takes_effect(admin):
     names = ["AppConfig.config", "Ad.xml", "About.xml"]
     saved = {n: open(os.path.join(CONFIG, n), "rb").read() for n in names}
-    about = "<p>关于 %s</p>" % uuid.uuid4().hex[:8]
+    about = "<p>关于 %s</p>" % tag()
     try:
         post(admin, "admin/admin_config.aspx", {"StatisticChk": None, "AboutTxt": about}, "ConfigBtn")
         assert 'Statistic value="False"' in open(os.path.join(CONFIG, "AppConfig.config"), encoding="utf-8").read()
@@ -108,7 +100,7 @@ def test_settings_change_takes_effect(admin):
 
 
 def test_closed_site_shows_its_message_until_reopened(admin, s):
-    message, state = "维护中 %s" % uuid.uuid4().hex[:8], os.path.join(CONFIG, "State.xml")
+    message, state = "维护中 %s" % tag(), os.path.join(CONFIG, "State.xml")
     saved = open(state, "rb").read()
     try:
         post(admin, "admin/admin_maintain.aspx", {"MessageTxt": message}, "CloseBtn")
@@ -150,7 +142,7 @@ class _From(requests.adapters.HTTPAdapter):
 
 
 def test_visit_from_another_address_is_counted(admin):
-    other, local = uuid.uuid4().hex[:8], uuid.uuid4().hex[:8]
+    other, local = tag(), tag()
     visitor = requests.Session()
     visitor.mount("http://", _From())
     visitor.get(url("admin/admin_error.aspx?visit=" + other))
@@ -164,7 +156,7 @@ def test_visit_from_another_address_is_counted(admin):
 
 
 def test_old_log_entries_are_deleted(admin):
-    old, new = "旧日志" + uuid.uuid4().hex[:8], "新日志" + uuid.uuid4().hex[:8]
+    old, new = "旧日志" + tag(), "新日志" + tag()
     db("Insert Into Logs (MemberName,LogContent,ExecuteTime) Values ('admin',?,datetime('now','localtime','-3 days'))", old)
     db("Insert Into Logs (MemberName,LogContent) Values ('admin',?)", new)
     page = admin.get(url("admin/admin_logs.aspx"))
@@ -174,7 +166,7 @@ def test_old_log_entries_are_deleted(admin):
 
 
 def test_uploaded_file_is_deleted(admin):
-    name = "test%s.txt" % uuid.uuid4().hex[:8]
+    name = "test%s.txt" % tag()
     path = os.path.join(SITE, "UpLoad", name)
     open(path, "w").write("x")
     try:
@@ -187,7 +179,7 @@ def test_uploaded_file_is_deleted(admin):
 
 
 def test_member_added_to_a_group_and_edited_as_ordinary(admin):
-    name, group = "m" + uuid.uuid4().hex[:8], "g" + uuid.uuid4().hex[:8]
+    name, group = "m" + tag(), "g" + tag()
     gid = add_group(admin, group, Article=1)
     try:
         mid, added_to = add_member(admin, name, str(gid))
@@ -205,7 +197,7 @@ def test_member_added_to_a_group_and_edited_as_ordinary(admin):
 
 
 def test_member_found_locked_and_deleted(admin):
-    name = "m" + uuid.uuid4().hex[:8]
+    name = "m" + tag()
     mid = add_member(admin, name)[0]
     try:
         assert name in admin.get(url("admin/admin_member.aspx?who=" + name)).text
@@ -220,7 +212,7 @@ def test_member_found_locked_and_deleted(admin):
 
 
 def test_group_right_removed_refuses_its_member(admin):
-    name, group = "m" + uuid.uuid4().hex[:8], "g" + uuid.uuid4().hex[:8]
+    name, group = "m" + tag(), "g" + tag()
     gid = add_group(admin, group, Member=1)
     try:
         add_member(admin, name, str(gid))
@@ -237,7 +229,7 @@ def test_group_right_removed_refuses_its_member(admin):
 
 
 def test_deleted_group_leaves_its_members_ordinary(admin):
-    name, group = "m" + uuid.uuid4().hex[:8], "g" + uuid.uuid4().hex[:8]
+    name, group = "m" + tag(), "g" + tag()
     gid = add_group(admin, group, Bulletin=1)
     try:
         mid = add_member(admin, name, str(gid))[0]

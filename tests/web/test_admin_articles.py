@@ -1,11 +1,9 @@
 # Admin: articles, review, keywords, comments, categories and topics (issue 8), signed in as the administrator.
-import os, re, uuid
+import os, re
 import pytest
-from conftest import url, db, fields, post, SITE
+from conftest import url, db, fields, post, row, tag, SITE
 
 
-def uid():
-    return uuid.uuid4().hex[:8]
 
 
 def js_escape(s):
@@ -21,9 +19,6 @@ def get(s, path):
     return r
 
 
-def row(html, marker):
-    """The grid row that holds marker."""
-    return next(r for r in re.findall(r"<tr[^>]*>.*?</tr>", html, re.S) if marker in r)
 
 
 def box(html, marker):
@@ -54,7 +49,7 @@ def delete_topic(admin, name):
 
 
 def test_category_and_child_in_site_map(admin):
-    parent, child = "类" + uid(), "子" + uid()
+    parent, child = "类" + tag(), "子" + tag()
     pid = add_class(admin, parent)
     cid = add_class(admin, child, pid)
     assert db("select Parentid, Depth from aClass where Classid=?", cid) == [(pid, 1)]
@@ -65,7 +60,7 @@ def test_category_and_child_in_site_map(admin):
 
 
 def test_delete_category_with_its_children_and_articles(admin):
-    u = uid()
+    u = tag()
     pid = add_class(admin, "删" + u)
     cid = add_class(admin, "删子" + u, pid)
     aid = add_article(cid, "删文" + u)
@@ -78,7 +73,7 @@ def test_delete_category_with_its_children_and_articles(admin):
 
 
 def test_edit_category_moves_it_under_a_parent(admin):
-    u = uid()
+    u = tag()
     pid, cid = add_class(admin, "父" + u), add_class(admin, "移" + u)
     post(admin, None, {"ClassNameTxt": "改" + u, "ClassDrop": str(pid)}, "ClassEditBtn",
          page=get(admin, "admin/admin_classedit.aspx?id=%d" % cid))
@@ -92,7 +87,7 @@ def test_unknown_category_goes_to_the_error_page(admin):
 
 
 def test_order_down_swaps_a_category_with_the_next(admin):
-    u = uid()
+    u = tag()
     pid = add_class(admin, "序" + u)
     a, b = add_class(admin, "前" + u, pid), add_class(admin, "后" + u, pid)
     r = get(admin, "admin/admin_class.aspx")
@@ -102,7 +97,7 @@ def test_order_down_swaps_a_category_with_the_next(admin):
 
 
 def test_write_two_page_article(admin):
-    u = uid()
+    u = tag()
     cid = add_class(admin, "子" + u, add_class(admin, "类" + u))
     r = get(admin, "admin/admin_articleadd.aspx")
     # 添加分页: the first page goes to the member's staging row through a client callback
@@ -119,7 +114,7 @@ def test_write_two_page_article(admin):
 
 
 def test_edit_article_title(admin):
-    u = uid()
+    u = tag()
     cid = add_class(admin, "编" + u)
     aid = add_article(cid, "旧题" + u, "一<caption>A<page>二<caption>B")
     r = get(admin, "admin/admin_articleedit.aspx?id=%d&nc=true" % aid)
@@ -130,7 +125,7 @@ def test_edit_article_title(admin):
 
 
 def test_approve_submission(admin):
-    u = uid()
+    u = tag()
     add_article(1, "投稿" + u, table="Article_nc")
     r = get(admin, "admin/admin_articlechk.aspx")
     post(admin, None, {box(r.text, "投稿" + u): "on"}, "CheckBtn", page=r)
@@ -139,7 +134,7 @@ def test_approve_submission(admin):
 
 
 def test_move_articles_between_categories(admin):
-    u = uid()
+    u = tag()
     a, b = add_class(admin, "甲" + u), add_class(admin, "乙" + u)
     one, two = add_article(a, "一" + u), add_article(a, "二" + u)
     post(admin, "admin/admin_articlemove.aspx", {"OldClassDrop": str(a), "NewClassDrop": str(b)}, "MoveBtn")
@@ -152,7 +147,7 @@ def test_move_articles_between_categories(admin):
 
 @pytest.mark.parametrize("page, table", [("admin_article.aspx", "Article"), ("admin_articlechk.aspx", "Article_nc")])
 def test_list_pages_keep_the_category(admin, page, table):
-    u = uid()
+    u = tag()
     cid = add_class(admin, "页" + u)
     for i in range(21):
         add_article(cid, "第%02d篇%s" % (i, u), table=table)
@@ -163,7 +158,7 @@ def test_list_pages_keep_the_category(admin, page, table):
 
 
 def test_keyword_add_and_edit(admin):
-    u = uid()
+    u = tag()
     aid = add_article(add_class(admin, "词" + u), "关键字" + u, "页<caption>说到词%s新了" % u)
     post(admin, "admin/admin_keyadd.aspx", {"KeyNameTxt": "词" + u, "KeyUrlTxt": "http://a.example/" + u,
                                             "KeyAltTxt": "提示"}, "KeyAddBtn")
@@ -176,7 +171,7 @@ def test_keyword_add_and_edit(admin):
 
 
 def test_delete_comment(admin):
-    body = "评论" + uid()
+    body = "评论" + tag()
     db("insert into Remark (Articleid,MemberName,RemarkBody,Face,MemberIP) values (1,'admin',?,'','127.0.0.1')", body)
     r = get(admin, "admin/admin_remark.aspx")
     post(admin, None, {box(r.text, body): "on"}, "DeleteBtn", page=r)
@@ -184,7 +179,7 @@ def test_delete_comment(admin):
 
 
 def test_topic_add_rename_delete(admin):
-    name = "专题" + uid()
+    name = "专题" + tag()
     tid = add_topic(admin, name)
     post(admin, "admin/admin_topicedit.aspx?id=%d" % tid, {"TopicTxt": name + "改"}, "TopicEditBtn")
     assert db("select Topic from aTopic where Topicid=?", tid) == [(name + "改",)]
@@ -193,7 +188,7 @@ def test_topic_add_rename_delete(admin):
 
 
 def test_article_of_a_deleted_topic_still_opens(admin):
-    u = uid()
+    u = tag()
     tid = add_topic(admin, "专题" + u)
     aid = add_article(add_class(admin, "题" + u), "专题文" + u, topic=tid)
     delete_topic(admin, "专题" + u)

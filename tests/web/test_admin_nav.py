@@ -1,15 +1,10 @@
 # Admin pages of issue 9: navigation menu, bulletins, polls, links and the guestbook, seen on the public site.
-import re, uuid
-from conftest import db, post, url
+import re
+from conftest import click, db, post, row, tag, url
 
 
-def tag():
-    return uuid.uuid4().hex[:8]
 
 
-def row(html, text):
-    """The grid row (<tr>...</tr>) that shows text."""
-    return next(r for r in html.split("<tr")[1:] if text in r)
 
 
 def check(s, path, text, button):
@@ -19,11 +14,6 @@ def check(s, path, text, button):
     return post(s, path, {box: "on"}, button, page=page)
 
 
-def command(s, path, text, name):
-    """Clicks the grid row's link button (a __doPostBack link) whose id ends with name."""
-    page = s.get(url(path))
-    target = re.search(r"__doPostBack\(&#39;([^&]+\$%s)&#39;" % name, row(page.text, text)).group(1)
-    return post(s, path, {"__EVENTTARGET": target, "__EVENTARGUMENT": ""}, page=page)
 
 
 def add_menu(s, name, parent="0"):
@@ -42,7 +32,7 @@ def test_menu_item_in_public_menu_and_deleted_with_its_children(admin):
     menu = admin.get(url("links.aspx")).text
     assert "showmenu(event,%s,1,false)" % top_id in menu and ">%s</a>" % top in menu
     assert re.search(r"linkset\[%s\]\[0\] = .*>%s</a>" % (top_id, sub), menu)
-    command(admin, "admin/admin_navmenu.aspx", ">%s</a>" % top, "DeleteBtn")
+    click(admin, "admin/admin_navmenu.aspx", ">%s</a>" % top, "DeleteBtn")
     assert db("Select Menuid From PopMenu Where MenuName In (?,?)", top, sub) == []
 
 
@@ -50,9 +40,9 @@ def test_menu_order_up(admin):
     top = "序" + tag()
     top_id = add_menu(admin, top)
     a, b = add_menu(admin, "甲" + tag(), top_id), add_menu(admin, "乙" + tag(), top_id)
-    command(admin, "admin/admin_navmenu.aspx", "admin_navmenuedit.aspx?id=%s\"" % b, "OrderUpBtn")
+    click(admin, "admin/admin_navmenu.aspx", "admin_navmenuedit.aspx?id=%s\"" % b, "OrderUpBtn")
     assert db("Select Menuid,Orderid From PopMenu Where Parentid=? Order By Orderid", top_id) == [(int(b), 1), (int(a), 2)]
-    command(admin, "admin/admin_navmenu.aspx", ">%s</a>" % top, "DeleteBtn")
+    click(admin, "admin/admin_navmenu.aspx", ">%s</a>" % top, "DeleteBtn")
 
 
 def add_bulletin(s, title, end):

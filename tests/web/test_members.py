@@ -1,6 +1,6 @@
 # The member pages: registration, sign-in, profile, lost password, member news, upload, mail and the captcha.
-import base64, email, hashlib, itertools, os, re, struct, uuid, zlib
-from conftest import MAIL_LOG, SITE, db, fields, member_login, post, url
+import base64, email, hashlib, itertools, os, re, struct, zlib
+from conftest import MAIL_LOG, SITE, db, fields, member_login, post, tag, url
 
 # A white 48x48 JPEG.
 PHOTO = base64.b64decode(
@@ -14,8 +14,6 @@ PHOTO = base64.b64decode(
     "2Nna4uPk5ebn6Onq8vP09fb3+Pn6/9oADAMBAAIRAxEAPwD3+iiigAooooAKKKKACiiigAooooAKKKKACiiigAooooAKKKKAP//Z")
 
 
-def tag():
-    return uuid.uuid4().hex[:8]
 
 
 def register(s, name=None, email=None):

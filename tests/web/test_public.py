@@ -1,14 +1,12 @@
 # The public pages: articles, category lists, search, comments, polls, guestbook, links and the small pages.
-import hashlib, html, os, re, uuid
+import hashlib, html, os, re
 import xml.etree.ElementTree as ET
 from datetime import datetime, timedelta
 from urllib.parse import quote, urlencode
 import pytest
-from conftest import SITE, db, member_login, post, url
+from conftest import SITE, db, member_login, post, tag, url
 
 
-def tag():
-    return uuid.uuid4().hex[:8]
 
 
 made = []  # the categories this module made: each category makes the site's category tree slower to build
