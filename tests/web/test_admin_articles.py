@@ -13,10 +13,7 @@ def js_escape(s):
 
 
 def get(s, path):
-    """A page as the browser reads it: gb2312, as its meta tag says."""
-    r = s.get(url(path))
-    r.encoding = "gb2312"
-    return r
+    return s.get(url(path))
 
 
 
