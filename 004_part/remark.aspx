@@ -13,7 +13,7 @@
                 <td class="tdbg">
                     第 <%# Layer-- %> 楼 &nbsp;<b><%# Eval("MemberName") %></b> <%# Server.HtmlEncode(Convert.ToString(Eval("Face"))) %>
                     <span class="time"><%# Eval("AddTime") %></span><br />
-                    <%# Eval("RemarkBody") %>
+                    <%# Convert.ToString(Eval("RemarkBody")).Replace("\n", "<br />") %>
                 </td>
             </tr>
         </ItemTemplate>

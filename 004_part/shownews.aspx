@@ -43,7 +43,7 @@
             <div class="tdbg">
                 <b><%# Eval("MemberName") %></b> <%# Server.HtmlEncode(Convert.ToString(Eval("Face"))) %>
                 <span class="time"><%# Eval("AddTime") %></span><br />
-                <%# Format((string)Eval("RemarkBody"), 100) %>
+                <%# Format((string)Eval("RemarkBody"), 100).Replace("\n", "<br />") %>
             </div>
         </ItemTemplate>
         <FooterTemplate></td></tr></FooterTemplate>

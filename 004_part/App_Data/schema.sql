@@ -96,5 +96,14 @@ INSERT INTO Groups (Groupid, GroupName, MemberNum, Article, Bulletin, Class, Mem
 INSERT INTO Member (Memberid, MemberName, MemberPass, Groupid, Email, Question, Answer, Job, Edu)
   VALUES (1, 'admin', '7FEF6171469E80D32C0559F88B377245', 1, 'admin@localhost', '管理员', 'admin', '其他', '其他');
 
--- The navigation control needs at least one top-level menu.
+-- The navigation control needs at least one top-level menu; the others link the public pages nothing else reaches.
 INSERT INTO PopMenu (MenuName, Parentid, Orderid, MenuUrl, Target) VALUES ('首页', 0, 1, 'index.aspx', 0);
+INSERT INTO PopMenu (MenuName, Parentid, Orderid, MenuUrl, Target) VALUES ('新闻搜索', 0, 2, 'search.aspx', 0);
+INSERT INTO PopMenu (MenuName, Parentid, Orderid, MenuUrl, Target) VALUES ('热点新闻', 0, 3, 'hot.aspx', 0);
+INSERT INTO PopMenu (MenuName, Parentid, Orderid, MenuUrl, Target) VALUES ('图片新闻', 0, 4, 'picture.aspx', 0);
+INSERT INTO PopMenu (MenuName, Parentid, Orderid, MenuUrl, Target) VALUES ('新闻专题', 0, 5, 'topic.aspx', 0);
+INSERT INTO PopMenu (MenuName, Parentid, Orderid, MenuUrl, Target) VALUES ('网站地图', 0, 6, 'navigatemap.aspx', 0);
+INSERT INTO PopMenu (MenuName, Parentid, Orderid, MenuUrl, Target) VALUES ('网站调查', 0, 7, 'polls.aspx', 0);
+INSERT INTO PopMenu (MenuName, Parentid, Orderid, MenuUrl, Target) VALUES ('意见反馈', 0, 8, 'message.aspx', 0);
+INSERT INTO PopMenu (MenuName, Parentid, Orderid, MenuUrl, Target) VALUES ('网站简介', 0, 9, 'aboutus.aspx', 0);
+INSERT INTO PopMenu (MenuName, Parentid, Orderid, MenuUrl, Target) VALUES ('RSS订阅', 0, 10, 'Utility/Rss.aspx', 0);

@@ -15,7 +15,11 @@
 	</tr>
 	<tr class="tdbg">
 		<td align="right">截止日期：</td>
-		<td><asp:TextBox ID="EndDateTxt" runat="server" Columns="12" /> （原截止日期：<%= EndDate %>）</td>
+		<td>
+			<asp:TextBox ID="EndDateTxt" runat="server" Columns="12" /> （原截止日期：<%= EndDate %>）
+			<asp:RequiredFieldValidator ID="EndDateValR" runat="server" ControlToValidate="EndDateTxt" Display="Dynamic" ErrorMessage="请输入截止日期" />
+			<asp:CompareValidator ID="EndDateValC" runat="server" ControlToValidate="EndDateTxt" Operator="DataTypeCheck" Type="Date" Display="Dynamic" ErrorMessage="日期格式不正确" />
+		</td>
 	</tr>
 	<tr class="tdbg">
 		<td align="right">公告内容：</td>

@@ -85,7 +85,7 @@ protected string UrlParameter;
 		HeaderTextInfo.Initialization();
 		HeaderTextInfo.GetAdminHeader(this,"\t<script language=\"javascript\" src=\"../JScript/CheckAll.js\" type=\"text/javascript\"></script>\r\n");
 
-		CheckBtn.OnClientClick = "return confirm('本次操作将被记录，确实要删除吗？')";
+		CheckBtn.OnClientClick = "return confirm('本次操作将被记录，确实要审核通过吗？')";
 		DeleteBtn.OnClientClick = "return confirm('执行后不可还原，确实要删除吗？')";
 		ArticleGrid.Controls[0].EnableViewState = false;
 		DeleteBtn.EnableViewState = false;

@@ -85,7 +85,7 @@ public partial class Admin_Admin_BulletinEdit : System.Web.UI.Page
             Command = new OleDbCommand();
             Command.Connection = Connection;
             Command.CommandText = "Update aBulletin Set BulletinTitle='" + TextFormat.InString(BulletinTitleTxt.Text) + "',BulletinBody=?,EndDate=? Where Bulletinid=" + Convert.ToInt32(Request.QueryString["id"]);
-            Command.Parameters.AddWithValue("@BulletinBody", BulletinBodyTxt.InDataBaseText);
+            Command.Parameters.AddWithValue("@BulletinBody", BulletinBodyTxt.InDataBaseText.Replace("''", "'"));
             Command.Parameters.AddWithValue("@EndDate", EndDateTxt.Text);
             Connection.Open();
             Command.ExecuteNonQuery();

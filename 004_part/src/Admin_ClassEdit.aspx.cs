@@ -88,7 +88,7 @@ public partial class Admin_Admin_ClassEdit : System.Web.UI.Page
                 ShowPicChk.Checked = DataReader.GetBoolean(9);
                 ClassPicTxt.Text = DataReader.GetValue(10).ToString();
                 ClassStyleTxt.Text = DataReader.GetValue(11).ToString();
-                ClassSummaryTxt.Text = DataReader.GetValue(12).ToString();
+                ClassSummaryTxt.Text = TextFormat.OutString(DataReader.GetValue(12).ToString());
                 HeadCodeTxt.Text = DataReader.GetValue(13).ToString();
                 FootCodeTxt.Text = DataReader.GetValue(14).ToString();
                 ViewState["Pid"] = Convert.ToInt32(DataReader.GetValue(2));

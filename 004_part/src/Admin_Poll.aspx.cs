@@ -50,7 +50,7 @@ public partial class Admin_Admin_Poll : Page
         PollGrid.DataBind();
         DataSet.Dispose();
 
-        Header.Title = ApplicationInfo.ApplicationName + " - 添加投票";
+        Header.Title = ApplicationInfo.ApplicationName + " - 投票管理";
         HeaderTextInfo.Initialization();
         HeaderTextInfo.GetAdminHeader(this, "\t<script language=\"javascript\" src=\"../JScript/CheckAll.js\" type=\"text/javascript\"></script>\r\n");
         DeleteBtn.OnClientClick = "return confirm('执行后不可还原，确实要删除吗？')";

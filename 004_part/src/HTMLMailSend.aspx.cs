@@ -135,7 +135,7 @@ public class Utility_Mail : Page, System.Web.SessionState.IRequiresSessionState
 			WebSendMail.SendMail NewSender = new WebSendMail.SendMail();
 			try
 			{
-				NewSender.Send(MailFromTxt.Text, HtmlTextFormat.TextFormat.InString(MailToTxt.Text).Replace(",", ";"), "来自〖" + ApplicationInfo.ApplicationName + "〗的消息", SendText.ToString(), SmtpServer, SmtpName, SmtpPass);
+				NewSender.Send(MailFromTxt.Text, HtmlTextFormat.TextFormat.InString(MailToTxt.Text), "来自〖" + ApplicationInfo.ApplicationName + "〗的消息", SendText.ToString(), SmtpServer, SmtpName, SmtpPass);
 				Response.Cookies["SendMail"].Expires = System.DateTime.Now.AddMinutes(1);
 				Response.Cookies["SendMail"].Value = "Sended";
 				MessageBox.Show("感谢您对本站的支持，邮件已发送成功。", true);

@@ -40,12 +40,12 @@ public partial class Utility_HtmlCreator : System.Web.UI.Page
                     Req.Host = Request.Url.Authority;
                     HttpWebResponse Res = (HttpWebResponse)Req.GetResponse();
                     Stream ResStream = Res.GetResponseStream();
-                    StreamReader Read = new StreamReader(ResStream, System.Text.Encoding.Default);
+                    StreamReader Read = new StreamReader(ResStream, System.Text.Encoding.GetEncoding("gb2312"));
 
                     string Str = Read.ReadToEnd();
                     Read.Close();
 
-                    StreamWriter Write = new StreamWriter(Server.MapPath(SaveTo), false, System.Text.Encoding.Default);
+                    StreamWriter Write = new StreamWriter(Server.MapPath(SaveTo), false, System.Text.Encoding.GetEncoding("gb2312"));
                     Write.Write(Str);
                     Write.Close();
                 }
@@ -57,12 +57,12 @@ public partial class Utility_HtmlCreator : System.Web.UI.Page
                         Req.Host = Request.Url.Authority;
                         HttpWebResponse Res = (HttpWebResponse)Req.GetResponse();
                         Stream ResStream = Res.GetResponseStream();
-                        StreamReader Read = new StreamReader(ResStream, System.Text.Encoding.Default);
+                        StreamReader Read = new StreamReader(ResStream, System.Text.Encoding.GetEncoding("gb2312"));
 
                         string Str = Read.ReadToEnd();
                         Read.Close();
 
-                        StreamWriter Write = new StreamWriter(Server.MapPath(SaveTo), false, System.Text.Encoding.Default);
+                        StreamWriter Write = new StreamWriter(Server.MapPath(SaveTo), false, System.Text.Encoding.GetEncoding("gb2312"));
                         Write.Write(Str);
                         Write.Close();
                     }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using Mono.Data.Sqlite;
@@ -110,6 +111,22 @@ namespace UnitTests
             Assert.AreEqual(new int[] { 2 }, Page(data));
             Assert.AreEqual(3, data.RowsCount);
             Assert.AreEqual(2, data.PageCount);
+        }
+
+        [Test]
+        public void PinnedRowIsOnOnePageOnly()
+        {
+            AddArticles();
+            Execute("Update Article Set SortTop=? Where Articleid=3", true);
+            // NewsList.aspx.cs:100 pages on "SortTop,Articleid", newest first
+            List<int> ids = new List<int>();
+            for (int page = 1; page <= 3; page++)
+            {
+                PagedDataSet data = new PagedDataSet(ConnectionString);
+                data.DataSource("Article", "Articleid", "Articleid,Title", "Classid>0", "SortTop,Articleid", PagedDataSet.SortBy.Desc, 3, page);
+                ids.AddRange(Page(data));
+            }
+            Assert.AreEqual(new int[] { 3, 7, 6, 5, 4, 2, 1 }, ids.ToArray());
         }
 
         [Test]

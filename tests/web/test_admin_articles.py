@@ -72,9 +72,11 @@ def test_delete_category_with_its_children_and_articles(admin):
 def test_edit_category_moves_it_under_a_parent(admin):
     u = tag()
     pid, cid = add_class(admin, "父" + u), add_class(admin, "移" + u)
+    db("update aClass set ClassSummary='一行<br />二行 &amp; 更多' where Classid=?", cid)
     post(admin, None, {"ClassNameTxt": "改" + u, "ClassDrop": str(pid)}, "ClassEditBtn",
          page=get(admin, "admin/admin_classedit.aspx?id=%d" % cid))
-    assert db("select ClassName, Parentid, Depth from aClass where Classid=?", cid) == [("改" + u, pid, 1)]
+    assert db("select ClassName, Parentid, Depth, ClassSummary from aClass where Classid=?", cid) == \
+        [("改" + u, pid, 1, "一行<br />二行 &amp; 更多")]
     with open(os.path.join(SITE, "Config", "Web.sitemap"), encoding="utf-8") as f:
         assert re.search(r'<siteMapNode id="%d"[^>]*>\s*<siteMapNode id="%d"' % (pid, cid), f.read())
 

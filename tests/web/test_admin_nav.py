@@ -47,9 +47,9 @@ def test_menu_order_up(admin):
 
 def add_bulletin(s, title, end):
     r = post(s, "admin/admin_bulletinadd.aspx", {"BulletinTitleTxt": title, "EndDateTxt": end,
-             "BulletinBodyTxt": "<p>公告内容</p>"}, "BulletinAddBtn")
+             "BulletinBodyTxt": "<p>it's 公告内容</p>"}, "BulletinAddBtn")
     assert r.url == url("admin/admin_bulletin.aspx")
-    return db("Select Bulletinid,EndDate From aBulletin Where BulletinTitle=?", title)[0]
+    return (db("Select Bulletinid,EndDate From aBulletin Where BulletinTitle=?", title) or [None])[0]
 
 
 def test_bulletin_on_home_page_and_untouched_edit_keeps_end_date(admin):
@@ -57,9 +57,13 @@ def test_bulletin_on_home_page_and_untouched_edit_keeps_end_date(admin):
     bid, end = add_bulletin(admin, title, "2030-12-31")
     assert end.startswith("2030-12-31")
     assert 'href="bulletin.aspx?id=%d"' % bid in admin.get(url("index.aspx")).text
+    r = post(admin, "admin/admin_bulletinedit.aspx?id=%d" % bid, {"EndDateTxt": ""}, "BulletinEditBtn")
+    assert r.url == url("admin/admin_bulletin.aspx")
     r = post(admin, "admin/admin_bulletinedit.aspx?id=%d" % bid, button="BulletinEditBtn")
     assert r.url == url("admin/admin_bulletin.aspx")
-    assert db("Select BulletinTitle,EndDate From aBulletin Where Bulletinid=?", bid) == [(title, end)]
+    assert db("Select BulletinTitle,BulletinBody,EndDate From aBulletin Where Bulletinid=?", bid) == \
+        [(title, "<p>it's 公告内容</p>", end)]
+    assert add_bulletin(admin, "无期" + tag(), "") is None
 
 
 def test_expired_bulletin_marked_and_not_on_home_page(admin):

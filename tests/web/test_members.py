@@ -161,11 +161,11 @@ def test_recommend_by_mail(s):
     t = tag()
     db("Insert Into Article (Classid,Title,Content,Summary) Values (0,?,'页<caption>文','摘要')", "荐" + t)
     aid = db("Select Articleid From Article Where Title=?", "荐" + t)[0][0]
-    data = {"UserNameTxt": "小明", "MailFromTxt": "me@mail.test", "MailToTxt": "friend%s@localhost" % t}
+    data = {"UserNameTxt": "小明", "MailFromTxt": "me@mail.test", "MailToTxt": "friend%s@localhost,copy%s@localhost" % (t, t)}
     page = s.get(url("Utility/Mail.aspx?id=%d" % aid))
     r = post(s, page.url, data, "MailSendBtn", page=page)
     assert "邮件已发送成功" in r.text
-    body = dict(mails())["friend%s@localhost" % t]
+    body = dict(mails())["friend%s@localhost, copy%s@localhost" % (t, t)]
     assert "小明" in body and "《荐%s》" % t in body and "/shownews.aspx?id=%d" % aid in body
     r = post(s, page.url, dict(data, MailToTxt="again%s@localhost" % t), "MailSendBtn", page=page)
     assert "60秒内只能推荐一次" in r.text

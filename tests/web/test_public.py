@@ -71,6 +71,9 @@ def test_article_pages_read_and_hits_counted(s, cid):
     r = s.get(page_link(r, "shownews", aid, 2))
     assert "第二页" + t in r.text and "乙正文" in r.text
     assert db("Select Hits From Article Where Articleid=?", aid)[0][0] == 2
+    r = s.get(url("Utility/HtmlCreator.aspx?file=shownews&id=%d" % aid))
+    os.remove(os.path.join(SITE, "n%d.html" % aid))
+    assert r.url == url("n%d.html" % aid) and r.content.startswith(b"<") and ("甲正文").encode("gb2312") in r.content
 
 
 def test_unknown_article_goes_to_the_error_page(s):
@@ -101,8 +104,9 @@ def test_comment_posted_and_listed_on_page_2(s, cid):
     aid = article(cid, "评" + t, ReMark=-1)
     r = s.get(url("remark.aspx?id=%d" % aid))
     assert 'name="body"' in r.text
-    r = send(s, "remark.aspx", {"id": aid, "body": "首条评论" + t, "face": ""})
-    assert r.url == url("remark.aspx?id=%d" % aid) and "首条评论" + t in r.text
+    r = send(s, "remark.aspx", {"id": aid, "body": "首条评论" + t + "\r\n第二行", "face": ""})
+    assert r.url == url("remark.aspx?id=%d" % aid) and "首条评论%s<br />第二行" % t in r.text
+    assert "首条评论%s<br />第二行" % t in s.get(url("shownews.aspx?id=%d" % aid)).text
     for i in range(20):
         db("Insert Into Remark (Articleid,MemberName,RemarkBody) Values (?,?,?)", aid, name, "后来%02d" % i)
     r = s.get(url("remark.aspx?id=%d" % aid))

@@ -47,6 +47,7 @@ def test_first_visit_agrees_then_home_shows_the_database():
         assert r.url == url("index.aspx")
         assert 'FirstRun value="false"' in reginfo()
         assert cls in r.text and title in r.text and bulletin in r.text
+        assert 'href="search.aspx"' in r.text and 'href="Utility/Rss.aspx"' in r.text
     finally:
         reginfo("false")
 
