@@ -1,5 +1,5 @@
 # Builds the libraries, the stand-ins and the site's own assembly into 004_part/Bin/,
-# then the unit tests into build/; `make test` runs the unit tests and the web tests
+# then the unit tests and the web tests' captcha reader into build/; `make test` runs the unit tests and the web tests
 # (the web tests need the site started: ./site.sh start).
 MCS = mcs -nologo -warn:0 -debug -target:library
 # sources and the assemblies they reference, from a rule's prerequisites
@@ -20,7 +20,7 @@ SITE_SRC = AdminCheck ApplicationInfo Common DataProvider HeaderTextInfo TextCon
        MapTree.ascx NavigateList.ascx PollList.ascx WeekHitsList.ascx HTMLMailSend.aspx NewsAdd.aspx VerifyImg.aspx \
        NewsList.aspx LinkEdit.aspx MemberLostPass.aspx aboutus.aspx
 
-all: $(BIN)/NewsSite.dll build/UnitTests.dll
+all: $(BIN)/NewsSite.dll build/UnitTests.dll build/ReadCaptcha.exe
 
 $(BIN):
 	mkdir -p $(BIN) build
@@ -55,6 +55,9 @@ $(BIN)/NewsSite.dll: $(patsubst %,$(SRC)/%.cs,$(SITE_SRC)) $(LIBS)
 
 build/UnitTests.dll: $(wildcard tests/unit/*.cs) $(LIBS)
 	$(MCS) -out:$@ $(FX) -pkg:nunit -r:Mono.Data.Sqlite $(IN)
+
+build/ReadCaptcha.exe: tests/web/ReadCaptcha.cs | $(BIN)
+	mcs -nologo -r:System.Drawing -out:$@ $^
 
 test: all
 	MONO_PATH=$(BIN) nunit-console build/UnitTests.dll -nologo -noshadow -noresult

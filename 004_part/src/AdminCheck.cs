@@ -5,9 +5,13 @@ using System.Data.OleDb;
 
 public static class AdminCheck
 {
+	[ThreadStatic]
 	private static OleDbConnection Connection;
+	[ThreadStatic]
 	private static OleDbCommand Command;
+	[ThreadStatic]
 	private static OleDbDataReader DataReader;
+	[ThreadStatic]
 	public static string RedirectPage;
 
 	#region 权限检查
@@ -15,25 +19,28 @@ public static class AdminCheck
 	{
 		if ((ValidatePage.Session["Admin"] != null) && (ValidatePage.Request.Cookies["MemberName"] != null) && (ValidatePage.Request.Cookies["MemberName"] != null))
 		{
-			if (!ValidatePage.Page.IsPostBack)
+			Initialization();
+			Command.CommandText = "Select Groupid From Groups Where " + Area + "=true And Groupid=" + Convert.ToInt32(ValidatePage.Session["Admin"]);
+			bool IsAllow;
+			Connection.Open();
+			try
 			{
-				Initialization();
-				Command.CommandText = "Select Groupid From Groups Where " + Area + "=true And Groupid=" + Convert.ToInt32(ValidatePage.Session["Admin"]);
-				Connection.Open();
 				DataReader = Command.ExecuteReader();
-				bool IsAllow = DataReader.Read();
-				Connection.Close();
-				if (IsAllow)
-				{
-					return true;
-				}
-				else
-				{
-					RedirectPage = "admin_error.aspx?error=cantmanage";
-					return false;
-				}
+				IsAllow = DataReader.Read();
 			}
-			return true;
+			finally
+			{
+				Connection.Close();
+			}
+			if (IsAllow)
+			{
+				return true;
+			}
+			else
+			{
+				RedirectPage = "admin_error.aspx?error=cantmanage";
+				return false;
+			}
 		}
 		else
 		{

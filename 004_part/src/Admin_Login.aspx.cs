@@ -59,9 +59,11 @@ public partial class Admin_Admin_Login : Page
     }
     protected void LoginBtn_Click(object sender, EventArgs e)
     {       
-        if (Page.IsValid && Request.Cookies["ValiCode"] != null)
+        if (Page.IsValid && Session["ValiCode"] != null)
         {
-            if (TextFormat.EncryptPassWord(ValidateTxt.Text.ToUpper()) != Request.Cookies["ValiCode"].Value)
+            string ValiCode = (string)Session["ValiCode"];
+            Session.Remove("ValiCode");
+            if (TextFormat.EncryptPassWord(ValidateTxt.Text.ToUpper()) != ValiCode)
             {
                 MessageBox.Show("验证码错误，请重新登陆。", "admin_login.aspx");
                 return;

@@ -15,7 +15,7 @@ public class Utility_VerifyImg : System.Web.UI.Page, System.Web.SessionState.IRe
 		MemoryStream ImageStream = GetImages(60, 12, 4, "#FFFFFF");
 		ShowImage(ImageStream);
 		ImageStream.Close();
-		Response.Cookies["ValiCode"].Value = (HtmlTextFormat.TextFormat.EncryptPassWord(StrCode));
+		Session["ValiCode"] = HtmlTextFormat.TextFormat.EncryptPassWord(StrCode);
 		Response.End();
 	}
 	#endregion

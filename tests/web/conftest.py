@@ -1,5 +1,5 @@
 # Web tests: run against the site started by ./site.sh start (SITE_URL, default http://127.0.0.1:8080/).
-import hashlib, os, re, sqlite3, urllib.parse, uuid
+import os, re, sqlite3, subprocess, urllib.parse, uuid
 from html.parser import HTMLParser
 import pytest, requests
 
@@ -112,13 +112,25 @@ def member_login(s, name, password):
     return s.post(url("memberlogin.aspx"), data={"MemberNameTxt": name, "MemberPassTxt": password, "KeepLoginDrop": "0"})
 
 
+def captcha(s):
+    """The code of a new captcha image of the session, as build/ReadCaptcha.exe reads it."""
+    image = s.get(url("Utility/VerifyImg.aspx")).content
+    return subprocess.run(["mono", os.path.join(ROOT, "build", "ReadCaptcha.exe")], input=image,
+                          capture_output=True, check=True).stdout.decode().strip()
+
+
+def sign_in(s, name, password, typed=None, typed_password=None):
+    """Member sign-in, then the admin sign-in typing `typed`, or else the code of the captcha image."""
+    member_login(s, name, password)
+    page = s.get(url("admin/admin_login.aspx"))
+    code = captcha(s).lower()
+    return post(s, "admin/admin_login.aspx", {"AdminNameTxt": name, "AdminPwdTxt": typed_password or password,
+                                              "ValidateTxt": typed or code}, "LoginBtn", page=page)
+
+
 def admin_login(s):
-    """Signs in as the seeded administrator: member sign-in, then the admin sign-in with a captcha whose
-    cookie holds the hash of the code typed."""
-    member_login(s, ADMIN, ADMIN_PASS)
-    s.cookies.set("ValiCode", hashlib.md5(b"AB12").hexdigest().upper())
-    return post(s, "admin/admin_login.aspx",
-                {"AdminNameTxt": ADMIN, "AdminPwdTxt": ADMIN_PASS, "ValidateTxt": "ab12"}, "LoginBtn")
+    """Signs in as the seeded administrator."""
+    return sign_in(s, ADMIN, ADMIN_PASS)
 
 
 @pytest.fixture(scope="session")

@@ -1,22 +1,9 @@
 # The admin pages: sign-in, the frame, settings, maintenance, statistics, logs, files, members and groups.
-import hashlib, itertools, os, re
+import os, re
 import pytest, requests
-from conftest import SITE, ADMIN, ADMIN_PASS, click, control, db, member_login, post, tag, url
+from conftest import SITE, ADMIN, ADMIN_PASS, captcha, click, control, db, member_login, post, sign_in, tag, url
 
 CONFIG = os.path.join(SITE, "Config")
-
-
-def md5(text):
-    return hashlib.md5(text.encode()).hexdigest().upper()
-
-
-def sign_in(s, name, password, typed="AB12", typed_password=None, cookie=True):
-    """Member sign-in, then the admin sign-in typing `typed` for a captcha whose cookie holds the hash of AB12."""
-    member_login(s, name, password)
-    if cookie:
-        s.cookies.set("ValiCode", md5("AB12"))
-    return post(s, "admin/admin_login.aspx",
-                {"AdminNameTxt": name, "AdminPwdTxt": typed_password or password, "ValidateTxt": typed}, "LoginBtn")
 
 
 def last_log(like):
@@ -50,24 +37,23 @@ def test_sign_in_with_the_captcha_image_opens_the_frame(s):
     member_login(s, ADMIN, ADMIN_PASS)
     page = s.get(url("admin/admin_login.aspx"))
     assert '../Utility/VerifyImg.aspx' in page.text
-    s.get(url("Utility/VerifyImg.aspx"))
-    code = next("".join(c) for c in itertools.product("0123456789ABCDEF", repeat=4)
-                if md5("".join(c)) == s.cookies["ValiCode"])
-    r = post(s, "admin/admin_login.aspx", {"AdminNameTxt": ADMIN, "AdminPwdTxt": ADMIN_PASS, "ValidateTxt": code.lower()},
-             "LoginBtn", page=page)
+    data = {"AdminNameTxt": ADMIN, "AdminPwdTxt": ADMIN_PASS, "ValidateTxt": captcha(s).lower()}
+    r = post(s, "admin/admin_login.aspx", data, "LoginBtn", page=page)
     assert r.url == url("admin/index.htm") and 'src="admin_menu.htm"' in r.text and 'src="admin_main.aspx"' in r.text
     menu = s.get(url("admin/admin_menu.htm")).text
     for link in re.findall(r'href="(admin_\w+\.aspx)"', menu):
         if link != "admin_logout.aspx":
             page = s.get(url("admin/" + link))
             assert page.status_code == 200 and page.url == url("admin/" + link), link
+    s.get(url("admin/admin_logout.aspx"))
+    assert "验证码已过期" in post(s, "admin/admin_login.aspx", data, "LoginBtn").text   # a code serves once
 
 
 def test_wrong_password_captcha_or_expired_captcha_is_refused(s):
     assert "用户名或密码错误" in sign_in(s, ADMIN, ADMIN_PASS, typed_password="wrong").text
     assert "验证码错误" in sign_in(s, ADMIN, ADMIN_PASS, typed="CD34").text
-    s.cookies.set("ValiCode", None)
-    assert "验证码已过期" in sign_in(s, ADMIN, ADMIN_PASS, cookie=False).text
+    assert "验证码已过期" in post(s, "admin/admin_login.aspx", {"AdminNameTxt": ADMIN, "AdminPwdTxt": ADMIN_PASS,
+                                                        "ValidateTxt": "CD34"}, "LoginBtn").text
     assert s.get(url("admin/admin_main.aspx")).url == url("admin/admin_login.aspx")
 
 
@@ -218,11 +204,13 @@ def test_group_right_removed_refuses_its_member(admin):
         add_member(admin, name, str(gid))
         s = requests.Session()
         assert sign_in(s, name, "pass1234").url == url("admin/index.htm")
-        assert s.get(url("admin/admin_member.aspx")).url == url("admin/admin_member.aspx")
+        page = s.get(url("admin/admin_member.aspx"))
+        assert page.url == url("admin/admin_member.aspx")
         post(admin, "admin/admin_groupedit.aspx?id=%d" % gid, {"MemberChk": None, "LinkChk": "on"}, "GroupEditBtn")
         assert db("Select Member, Link From Groups Where Groupid=?", gid) == [(0, -1)]
         r = s.get(url("admin/admin_member.aspx"))
         assert r.url == url("admin/admin_error.aspx?error=cantmanage") and "没有管理此功能的权限" in r.text
+        assert post(s, "admin/admin_member.aspx", page=page).url == url("admin/admin_error.aspx?error=cantmanage")
     finally:
         db("Delete From Member Where MemberName=?", name)
         db("Delete From Groups Where Groupid=?", gid)

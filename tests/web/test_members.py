@@ -1,5 +1,5 @@
 # The member pages: registration, sign-in, profile, lost password, member news, upload, mail and the captcha.
-import base64, email, hashlib, itertools, os, re, struct, zlib
+import base64, email, hashlib, os, re, struct, zlib
 from conftest import MAIL_LOG, SITE, db, fields, member_login, post, tag, url
 
 # A white 48x48 JPEG.
@@ -172,11 +172,10 @@ def test_recommend_by_mail(s):
     assert "again%s@localhost" % t not in dict(mails())
 
 
-def test_captcha_is_a_gif_with_its_cookie(s):
+def test_captcha_is_a_gif_whose_code_stays_on_the_server(s):
     r = s.get(url("Utility/VerifyImg.aspx"))
     assert r.headers["Content-Type"].startswith("image/gif") and r.content[:4] == b"GIF8"
-    codes = ("".join(c) for c in itertools.product("0123456789ABCDEF", repeat=4))
-    assert any(hashlib.md5(c.encode()).hexdigest().upper() == r.cookies["ValiCode"] for c in codes)
+    assert "ValiCode" not in r.cookies
 
 
 def test_weekday_styles_written(admin, s):
