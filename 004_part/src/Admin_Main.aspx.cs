@@ -141,7 +141,7 @@ public partial class Admin_Admin_Main : System.Web.UI.Page
 
         ServerTimeOut = Server.ScriptTimeout.ToString();
 
-        ServerStart = (Environment.TickCount/3600000.0).ToString("N2");
+        ServerStart = (System.Diagnostics.Stopwatch.GetTimestamp()/(double)System.Diagnostics.Stopwatch.Frequency/3600.0).ToString("N2");
 
         PrStart = GetPrStart();
 
@@ -262,7 +262,7 @@ public partial class Admin_Admin_Main : System.Web.UI.Page
             XmlDoc.LoadXml(BulletinXml);
             if (XmlDoc.GetElementsByTagName("title").Item(0).InnerText == "荒野新闻系统 -- 公告板")
             {
-                BulletinXml = XmlDoc.GetElementsByTagName("body").Item(0).FirstChild.Value + "<br />";
+                BulletinXml = Server.HtmlEncode(XmlDoc.GetElementsByTagName("body").Item(0).FirstChild.Value) + "<br />";
             }
             else
             {
