@@ -318,8 +318,8 @@ public partial class Admin_Admin_ClassEdit : System.Web.UI.Page
             // 更新导航树
             WebSiteInfo SiteInfo = new WebSiteInfo();
             SiteInfo.SiteNavTreeInit();
+            Response.Redirect("admin_class.aspx");
         }
-        Response.Redirect("admin_class.aspx");
     }
     private void GetChildClass(Int32 pid)
     {

@@ -52,13 +52,19 @@ public partial class Admin_Admin_PollAdd : System.Web.UI.Page
 			OleDbCommand Command = new OleDbCommand();
 			Command.Connection = Connection;
 			Command.CommandText = "Insert Into aPoll (VoteTitle,VoteItems,VoteNum,Multiple,inIndex,CanView) Values('" + VoteTitleTxt.Text + "','" + VoteItemsTxt.Text + "','" + VoteNum.ToString().Trim() + "'," + MultipleChk.Checked + "," + InIndexChk.Checked + "," + CanViewChk.Checked + ")";
-			Connection.Open();
-			Command.ExecuteNonQuery();
-			Command.CommandText = "Insert Into Logs (MemberName,LogContent) Values('" + TextFormat.InString(Request.Cookies["MemberName"].Value) + "','添加调查项目')";
-			Command.ExecuteNonQuery();
-			Connection.Dispose();
-			Command.Dispose();
+			try
+			{
+				Connection.Open();
+				Command.ExecuteNonQuery();
+				Command.CommandText = "Insert Into Logs (MemberName,LogContent) Values('" + TextFormat.InString(Request.Cookies["MemberName"].Value) + "','添加调查项目')";
+				Command.ExecuteNonQuery();
+			}
+			finally
+			{
+				Connection.Dispose();
+				Command.Dispose();
+			}
+			Response.Redirect("admin_poll.aspx");
 		}
-		Response.Redirect("admin_poll.aspx");
 	}
 }

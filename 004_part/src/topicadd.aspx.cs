@@ -56,19 +56,25 @@ public partial class Admin_Admin_TopicAdd : System.Web.UI.Page
             OleDbConnection Connection = new OleDbConnection(DataProvider.ConnectionString);
             OleDbCommand Command = new OleDbCommand();
             Command.Connection = Connection;
-            Connection.Open();
-            Command.CommandText = "Insert Into aTopic (Topic) Values(?)";
-            Command.Parameters.AddWithValue("Topic", TextFormat.InString(TopicTxt.Text));
-            Command.ExecuteNonQuery();
-            // The parameters must be cleared because the command is reused. Without this, the
-            // topic value would still be bound to the log insert's single placeholder.
-            Command.Parameters.Clear();
-            Command.CommandText = "Insert Into Logs (MemberName,LogContent) Values(?,'添加新闻专题')";
-            Command.Parameters.AddWithValue("MemberName", TextFormat.InString(Request.Cookies["MemberName"].Value));
-            Command.ExecuteNonQuery();
-            Connection.Dispose();
-            Command.Dispose();
+            try
+            {
+                Connection.Open();
+                Command.CommandText = "Insert Into aTopic (Topic) Values(?)";
+                Command.Parameters.AddWithValue("Topic", TextFormat.InString(TopicTxt.Text));
+                Command.ExecuteNonQuery();
+                // The parameters must be cleared because the command is reused. Without this, the
+                // topic value would still be bound to the log insert's single placeholder.
+                Command.Parameters.Clear();
+                Command.CommandText = "Insert Into Logs (MemberName,LogContent) Values(?,'添加新闻专题')";
+                Command.Parameters.AddWithValue("MemberName", TextFormat.InString(Request.Cookies["MemberName"].Value));
+                Command.ExecuteNonQuery();
+            }
+            finally
+            {
+                Connection.Dispose();
+                Command.Dispose();
+            }
+            Response.Redirect("admin_topic.aspx");
         }
-        Response.Redirect("admin_topic.aspx");
     }
 }
