@@ -35,13 +35,19 @@ public partial class Admin_Admin_Bulletin : System.Web.UI.Page
             Convert.ToInt32(Request.QueryString["page"]));
         NextPrev = PagedLink.GetNextPrev("admin_bulletin.aspx", PDS.PageCount, PDS.CurrentPage, true);
         Pagination = PagedLink.GetNumericPages("admin_bulletin.aspx", PDS.PageCount, PDS.CurrentPage, false, true);
-        PDS.Connection.Open();
-        BulletinGrid.DataSource = PDS.SelectCommand.ExecuteReader();
-        BulletinGrid.DataKeyField = "Bulletinid";
-        BulletinGrid.AutoGenerateColumns = false;
-        BulletinGrid.DataBind();
-        PDS.Connection.Close();
-        PDS.Dispose();
+        try
+        {
+            PDS.Connection.Open();
+            BulletinGrid.DataSource = PDS.SelectCommand.ExecuteReader();
+            BulletinGrid.DataKeyField = "Bulletinid";
+            BulletinGrid.AutoGenerateColumns = false;
+            BulletinGrid.DataBind();
+            PDS.Connection.Close();
+        }
+        finally
+        {
+            PDS.Dispose();
+        }
 
         Header.Title = ApplicationInfo.ApplicationName + " - 公告管理";
 

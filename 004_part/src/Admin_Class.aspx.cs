@@ -67,129 +67,135 @@ public partial class Admin_Admin_Class : System.Web.UI.Page
         Command.Connection = Connection;
         //此处只查询需要的字段，可提高速度
         Command.CommandText = "Select Classid,Parentid,Orderid,LastNode From aClass Where Classid=" + Classid;
-        Connection.Open();
-        DataReader = Command.ExecuteReader();
-        if (DataReader.Read())
+        try
         {
-            if (e.CommandName == "OrderUp" && Convert.ToInt32(DataReader.GetValue(2)) != 1)
+            Connection.Open();
+            DataReader = Command.ExecuteReader();
+            if (DataReader.Read())
             {
-                //如果当前是最后一个节点，则上一个节点成为最后一个节点
-                if (DataReader.GetBoolean(3))
+                if (e.CommandName == "OrderUp" && Convert.ToInt32(DataReader.GetValue(2)) != 1)
                 {
-                    int TempParentid = Convert.ToInt32(DataReader.GetValue(1));
-                    int TempOrderid = Convert.ToInt32(DataReader.GetValue(2));
-                    //提前结束Reader
-                    DataReader.Close();
-                    Command.CommandText = "Update aClass Set LastNode=true,Orderid=Orderid+1 Where Parentid="
-                        + TempParentid + " And Orderid=" + (TempOrderid - 1);
-                    Command.ExecuteNonQuery();
-                    Command.CommandText = "Update aClass Set LastNode=false,Orderid=Orderid-1 Where Classid=" + Classid;
-                    Command.ExecuteNonQuery();
-                    Connection.Close();
-                }
-                else
-                {
-                    int TempParentid = Convert.ToInt32(DataReader.GetValue(1));
-                    int TempOrderid = Convert.ToInt32(DataReader.GetValue(2));
-                    //提前结束Reader
-                    DataReader.Close();
-                    Command.CommandText = "Update aClass Set Orderid=Orderid+1 Where Parentid=" + TempParentid + " And Orderid=" + (TempOrderid - 1);
-                    Command.ExecuteNonQuery();
-                    Command.CommandText = "Update aClass Set Orderid=Orderid-1 Where Classid=" + Classid;
-                    Command.ExecuteNonQuery();
-                    Connection.Close();
-                }
-            }
-            if (e.CommandName == "OrderDown" && DataReader.GetBoolean(3) == false)
-            {
-                int TempParentid = Convert.ToInt32(DataReader.GetValue(1));
-                int TempOrderid = Convert.ToInt32(DataReader.GetValue(2));
-                //提前结束Reader
-                DataReader.Close();
-                Command.CommandText = "Select Classid,Parentid,Orderid,LastNode From aClass Where Parentid="
-                    + TempParentid + " And Orderid=" + (TempOrderid + 1);
-                DataReader = Command.ExecuteReader();
-                if (DataReader.Read())
-                {
+                    //如果当前是最后一个节点，则上一个节点成为最后一个节点
                     if (DataReader.GetBoolean(3))
                     {
-                        int TempClassid = Convert.ToInt32(DataReader.GetValue(0));
+                        int TempParentid = Convert.ToInt32(DataReader.GetValue(1));
+                        int TempOrderid = Convert.ToInt32(DataReader.GetValue(2));
+                        //提前结束Reader
                         DataReader.Close();
-                        Command.CommandText = "Update aClass Set LastNode=true,Orderid=Orderid+1 Where Classid=" + Classid;
+                        Command.CommandText = "Update aClass Set LastNode=true,Orderid=Orderid+1 Where Parentid="
+                            + TempParentid + " And Orderid=" + (TempOrderid - 1);
                         Command.ExecuteNonQuery();
-                        Command.CommandText = "Update aClass Set LastNode=false,Orderid=Orderid-1 Where Classid=" + TempClassid;
+                        Command.CommandText = "Update aClass Set LastNode=false,Orderid=Orderid-1 Where Classid=" + Classid;
                         Command.ExecuteNonQuery();
                         Connection.Close();
                     }
                     else
                     {
-                        int TempClassid = Convert.ToInt32(DataReader.GetValue(0));
+                        int TempParentid = Convert.ToInt32(DataReader.GetValue(1));
+                        int TempOrderid = Convert.ToInt32(DataReader.GetValue(2));
+                        //提前结束Reader
                         DataReader.Close();
-                        Command.CommandText = "Update aClass Set Orderid=Orderid+1 Where Classid=" + Classid;
+                        Command.CommandText = "Update aClass Set Orderid=Orderid+1 Where Parentid=" + TempParentid + " And Orderid=" + (TempOrderid - 1);
                         Command.ExecuteNonQuery();
-                        Command.CommandText = "Update aClass Set Orderid=Orderid-1 Where Classid=" + TempClassid;
+                        Command.CommandText = "Update aClass Set Orderid=Orderid-1 Where Classid=" + Classid;
                         Command.ExecuteNonQuery();
                         Connection.Close();
                     }
-
-
                 }
-            }
-            if (e.CommandName == "Delete")
-            {
-                //记录父类ID等于后面的调整，得到把子类移走后的排序
-                Parentid = Convert.ToInt32(DataReader.GetValue(1));
-                if (DataReader.GetBoolean(3))
+                if (e.CommandName == "OrderDown" && DataReader.GetBoolean(3) == false)
                 {
+                    int TempParentid = Convert.ToInt32(DataReader.GetValue(1));
                     int TempOrderid = Convert.ToInt32(DataReader.GetValue(2));
                     //提前结束Reader
                     DataReader.Close();
-                    Command.CommandText = "Update aClass Set LastNode=true Where Parentid=" + Parentid + " And Orderid=" + (TempOrderid - 1);
-                    Command.ExecuteNonQuery();
-                    Connection.Close();
-                }
-                else
-                {
-                    int TempOrderid = Convert.ToInt32(DataReader.GetValue(2));
-                    //提前结束Reader
-                    DataReader.Close();
-                    Command.CommandText = "Update aClass Set Orderid=Orderid-1 Where Parentid=" + Parentid + " And Orderid>" + TempOrderid;
-                    Command.ExecuteNonQuery();
-                    Connection.Close();
-                }
-                //计算Parentid的子类记录数
-                Command.CommandText = "Update aClass Set Child=Child-1 Where Classid=" + Parentid;
-                Connection.Open();
-                Command.ExecuteNonQuery();
-                Connection.Close();
-                //遍历类别表
-                ClassTable = new DataTable();
-                Command.CommandText = "Select Classid,Parentid,LastNode From aClass Order By Orderid";
-                DataAdapter = new OleDbDataAdapter();
-                DataAdapter.SelectCommand = Command;
-                DataAdapter.Fill(ClassTable);
-                DataAdapter.Dispose();
+                    Command.CommandText = "Select Classid,Parentid,Orderid,LastNode From aClass Where Parentid="
+                        + TempParentid + " And Orderid=" + (TempOrderid + 1);
+                    DataReader = Command.ExecuteReader();
+                    if (DataReader.Read())
+                    {
+                        if (DataReader.GetBoolean(3))
+                        {
+                            int TempClassid = Convert.ToInt32(DataReader.GetValue(0));
+                            DataReader.Close();
+                            Command.CommandText = "Update aClass Set LastNode=true,Orderid=Orderid+1 Where Classid=" + Classid;
+                            Command.ExecuteNonQuery();
+                            Command.CommandText = "Update aClass Set LastNode=false,Orderid=Orderid-1 Where Classid=" + TempClassid;
+                            Command.ExecuteNonQuery();
+                            Connection.Close();
+                        }
+                        else
+                        {
+                            int TempClassid = Convert.ToInt32(DataReader.GetValue(0));
+                            DataReader.Close();
+                            Command.CommandText = "Update aClass Set Orderid=Orderid+1 Where Classid=" + Classid;
+                            Command.ExecuteNonQuery();
+                            Command.CommandText = "Update aClass Set Orderid=Orderid-1 Where Classid=" + TempClassid;
+                            Command.ExecuteNonQuery();
+                            Connection.Close();
+                        }
 
-                GetChildClass(Classid);
-                ChildClass = Classid.ToString() + ChildClass;
-                //执行删除操作
-                Command.CommandText = "Delete From Remark Where Articleid In (Select Articleid From Article Where Classid In ("
-                    + ChildClass + "))";
-                Connection.Open();
-                Command.ExecuteNonQuery();
-                Command.CommandText = "Delete From Article Where Classid In (" + ChildClass + ")";
-                Command.ExecuteNonQuery();
-                Command.CommandText = "Delete From Article_nc Where Classid In (" + ChildClass + ")";
-                Command.ExecuteNonQuery();
-                Command.CommandText = "Delete From aClass Where Classid In (" + ChildClass + ")";
-                Command.ExecuteNonQuery();
-                Command.CommandText = "Insert Into Logs (MemberName,LogContent) Values('" + TextFormat.InString(Request.Cookies["MemberName"].Value) + "','删除新闻分类')";
-                Command.ExecuteNonQuery();
-                Connection.Close();
+
+                    }
+                }
+                if (e.CommandName == "Delete")
+                {
+                    //记录父类ID等于后面的调整，得到把子类移走后的排序
+                    Parentid = Convert.ToInt32(DataReader.GetValue(1));
+                    if (DataReader.GetBoolean(3))
+                    {
+                        int TempOrderid = Convert.ToInt32(DataReader.GetValue(2));
+                        //提前结束Reader
+                        DataReader.Close();
+                        Command.CommandText = "Update aClass Set LastNode=true Where Parentid=" + Parentid + " And Orderid=" + (TempOrderid - 1);
+                        Command.ExecuteNonQuery();
+                        Connection.Close();
+                    }
+                    else
+                    {
+                        int TempOrderid = Convert.ToInt32(DataReader.GetValue(2));
+                        //提前结束Reader
+                        DataReader.Close();
+                        Command.CommandText = "Update aClass Set Orderid=Orderid-1 Where Parentid=" + Parentid + " And Orderid>" + TempOrderid;
+                        Command.ExecuteNonQuery();
+                        Connection.Close();
+                    }
+                    //计算Parentid的子类记录数
+                    Command.CommandText = "Update aClass Set Child=Child-1 Where Classid=" + Parentid;
+                    Connection.Open();
+                    Command.ExecuteNonQuery();
+                    Connection.Close();
+                    //遍历类别表
+                    ClassTable = new DataTable();
+                    Command.CommandText = "Select Classid,Parentid,LastNode From aClass Order By Orderid";
+                    DataAdapter = new OleDbDataAdapter();
+                    DataAdapter.SelectCommand = Command;
+                    DataAdapter.Fill(ClassTable);
+                    DataAdapter.Dispose();
+
+                    GetChildClass(Classid);
+                    ChildClass = Classid.ToString() + ChildClass;
+                    //执行删除操作
+                    Command.CommandText = "Delete From Remark Where Articleid In (Select Articleid From Article Where Classid In ("
+                        + ChildClass + "))";
+                    Connection.Open();
+                    Command.ExecuteNonQuery();
+                    Command.CommandText = "Delete From Article Where Classid In (" + ChildClass + ")";
+                    Command.ExecuteNonQuery();
+                    Command.CommandText = "Delete From Article_nc Where Classid In (" + ChildClass + ")";
+                    Command.ExecuteNonQuery();
+                    Command.CommandText = "Delete From aClass Where Classid In (" + ChildClass + ")";
+                    Command.ExecuteNonQuery();
+                    Command.CommandText = "Insert Into Logs (MemberName,LogContent) Values('" + TextFormat.InString(Request.Cookies["MemberName"].Value) + "','删除新闻分类')";
+                    Command.ExecuteNonQuery();
+                    Connection.Close();
+                }
             }
         }
-        Connection.Dispose();
-        Command.Dispose();
+        finally
+        {
+            Connection.Dispose();
+            Command.Dispose();
+        }
         //初始化网站导航条
         WebSiteInfo SiteInfo = new WebSiteInfo();
         SiteInfo.SiteNavTreeInit();

@@ -221,10 +221,16 @@ XmlNodeList NodeList;
 		Command.Connection = Connection;
 		Command.CommandText = "Insert Into Logs (MemberName,LogContent) Values(?,'修改系统设置')";
 		Command.Parameters.AddWithValue("@MemberName", Request.Cookies["MemberName"].Value);
-		Connection.Open();
-		Command.ExecuteNonQuery();
-		Connection.Dispose();
-		Command.Dispose();
+		try
+		{
+			Connection.Open();
+			Command.ExecuteNonQuery();
+		}
+		finally
+		{
+			Connection.Dispose();
+			Command.Dispose();
+		}
 		Common.ConfigInfo.DateInfo = DateTime.Today.AddDays(-1).DayOfWeek;
 
 		Response.Redirect("admin_main.aspx");
