@@ -3,8 +3,6 @@ using System.Text;
 using System.Web.UI;
 
 public class HeaderTextInfo {
-    static Literal HeaderLit;
-    static StringBuilder StrAdminHeader;		// 合并字符串流
     StringBuilder StrDefaultHeader;
 
     public static string AdminScriptPath;
@@ -22,16 +20,6 @@ public class HeaderTextInfo {
 
     #region 文档头部信息
     public static void Initialization() {
-        if ((HeaderLit == null)) {
-            HeaderLit = new Literal();
-        }
-
-        if (StrAdminHeader != null) {
-            StrAdminHeader.Remove(0, StrAdminHeader.Length);
-        } else {
-            StrAdminHeader = new StringBuilder();
-        }
-
         AdminScriptPath = "../";
         AdminStyle = "Styles/Admin_Default.css";
     }
@@ -58,13 +46,14 @@ public class HeaderTextInfo {
         StrDefaultHeader.Append("\t<script language=\"javascript\" src=\"" + DefaultScriptPath + "JScript/ShowDialog.js\" type=\"text/javascript\"></script>" + System.Environment.NewLine);
         #endregion
 
+        Literal HeaderLit = new Literal();
         HeaderLit.Text = StrDefaultHeader.ToString() + AppendScript;
         CustomPage.Header.Controls.Add(HeaderLit);
     }
 
     public static void GetAdminHeader(Page CustomPage, string AppendScript) {
         // 由于后台系统只有管理页面可以进入(相对于公共页面)，因此处理过程简略
-        StrAdminHeader.Remove(0, StrAdminHeader.Length);
+        StringBuilder StrAdminHeader = new StringBuilder();		// 合并字符串流
         #region HTML 文档头 需要提供 author, generator, descriptions, keywords信息
         StrAdminHeader.Append("\r\n\t<meta name=\"author\" content=\"青木\" />" + System.Environment.NewLine);
         StrAdminHeader.Append("\t<meta name=\"description\" content=\"青木新闻系统, Visual Studio 2005\" />" + System.Environment.NewLine);
@@ -83,6 +72,7 @@ public class HeaderTextInfo {
         StrAdminHeader.Append("\t<script language=\"javascript\" src=\"" + AdminScriptPath + "JScript/ShowDialog.js\" type=\"text/javascript\"></script>" + System.Environment.NewLine);
         #endregion
 
+        Literal HeaderLit = new Literal();
         HeaderLit.Text = StrAdminHeader.ToString() + AppendScript;
         CustomPage.Header.Controls.Add(HeaderLit);
     }

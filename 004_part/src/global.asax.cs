@@ -14,9 +14,10 @@ public class Global : System.Web.HttpApplication {
     OleDbConnection Connection;
     OleDbCommand Command;
 
-    static XmlDocument Document;
-    static Regex Expressions;
-    static string ReWriteUrl, OldUrlPath;
+    XmlDocument Document;
+    Regex Expressions;
+    string ReWriteUrl, OldUrlPath;
+    static object StatisticLock = new object();		// Statistic.xml 读写锁
 
     #region Application 事件
     void Application_Start(object sender, EventArgs e) {
@@ -81,17 +82,21 @@ public class Global : System.Web.HttpApplication {
 
     #region 统计
     void OnLineIn() {				// 统计网站在线总人数
+        Application.Lock();
         if (Application["OnLine"] == null) {
             Application["OnLine"] = 0;
         }
 
         Application["OnLine"] = Convert.ToInt32(Application["OnLine"]) + 1;
+        Application.UnLock();
     }
 
     void OnLineOut() {			// 统计网站在线总人数
+        Application.Lock();
         if (Application["OnLine"] != null && Convert.ToInt32(Application["OnLine"]) > 0) {
             Application["OnLine"] = Convert.ToInt32(Application["OnLine"]) - 1;
         }
+        Application.UnLock();
     }
 
     void LogCount() {
@@ -112,20 +117,22 @@ public class Global : System.Web.HttpApplication {
         }
 
         // 网站浏览计数
-        Document.Load(ApplicationInfo.PhysicalApplicationPath + "Config/Statistic.xml");
-        Document.GetElementsByTagName("Count").Item(0).Attributes["value"].Value
-            = Convert.ToString(Convert.ToInt32(Document.GetElementsByTagName("Count").Item(0).Attributes["value"].Value) + 1);
+        lock (StatisticLock) {
+            Document.Load(ApplicationInfo.PhysicalApplicationPath + "Config/Statistic.xml");
+            Document.GetElementsByTagName("Count").Item(0).Attributes["value"].Value
+                = Convert.ToString(Convert.ToInt32(Document.GetElementsByTagName("Count").Item(0).Attributes["value"].Value) + 1);
 
-        if (Common.ConfigInfo.Statistic) {
-            XmlNode Node = Document.GetElementsByTagName("Access").Item(0);
-            Node.InnerXml = Node.InnerXml
-                            + "<Visitor "
-                            + "AccessTime=\"" + DateTime.Now + "\" "
-                            + "Address=\"" + Context.Request.UserHostAddress + "\" "
-                            + "AccessPage=\"" + System.Security.SecurityElement.Escape(Context.Request.Url.PathAndQuery) + "\" />";
+            if (Common.ConfigInfo.Statistic) {
+                XmlNode Node = Document.GetElementsByTagName("Access").Item(0);
+                Node.InnerXml = Node.InnerXml
+                                + "<Visitor "
+                                + "AccessTime=\"" + DateTime.Now + "\" "
+                                + "Address=\"" + Context.Request.UserHostAddress + "\" "
+                                + "AccessPage=\"" + System.Security.SecurityElement.Escape(Context.Request.Url.PathAndQuery) + "\" />";
+            }
+
+            Document.Save(ApplicationInfo.PhysicalApplicationPath + "Config/Statistic.xml");
         }
-
-        Document.Save(ApplicationInfo.PhysicalApplicationPath + "Config/Statistic.xml");
     }
     #endregion 统计
 
@@ -201,16 +208,18 @@ public class Global : System.Web.HttpApplication {
             Common.ConfigInfo.DateInfo = DateTime.Today.DayOfWeek;
 
             // 自动重置统计信息
-            Document.Load(ApplicationInfo.PhysicalApplicationPath + "Config/Statistic.xml");
-            if (Document.GetElementsByTagName("Count").Item(0).Attributes["StatisticDate"].Value != DateTime.Today.ToShortDateString()) {
-                if (Common.ConfigInfo.BackupData) {
-                    System.IO.File.Copy(ApplicationInfo.PhysicalApplicationPath + "Config/Statistic.xml", ApplicationInfo.PhysicalApplicationPath + "Config/StatisticBak.xml");
-                }
+            lock (StatisticLock) {
+                Document.Load(ApplicationInfo.PhysicalApplicationPath + "Config/Statistic.xml");
+                if (Document.GetElementsByTagName("Count").Item(0).Attributes["StatisticDate"].Value != DateTime.Today.ToShortDateString()) {
+                    if (Common.ConfigInfo.BackupData) {
+                        System.IO.File.Copy(ApplicationInfo.PhysicalApplicationPath + "Config/Statistic.xml", ApplicationInfo.PhysicalApplicationPath + "Config/StatisticBak.xml");
+                    }
 
-                Document.GetElementsByTagName("Count").Item(0).Attributes["value"].Value = "0";
-                Document.GetElementsByTagName("Access").Item(0).InnerXml = "";
-                Document.GetElementsByTagName("Count").Item(0).Attributes["StatisticDate"].Value = DateTime.Today.ToShortDateString();
-                Document.Save(ApplicationInfo.PhysicalApplicationPath + "Config/Statistic.xml");
+                    Document.GetElementsByTagName("Count").Item(0).Attributes["value"].Value = "0";
+                    Document.GetElementsByTagName("Access").Item(0).InnerXml = "";
+                    Document.GetElementsByTagName("Count").Item(0).Attributes["StatisticDate"].Value = DateTime.Today.ToShortDateString();
+                    Document.Save(ApplicationInfo.PhysicalApplicationPath + "Config/Statistic.xml");
+                }
             }
         }
     }

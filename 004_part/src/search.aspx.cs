@@ -14,7 +14,7 @@ public partial class Search : System.Web.UI.Page
     protected string ArticleSearch;
     protected string Pagination;
     protected string NextPrev;
-    private static string[] sArray;
+    private string[] sArray;
     #region 定义处理页面
     protected void Page_Load(object sender, EventArgs e)
     {
@@ -80,12 +80,12 @@ public partial class Search : System.Web.UI.Page
     #endregion
 
     #region 关键词高亮
-    protected static string HeighLight(int Pageid, string PageTitle, int Count, DateTime Time)
+    protected string HeighLight(int Pageid, string PageTitle, int Count, DateTime Time)
     {
         return "<a href=\"" + ApplicationInfo.ApplicationPath + (ConfigInfo.Rewriter ? "/n" + Pageid + ".aspx" : "/shownews.aspx?id=" + Pageid) + "\" target=\"_blank\" title=\"" + PageTitle + "\">" + TextConvert.KeyWordHeighLight(TextFormat.OutString(PageTitle, Count, true), sArray) + "</a>" + TextConvert.GetNewImage(Time);
     }
 
-    protected static string HeighLight(string instr)
+    protected string HeighLight(string instr)
     {
         return TextConvert.KeyWordHeighLight(instr, sArray);
     }

@@ -1,5 +1,6 @@
 # The admin pages: sign-in, the frame, settings, maintenance, statistics, logs, files, members and groups.
 import hashlib, itertools, os, re
+from concurrent.futures import ThreadPoolExecutor
 import pytest, requests
 from conftest import SITE, ADMIN, ADMIN_PASS, click, control, db, member_login, post, tag, url
 
@@ -153,6 +154,19 @@ def test_visit_from_another_address_is_counted(admin):
     members = db("Select Count(*) From Member")[0][0]
     text = re.sub(r"\s+", "", admin.get(url("admin/admin_resetnum.aspx")).text)
     assert "今日访问量：</td><td>%s<" % count.group(1) in text and "会员总数：</td><td>%d<" % members in text
+
+
+def test_visits_at_once_are_all_counted(s):
+    def visit(v):
+        visitor = requests.Session()
+        visitor.mount("http://", _From())
+        return visitor.get(url("admin/admin_error.aspx?visit=" + v)).status_code
+    before = int(re.search(r'<Count value="(\d+)"', open(os.path.join(CONFIG, "Statistic.xml"), encoding="utf-8").read()).group(1))
+    visits = [tag() for _ in range(40)]
+    with ThreadPoolExecutor(8) as pool:
+        assert set(pool.map(visit, visits)) == {200}
+    text = open(os.path.join(CONFIG, "Statistic.xml"), encoding="utf-8").read()
+    assert int(re.search(r'<Count value="(\d+)"', text).group(1)) == before + 40 and all(v in text for v in visits)
 
 
 def test_old_log_entries_are_deleted(admin):

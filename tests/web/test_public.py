@@ -1,9 +1,10 @@
 # The public pages: articles, category lists, search, comments, polls, guestbook, links and the small pages.
 import hashlib, html, os, re
 import xml.etree.ElementTree as ET
+from concurrent.futures import ThreadPoolExecutor
 from datetime import datetime, timedelta
 from urllib.parse import quote, urlencode
-import pytest
+import pytest, requests
 from conftest import SITE, db, member_login, post, tag, url
 
 
@@ -97,6 +98,19 @@ def test_search_hit_highlighted(s, cid):
     article(cid, "关于搜索%s的新闻" % t)
     r = s.get(url("search.aspx?keyword=%s&where=title&id=0" % quote("搜索" + t, encoding="gb2312")))
     assert '<span class="highlight">搜索%s</span>' % t in r.text and "共搜索到新闻" in r.text
+
+
+def test_searches_at_once_highlight_their_own_keyword(s, cid):
+    words = ["甲搜" + tag(), "乙搜" + tag()]
+    for w in words:
+        article(cid, "关于%s的新闻" % w)
+
+    def marks(w):
+        r = requests.get(url("search.aspx?keyword=%s&where=title&id=0" % quote(w, encoding="gb2312")))
+        return w, set(re.findall(r'<span class="highlight">([^<]*)</span>', r.text))
+    with ThreadPoolExecutor(8) as pool:
+        for w, found in pool.map(marks, words * 40):
+            assert found == {w}
 
 
 def test_comment_posted_and_listed_on_page_2(s, cid):
@@ -223,6 +237,13 @@ def test_site_map_about_and_error_pages(s):
     about = ET.parse(os.path.join(SITE, "Config", "About.xml")).findtext("About")
     assert about in s.get(url("aboutus.aspx")).text
     assert "未登录用户无法使用此服务" in s.get(url("error.aspx?error=logout")).text
+
+
+def test_pages_shown_at_once_keep_their_headers(s):
+    def scripts(path):
+        return requests.get(url(path)).text.split("</head>")[0].count("JScript/Media.js")
+    with ThreadPoolExecutor(8) as pool:
+        assert set(pool.map(scripts, ["aboutus.aspx", "navigatemap.aspx", "topic.aspx", "search.aspx"] * 25)) == {1}
 
 
 def test_rss_of_one_category(s):
