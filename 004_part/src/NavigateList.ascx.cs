@@ -154,10 +154,11 @@ public class Controls_NavigateList : UserControl {
                     Navigation.Append(AlternatingImage);
                 }
             }
-            // With zero top-level rows this index is -1 and throws.
-            Navigation.Append((("\t<span>" 
-                        + (dt1.Rows[(dt1.Rows.Count - 1)]["MenuName"] + ("</span>" 
-                        + (Environment.NewLine + ""))))));
+            if (dt1.Rows.Count > 0) {
+                Navigation.Append((("\t<span>" 
+                            + (dt1.Rows[(dt1.Rows.Count - 1)]["MenuName"] + ("</span>" 
+                            + (Environment.NewLine + ""))))));
+            }
             Navigation.Append(("</span>" 
                         + Environment.NewLine));
         }
@@ -185,12 +186,14 @@ public class Controls_NavigateList : UserControl {
                     Navigation.Append(AlternatingImage);
                 }
             }
-            Navigation.Append((("\t\t<td align=\"center\">" 
-                        + (dt1.Rows[(dt1.Rows.Count - 1)]["MenuName"] + ("</td>" 
-                        + (Environment.NewLine + ""))))));
-            // Pads the final row with blank cells; for 7 entries in 3 columns this adds 7 % 3 = 1
-            // cell.
-            for (int i = 0; (i < (dt1.Rows.Count % RepeatColumns)); i = (i + 1)) {
+            if (dt1.Rows.Count > 0) {
+                Navigation.Append((("\t\t<td align=\"center\">" 
+                            + (dt1.Rows[(dt1.Rows.Count - 1)]["MenuName"] + ("</td>" 
+                            + (Environment.NewLine + ""))))));
+            }
+            // Pads the final row with blank cells; for 7 entries in 3 columns this adds 3 - 7 % 3 = 2
+            // cells.
+            for (int i = 0; (i < ((RepeatColumns - (dt1.Rows.Count % RepeatColumns)) % RepeatColumns)); i = (i + 1)) {
                 Navigation.Append(AlternatingImage);
                 Navigation.Append(("\t\t<td align=\"center\">&nbsp;</td>" 
                             + Environment.NewLine));

@@ -53,10 +53,10 @@ public partial class Utility_Rss : System.Web.UI.Page
 		for (int i = 0; i < ArticleTable.Rows.Count; i++)
 		{
 			ReturnXml.Append("\t\t<item>" + Environment.NewLine);
-			ReturnXml.Append("\t\t\t<title>" + ArticleTable.Rows[i]["Title"] + "</title>" + Environment.NewLine);
+			ReturnXml.Append("\t\t\t<title>" + System.Security.SecurityElement.Escape(HtmlTextFormat.TextFormat.OutString(ArticleTable.Rows[i]["Title"].ToString())) + "</title>" + Environment.NewLine);
 			ReturnXml.Append("\t\t\t<link>" + ApplicationUrl + (Common.ConfigInfo.Rewriter ? "/n" + ArticleTable.Rows[i]["Articleid"] + ".aspx" :
 				"/shownews.aspx?id=" + ArticleTable.Rows[i]["Articleid"]) + "</link>" + Environment.NewLine);
-			ReturnXml.Append("\t\t\t<pubDate>" + string.Format("{0:R}", ArticleTable.Rows[i]["AddTime"]) + "</pubDate>" + Environment.NewLine);
+			ReturnXml.Append("\t\t\t<pubDate>" + string.Format("{0:R}", Convert.ToDateTime(ArticleTable.Rows[i]["AddTime"]).ToUniversalTime()) + "</pubDate>" + Environment.NewLine);
 			ReturnXml.Append("\t\t</item>" + Environment.NewLine);
 		}
 		ReturnXml.Append("\t</channel>" + Environment.NewLine);

@@ -36,6 +36,19 @@ def test_menu_item_in_public_menu_and_deleted_with_its_children(admin):
     assert db("Select Menuid From PopMenu Where MenuName In (?,?)", top, sub) == []
 
 
+def test_pages_shown_with_no_menu_entries(admin):
+    menus = db("Select * From PopMenu")
+    db("Delete From PopMenu")
+    try:
+        post(admin, "admin/admin_maintain.aspx", button="UpdateCacheBtn")
+        r = admin.get(url("links.aspx"))
+        assert r.status_code == 200 and '<span id="PopMenuList">' in r.text
+    finally:
+        for m in menus:
+            db("Insert Into PopMenu Values (%s)" % ",".join("?" * len(m)), *m)
+        post(admin, "admin/admin_maintain.aspx", button="UpdateCacheBtn")
+
+
 def test_menu_order_up(admin):
     top = "序" + tag()
     top_id = add_menu(admin, top)

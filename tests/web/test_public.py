@@ -249,9 +249,10 @@ def test_pages_shown_at_once_keep_their_headers(s):
 def test_rss_of_one_category(s):
     t = tag()
     cid = category("订" + t)
+    article(cid, "订阅%s&hellip; A &amp; &lt;B&gt;" % t)   # stored as the article pages store "…A & <B>"
     aid = article(cid, "订阅" + t)
     r = s.get(url("Utility/Rss.aspx?id=%d" % cid))
     rss = ET.fromstring(r.content.decode("gb2312").encode(), ET.XMLParser(encoding="utf-8"))
     items = rss.findall("channel/item")
-    assert [i.findtext("title") for i in items] == ["订阅" + t]
+    assert [i.findtext("title") for i in items] == ["订阅" + t, "订阅%s… A & <B>" % t]
     assert items[0].findtext("link").endswith("/shownews.aspx?id=%d" % aid)
