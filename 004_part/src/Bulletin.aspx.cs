@@ -22,7 +22,8 @@ public partial class Bulletin : System.Web.UI.Page
 
     private void DataLoad()
     {
-        if (Request.QueryString["id"] != null && Request.QueryString["id"] != "" && Convert.ToInt32(Request.QueryString["id"]) > 0)
+        int Bulletinid;
+        if (Request.QueryString["id"] != null && Request.QueryString["id"] != "" && Int32.TryParse(Request.QueryString["id"], out Bulletinid) && Bulletinid > 0)
         {
             OleDbConnection OleDbConn = new OleDbConnection(DataProvider.ConnectionString);
             OleDbCommand OleDbCmd = new OleDbCommand();

@@ -50,78 +50,86 @@ public partial class NewsList : System.Web.UI.Page
         OleDbCommand Command = new OleDbCommand();
         Command.Connection = Connection;
         Command.CommandText = "Select * From aClass Where Classid=" + Convert.ToInt32(Request.QueryString["id"]);
-        Connection.Open();
-        OleDbDataReader DataReader = Command.ExecuteReader();
-        if (DataReader.Read())
+        try
         {
-            Header.Title = ApplicationInfo.ApplicationName + " - " + "新闻列表";
-            HeaderTextInfo TextInfo = new HeaderTextInfo();
-            TextInfo.DefaultStyle = ConfigInfo.StyleSheet;
-
-            this.EnableViewState = false;
-
-            //获取绑定数据
-            Classid = Convert.ToInt32(DataReader.GetValue(0));
-            ClassCollect = Classid.ToString();
-            ClassName = DataReader.GetString(1);
-            int ParentId = Convert.ToInt32(DataReader.GetValue(2));
-            int Theorder = Convert.ToInt32(DataReader.GetValue(5));
-            Header.Title = ClassName + " - " + ApplicationInfo.ApplicationName;
-            bool ClassHide = DataReader.GetBoolean(7);
-            ClassPicPH.Visible = DataReader.GetBoolean(9);
-            ClassPic = DataReader.IsDBNull(10) ? "Images/no_picture.gif" : DataReader.GetString(10);
-            TextInfo.DefaultStyle = DataReader.IsDBNull(11) ? TextInfo.DefaultStyle : DataReader.GetString(11);
-            ClassSummary = DataReader.IsDBNull(12) ? null : DataReader.GetString(12);
-            TextInfo.Description = ClassSummary == null ? TextInfo.Description : ClassSummary;
-            TextInfo.GetDefaultHeader(this, null);
-            HeadCode = DataReader.IsDBNull(13) ? HeadCode : DataReader.GetString(13);
-            FootCode = DataReader.IsDBNull(14) ? FootCode : DataReader.GetString(14);
-            Connection.Dispose();
-            Command.Dispose();
-
-            //绑定子类栏目
-            for (int ChildReader = 0; ChildReader < WebSiteMapTree.NavigateTree.Document.GetElementsByTagName("siteMapNode").Count; ChildReader++)
+            Connection.Open();
+            OleDbDataReader DataReader = Command.ExecuteReader();
+            if (DataReader.Read())
             {
-                if (WebSiteMapTree.NavigateTree.Document.GetElementsByTagName("siteMapNode").Item(ChildReader).Attributes["id"].Value == Classid.ToString())
+                Header.Title = ApplicationInfo.ApplicationName + " - " + "新闻列表";
+                HeaderTextInfo TextInfo = new HeaderTextInfo();
+                TextInfo.DefaultStyle = ConfigInfo.StyleSheet;
+
+                this.EnableViewState = false;
+
+                //获取绑定数据
+                Classid = Convert.ToInt32(DataReader.GetValue(0));
+                ClassCollect = Classid.ToString();
+                ClassName = DataReader.GetString(1);
+                int ParentId = Convert.ToInt32(DataReader.GetValue(2));
+                int Theorder = Convert.ToInt32(DataReader.GetValue(5));
+                Header.Title = ClassName + " - " + ApplicationInfo.ApplicationName;
+                bool ClassHide = DataReader.GetBoolean(7);
+                ClassPicPH.Visible = DataReader.GetBoolean(9);
+                ClassPic = DataReader.IsDBNull(10) ? "Images/no_picture.gif" : DataReader.GetString(10);
+                TextInfo.DefaultStyle = DataReader.IsDBNull(11) ? TextInfo.DefaultStyle : DataReader.GetString(11);
+                ClassSummary = DataReader.IsDBNull(12) ? null : DataReader.GetString(12);
+                TextInfo.Description = ClassSummary == null ? TextInfo.Description : ClassSummary;
+                TextInfo.GetDefaultHeader(this, null);
+                HeadCode = DataReader.IsDBNull(13) ? HeadCode : DataReader.GetString(13);
+                FootCode = DataReader.IsDBNull(14) ? FootCode : DataReader.GetString(14);
+                Connection.Dispose();
+                Command.Dispose();
+
+                //绑定子类栏目
+                for (int ChildReader = 0; ChildReader < WebSiteMapTree.NavigateTree.Document.GetElementsByTagName("siteMapNode").Count; ChildReader++)
                 {
-                    Node = WebSiteMapTree.NavigateTree.Document.GetElementsByTagName("siteMapNode").Item(ChildReader);
-                    NavigateMenu = Node.Attributes["title"].Value;
-                    CreateClassNavigate();
-                    //显示相关子类
-                    if (!ClassHide) ShowClass();
-                    CreateNavigate();
-                    break;
+                    if (WebSiteMapTree.NavigateTree.Document.GetElementsByTagName("siteMapNode").Item(ChildReader).Attributes["id"].Value == Classid.ToString())
+                    {
+                        Node = WebSiteMapTree.NavigateTree.Document.GetElementsByTagName("siteMapNode").Item(ChildReader);
+                        NavigateMenu = Node.Attributes["title"].Value;
+                        CreateClassNavigate();
+                        //显示相关子类
+                        if (!ClassHide) ShowClass();
+                        CreateNavigate();
+                        break;
+                    }
                 }
-            }
 
-            //绑定文章列表
-            string FieldSelect = "Articleid,Title,Summary,TitleImg,SortTop,AddTime,HighLight,Hits";
-            WebPagedDataSet.OleDb.PagedDataSet PagedDataTable = new WebPagedDataSet.OleDb.PagedDataSet(DataProvider.ConnectionString);
-            PagedDataTable.DataSource("Article", "Articleid", FieldSelect, "Classid in (" + ClassCollect + ")", "SortTop,Articleid", WebPagedDataSet.OleDb.PagedDataSet.SortBy.Desc, ConfigInfo.ListNum, Convert.ToInt32(Request.QueryString["page"]));
+                //绑定文章列表
+                string FieldSelect = "Articleid,Title,Summary,TitleImg,SortTop,AddTime,HighLight,Hits";
+                WebPagedDataSet.OleDb.PagedDataSet PagedDataTable = new WebPagedDataSet.OleDb.PagedDataSet(DataProvider.ConnectionString);
+                PagedDataTable.DataSource("Article", "Articleid", FieldSelect, "Classid in (" + ClassCollect + ")", "SortTop,Articleid", WebPagedDataSet.OleDb.PagedDataSet.SortBy.Desc, ConfigInfo.ListNum, Convert.ToInt32(Request.QueryString["page"]));
 
-            //绑定上一页下一页及中英文页数
-            if (ConfigInfo.Rewriter)
-            {
-                NextPrev = WebPagedLink.ReWriteLink.GetNextPrev("c" + Classid, "aspx", PagedDataTable.PageCount, PagedDataTable.CurrentPage, true);
-                Pagination = WebPagedLink.ReWriteLink.GetNumericPages("c" + Classid, "aspx", PagedDataTable.PageCount, PagedDataTable.CurrentPage, false, true);
+                //绑定上一页下一页及中英文页数
+                if (ConfigInfo.Rewriter)
+                {
+                    NextPrev = WebPagedLink.ReWriteLink.GetNextPrev("c" + Classid, "aspx", PagedDataTable.PageCount, PagedDataTable.CurrentPage, true);
+                    Pagination = WebPagedLink.ReWriteLink.GetNumericPages("c" + Classid, "aspx", PagedDataTable.PageCount, PagedDataTable.CurrentPage, false, true);
+                }
+                else
+                {
+                    NextPrev = WebPagedLink.PagedLink.GetNextPrev("newslist.aspx", "id=" + Classid, PagedDataTable.PageCount, PagedDataTable.CurrentPage, true);
+                    Pagination = WebPagedLink.PagedLink.GetNumericPages("newslist.aspx", "id=" + Classid, PagedDataTable.PageCount, PagedDataTable.CurrentPage, false, true);
+                }
+
+                PagedDataTable.Connection.Open();
+                ArticleList.DataSource = PagedDataTable.SelectCommand.ExecuteReader();
+                ArticleList.DataBind();
+                PagedDataTable.Connection.Close();
+                PagedDataTable.Dispose();
             }
             else
             {
-                NextPrev = WebPagedLink.PagedLink.GetNextPrev("newslist.aspx", "id=" + Classid, PagedDataTable.PageCount, PagedDataTable.CurrentPage, true);
-                Pagination = WebPagedLink.PagedLink.GetNumericPages("newslist.aspx", "id=" + Classid, PagedDataTable.PageCount, PagedDataTable.CurrentPage, false, true);
+                Connection.Dispose();
+                Command.Dispose();
+                Response.Redirect("error.aspx?error=dataload");
             }
-
-            PagedDataTable.Connection.Open();
-            ArticleList.DataSource = PagedDataTable.SelectCommand.ExecuteReader();
-            ArticleList.DataBind();
-            PagedDataTable.Connection.Close();
-            PagedDataTable.Dispose();
         }
-        else
+        finally
         {
             Connection.Dispose();
             Command.Dispose();
-            Response.Redirect("error.aspx?error=dataload");
         }
     }
 

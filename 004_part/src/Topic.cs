@@ -30,8 +30,10 @@ public partial class Topic : System.Web.UI.Page
     /// </summary>
     private void DataLoad()
     {
+        int PageIndex;
+        Int32.TryParse(Request.QueryString["page"], out PageIndex);     // 非数字的页码按第一页显示
         PagedDataSet Data = new PagedDataSet(DataProvider.ConnectionString);
-        Data.DataSource("aTopic", "Topicid", "Topicid,Topic,AddTime", "Topicid", PagedDataSet.SortBy.Desc, 10, Convert.ToInt32(Request.QueryString["page"]));  //实例化
+        Data.DataSource("aTopic", "Topicid", "Topicid,Topic,AddTime", "Topicid", PagedDataSet.SortBy.Desc, 10, PageIndex);  //实例化
         Data.DataBind();
         Data.PagedTable.TableName = "Topic";
         DataSet Topic = new DataSet();

@@ -9,6 +9,7 @@ public partial class PollView : System.Web.UI.Page
     OleDbConnection Connection;
     OleDbCommand Command;
     OleDbDataReader DataReader;
+    static object VoteLock = new object();      // 投票计数的读改写不可并发
     protected string PollTitle;
     protected string VoteItems;
     protected string VoteSum;
@@ -31,7 +32,10 @@ public partial class PollView : System.Web.UI.Page
             {
                 if (Request.Form["item"] != null)
                 {
-                    WriteVote(Convert.ToInt32(Request.Form["id"]));
+                    lock (VoteLock)
+                    {
+                        WriteVote(Convert.ToInt32(Request.Form["id"]));
+                    }
                 }
                 else
                 {

@@ -43,201 +43,209 @@ public partial class ShowNews : System.Web.UI.Page
             OleDbCommand Command = new OleDbCommand();
             Command.Connection = Connection;
             Command.CommandText = "Select * From Article Where Articleid=" + Articleid;
-            Connection.Open();
-            OleDbDataReader DataReader = Command.ExecuteReader();
-            if (DataReader.Read())
+            try
             {
-                Header.Title = ApplicationInfo.ApplicationName;
+                Connection.Open();
+                OleDbDataReader DataReader = Command.ExecuteReader();
+                if (DataReader.Read())
+                {
+                    Header.Title = ApplicationInfo.ApplicationName;
 
-                HeaderTextInfo HeaderText = new HeaderTextInfo();
-                HeaderText.DefaultStyle = Common.ConfigInfo.StyleSheet;
-                EnableViewState = false;
-                Articleid = Convert.ToInt32(DataReader.GetValue(0));
-                ClassID = Convert.ToInt32(DataReader.GetValue(1));
-                Header.Title = DataReader.GetString(2) + " - " + Header.Title;
-                string strContent = DataReader.GetString(3);
-                string KeyWords = DataReader.GetValue(5).ToString();
-                HeaderText.KeyWords = KeyWords;
-                AddTime = DataReader.GetDateTime(10).ToShortDateString();
-                Hits = Convert.ToString(Convert.ToInt32(DataReader.GetValue(11)) + 1);
-                AddUserName = DataReader.GetValue(15).ToString();
-                Source = DataReader.GetValue(17).ToString();
-                SourceUrl = DataReader.GetValue(18).ToString();
-                Author = DataReader.GetValue(19).ToString();
-                AuthorEmail = DataReader.GetValue(20).ToString();
-                bool EnableRemark = DataReader.GetBoolean(21);
-                bool VipOnly = DataReader.GetBoolean(23);
-                bool MemberOnly = DataReader.GetBoolean(24);
-                DataReader.Close();
-                if (Common.ConfigInfo.CreateHtml == true)
-                {
-                    EnableRemark = false;
-                    VipOnly = false;
-                    MemberOnly = false;
-                }
-                else
-                {
-                    Command.CommandText = "Update Article Set Hits=Hits+1 Where Articleid=" + Articleid;
-                    Command.ExecuteNonQuery();
-                }
-                if (KeyWords != "")
-                {
-                    Command.CommandText = "Select Top 5 Articleid,Title,AddTime,Hits From Article Where Articleid<>" + Articleid + " And Title Like ? Order By Articleid Desc";
-                    Command.Parameters.AddWithValue("@Title", "%" + KeyWords.Replace(" ", "%") + "%");
-                    DataReader = Command.ExecuteReader();
-                    CorrelaRpt.DataSource = DataReader;
-                    CorrelaRpt.DataBind();
+                    HeaderTextInfo HeaderText = new HeaderTextInfo();
+                    HeaderText.DefaultStyle = Common.ConfigInfo.StyleSheet;
+                    EnableViewState = false;
+                    Articleid = Convert.ToInt32(DataReader.GetValue(0));
+                    ClassID = Convert.ToInt32(DataReader.GetValue(1));
+                    Header.Title = DataReader.GetString(2) + " - " + Header.Title;
+                    string strContent = DataReader.GetString(3);
+                    string KeyWords = DataReader.GetValue(5).ToString();
+                    HeaderText.KeyWords = KeyWords;
+                    AddTime = DataReader.GetDateTime(10).ToShortDateString();
+                    Hits = Convert.ToString(Convert.ToInt32(DataReader.GetValue(11)) + 1);
+                    AddUserName = DataReader.GetValue(15).ToString();
+                    Source = DataReader.GetValue(17).ToString();
+                    SourceUrl = DataReader.GetValue(18).ToString();
+                    Author = DataReader.GetValue(19).ToString();
+                    AuthorEmail = DataReader.GetValue(20).ToString();
+                    bool EnableRemark = DataReader.GetBoolean(21);
+                    bool VipOnly = DataReader.GetBoolean(23);
+                    bool MemberOnly = DataReader.GetBoolean(24);
                     DataReader.Close();
-                    Command.Parameters.Clear();
-                    CorrelaRpt.Visible = CorrelaRpt.Items.Count > 0;
-                }
-                bool CanView = true;
-                bool CanVip = true;
-                bool CanMember = true;
-                if (VipOnly == true || MemberOnly == true)
-                {
-                    if (Request.Cookies["MemberName"] != null && Request.Cookies["MemberPass"] != null)
+                    if (Common.ConfigInfo.CreateHtml == true)
                     {
-                        Command.CommandText = "Select Vip From Member Where MemberName='" + TextFormat.InString(Request.Cookies["MemberName"].Value) + "' And MemberPass='" + TextFormat.InString(Request.Cookies["MemberPass"].Value) + "'";
+                        EnableRemark = false;
+                        VipOnly = false;
+                        MemberOnly = false;
+                    }
+                    else
+                    {
+                        Command.CommandText = "Update Article Set Hits=Hits+1 Where Articleid=" + Articleid;
+                        Command.ExecuteNonQuery();
+                    }
+                    if (KeyWords != "")
+                    {
+                        Command.CommandText = "Select Top 5 Articleid,Title,AddTime,Hits From Article Where Articleid<>" + Articleid + " And Title Like ? Order By Articleid Desc";
+                        Command.Parameters.AddWithValue("@Title", "%" + KeyWords.Replace(" ", "%") + "%");
                         DataReader = Command.ExecuteReader();
-                        if (DataReader.Read())
+                        CorrelaRpt.DataSource = DataReader;
+                        CorrelaRpt.DataBind();
+                        DataReader.Close();
+                        Command.Parameters.Clear();
+                        CorrelaRpt.Visible = CorrelaRpt.Items.Count > 0;
+                    }
+                    bool CanView = true;
+                    bool CanVip = true;
+                    bool CanMember = true;
+                    if (VipOnly == true || MemberOnly == true)
+                    {
+                        if (Request.Cookies["MemberName"] != null && Request.Cookies["MemberPass"] != null)
                         {
-                            CanView = true;
-                            CanVip = DataReader.GetBoolean(0);
-                            CanMember = (VipOnly == true) ? CanVip : true;
+                            Command.CommandText = "Select Vip From Member Where MemberName='" + TextFormat.InString(Request.Cookies["MemberName"].Value) + "' And MemberPass='" + TextFormat.InString(Request.Cookies["MemberPass"].Value) + "'";
+                            DataReader = Command.ExecuteReader();
+                            if (DataReader.Read())
+                            {
+                                CanView = true;
+                                CanVip = DataReader.GetBoolean(0);
+                                CanMember = (VipOnly == true) ? CanVip : true;
+                            }
+                            else
+                            {
+                                CanView = CanVip = CanMember = false;
+                            }
+                            DataReader.Close();
                         }
                         else
                         {
                             CanView = CanVip = CanMember = false;
                         }
-                        DataReader.Close();
                     }
-                    else
+                    if (CanMember == true)
                     {
-                        CanView = CanVip = CanMember = false;
+                        string[] strArticle = System.Text.RegularExpressions.Regex.Split(strContent, "<page>");
+                        int strPage = 1;
+                        if (Convert.ToInt32(Request.QueryString["page"]) < 1)
+                        {
+                            strPage = 1;
+                        }
+                        else if (Convert.ToInt32(Request.QueryString["page"]) > strArticle.Length)
+                        {
+                            strPage = strArticle.Length;
+                        }
+                        else
+                        {
+                            strPage = Convert.ToInt32(Request.QueryString["page"]);
+                        }
+                        string strArticleItem = strArticle[strPage - 1];
+                        string[] str2 = Regex.Split(strArticleItem, "<caption>");
+                        PageTitle = str2[0];
+                        HeaderText.Description = PageTitle;
+                        PageContent = str2[1];
+                        if (Common.ConfigInfo.Rewriter == true)
+                        {
+                            Pagination = ReWriteLink.GetNumericPages("n" + Articleid, "aspx", strArticle.Length, strPage, true, true);
+                        }
+                        else
+                        {
+                            Pagination = PagedLink.GetNumericPages("shownews.aspx", "id=" + Articleid, strArticle.Length, strPage, true, true);
+                        }
+                        Command.CommandText = "Select * From aKey Order By KeyName";
+                        DataTable KeyTable = new DataTable();
+                        OleDbDataAdapter KeyAdapter = new OleDbDataAdapter();
+                        KeyAdapter.SelectCommand = Command;
+                        KeyAdapter.Fill(KeyTable);
+                        KeyAdapter.Dispose();
+                        for (int m = 0; m < KeyTable.Rows.Count; m++)
+                        {
+                            PageContent = PageContent.Replace(KeyTable.Rows[m]["KeyName"].ToString(), "<&" + m + ">");
+                        }
+                        for (int n = 0; n < KeyTable.Rows.Count; n++)
+                        {
+                            PageContent = PageContent.Replace("<&" + n + ">", "<a href=\"" + KeyTable.Rows[n]["KeyUrl"].ToString() + "\" title=\"" + KeyTable.Rows[n]["KeyAlt"].ToString() + "\" target=\"_blank\">" + KeyTable.Rows[n]["KeyName"].ToString() + "</a>");
+                        }
+                        KeyTable.Dispose();
                     }
-                }
-                if (CanMember == true)
-                {
-                    string[] strArticle = System.Text.RegularExpressions.Regex.Split(strContent, "<page>");
-                    int strPage = 1;
-                    if (Convert.ToInt32(Request.QueryString["page"]) < 1)
+                    else if (VipOnly == true && CanVip == false)
                     {
-                        strPage = 1;
+                        PageTitle = "VIP会员新闻";
+                        PageContent = "<div style=\"text-align: center; width: 100%\">限VIP会员查看</div>";
                     }
-                    else if (Convert.ToInt32(Request.QueryString["page"]) > strArticle.Length)
+                    else if (MemberOnly == true && CanView == false)
                     {
-                        strPage = strArticle.Length;
+                        PageTitle = "会员新闻";
+                        PageContent = "<div style=\"text-align: center; width: 100%\">限注册会员查看</div>";
                     }
-                    else
-                    {
-                        strPage = Convert.ToInt32(Request.QueryString["page"]);
-                    }
-                    string strArticleItem = strArticle[strPage - 1];
-                    string[] str2 = Regex.Split(strArticleItem, "<caption>");
-                    PageTitle = str2[0];
+                    HeaderText.Author = Author;
                     HeaderText.Description = PageTitle;
-                    PageContent = str2[1];
-                    if (Common.ConfigInfo.Rewriter == true)
+                    Command.CommandText = "Select ClassStyle,HeadCode,FootCode From aClass Where Classid=" + ClassID;
+                    DataReader = Command.ExecuteReader();
+                    if (DataReader.Read())
                     {
-                        Pagination = ReWriteLink.GetNumericPages("n" + Articleid, "aspx", strArticle.Length, strPage, true, true);
+                        HeaderText.DefaultStyle = (DataReader.IsDBNull(0)) ? HeaderText.DefaultStyle : DataReader.GetString(0);
+                        HeadCode = DataReader.GetValue(1).ToString();
+                        FootCode = DataReader.GetValue(2).ToString();
+                    }
+                    DataReader.Close();
+                    HeaderText.GetDefaultHeader(this, "\t<script language=\"javascript\" src=\"JScript/TextManage.js\" type=\"text/javascript\"></script>\r\n");
+                    for (int i = 0; i < NavigateTree.Document.GetElementsByTagName("siteMapNode").Count; i++)
+                    {
+                        if (NavigateTree.Document.GetElementsByTagName("siteMapNode").Item(i).Attributes["id"].Value == ClassID.ToString())
+                        {
+                            Node = NavigateTree.Document.GetElementsByTagName("siteMapNode").Item(i);
+                            CreateNavigate();//找到后输出导航条
+                            break;
+                        }
+                    }
+                    Command.CommandText = "Select Top 1 Articleid,Title From Article Where Articleid<" + Articleid + " And Classid=" + ClassID + " Order By Articleid Desc";
+                    DataReader = Command.ExecuteReader();
+                    if (DataReader.Read())
+                    {
+                        PrevArticle = GetNewsLink(Convert.ToInt32(DataReader.GetValue(0)), DataReader.GetString(1), 26, false);
+                    }
+                    DataReader.Close();
+                    Command.CommandText = "Select Top 1 Articleid,Title From Article Where Articleid>" + Articleid + " And Classid=" + ClassID + " Order By Articleid";
+                    DataReader = Command.ExecuteReader();
+                    if (DataReader.Read())
+                    {
+                        NextArticle = GetNewsLink(Convert.ToInt32(DataReader.GetValue(0)), DataReader.GetString(1), 26, false);
+                    }
+                    DataReader.Close();
+                    Command.CommandText = "Select Memberid From Member Where MemberName=?";
+                    Command.Parameters.AddWithValue("@MemberName", AddUserName);
+                    DataReader = Command.ExecuteReader();
+                    if (DataReader.Read())
+                    {
+                        Memberid = Convert.ToInt32(DataReader.GetValue(0));
+                    }
+                    DataReader.Close();
+                    Command.Parameters.Clear();
+                    if (EnableRemark == true)
+                    {
+                        Command.CommandText = "Select Top 5 MemberName,RemarkBody,Face,AddTime From Remark Where Articleid=" + Convert.ToInt32(Request.QueryString["id"]) + " Order By Remarkid Desc";
+                        DataReader = Command.ExecuteReader();
+                        RemarkRpt.DataSource = DataReader;
+                        RemarkRpt.DataBind();
+                        DataReader.Close();
+                        RemarkRpt.Visible = RemarkRpt.Items.Count > 0;
+                        CanRemarkPH.Visible = (Request.Cookies["MemberName"] != null && Request.Cookies["MemberPass"] != null);
                     }
                     else
                     {
-                        Pagination = PagedLink.GetNumericPages("shownews.aspx", "id=" + Articleid, strArticle.Length, strPage, true, true);
+                        CanRemarkPH.Visible = false;
                     }
-                    Command.CommandText = "Select * From aKey Order By KeyName";
-                    DataTable KeyTable = new DataTable();
-                    OleDbDataAdapter KeyAdapter = new OleDbDataAdapter();
-                    KeyAdapter.SelectCommand = Command;
-                    KeyAdapter.Fill(KeyTable);
-                    KeyAdapter.Dispose();
-                    for (int m = 0; m < KeyTable.Rows.Count; m++)
-                    {
-                        PageContent = PageContent.Replace(KeyTable.Rows[m]["KeyName"].ToString(), "<&" + m + ">");
-                    }
-                    for (int n = 0; n < KeyTable.Rows.Count; n++)
-                    {
-                        PageContent = PageContent.Replace("<&" + n + ">", "<a href=\"" + KeyTable.Rows[n]["KeyUrl"].ToString() + "\" title=\"" + KeyTable.Rows[n]["KeyAlt"].ToString() + "\" target=\"_blank\">" + KeyTable.Rows[n]["KeyName"].ToString() + "</a>");
-                    }
-                    KeyTable.Dispose();
-                }
-                else if (VipOnly == true && CanVip == false)
-                {
-                    PageTitle = "VIP会员新闻";
-                    PageContent = "<div style=\"text-align: center; width: 100%\">限VIP会员查看</div>";
-                }
-                else if (MemberOnly == true && CanView == false)
-                {
-                    PageTitle = "会员新闻";
-                    PageContent = "<div style=\"text-align: center; width: 100%\">限注册会员查看</div>";
-                }
-                HeaderText.Author = Author;
-                HeaderText.Description = PageTitle;
-                Command.CommandText = "Select ClassStyle,HeadCode,FootCode From aClass Where Classid=" + ClassID;
-                DataReader = Command.ExecuteReader();
-                if (DataReader.Read())
-                {
-                    HeaderText.DefaultStyle = (DataReader.IsDBNull(0)) ? HeaderText.DefaultStyle : DataReader.GetString(0);
-                    HeadCode = DataReader.GetValue(1).ToString();
-                    FootCode = DataReader.GetValue(2).ToString();
-                }
-                DataReader.Close();
-                HeaderText.GetDefaultHeader(this, "\t<script language=\"javascript\" src=\"JScript/TextManage.js\" type=\"text/javascript\"></script>\r\n");
-                for (int i = 0; i < NavigateTree.Document.GetElementsByTagName("siteMapNode").Count; i++)
-                {
-                    if (NavigateTree.Document.GetElementsByTagName("siteMapNode").Item(i).Attributes["id"].Value == ClassID.ToString())
-                    {
-                        Node = NavigateTree.Document.GetElementsByTagName("siteMapNode").Item(i);
-                        CreateNavigate();//找到后输出导航条
-                        break;
-                    }
-                }
-                Command.CommandText = "Select Top 1 Articleid,Title From Article Where Articleid<" + Articleid + " And Classid=" + ClassID + " Order By Articleid Desc";
-                DataReader = Command.ExecuteReader();
-                if (DataReader.Read())
-                {
-                    PrevArticle = GetNewsLink(Convert.ToInt32(DataReader.GetValue(0)), DataReader.GetString(1), 26, false);
-                }
-                DataReader.Close();
-                Command.CommandText = "Select Top 1 Articleid,Title From Article Where Articleid>" + Articleid + " And Classid=" + ClassID;
-                DataReader = Command.ExecuteReader();
-                if (DataReader.Read())
-                {
-                    NextArticle = GetNewsLink(Convert.ToInt32(DataReader.GetValue(0)), DataReader.GetString(1), 26, false);
-                }
-                DataReader.Close();
-                Command.CommandText = "Select Memberid From Member Where MemberName=?";
-                Command.Parameters.AddWithValue("@MemberName", AddUserName);
-                DataReader = Command.ExecuteReader();
-                if (DataReader.Read())
-                {
-                    Memberid = Convert.ToInt32(DataReader.GetValue(0));
-                }
-                DataReader.Close();
-                Command.Parameters.Clear();
-                if (EnableRemark == true)
-                {
-                    Command.CommandText = "Select Top 5 MemberName,RemarkBody,Face,AddTime From Remark Where Articleid=" + Convert.ToInt32(Request.QueryString["id"]) + " Order By Remarkid Desc";
-                    DataReader = Command.ExecuteReader();
-                    RemarkRpt.DataSource = DataReader;
-                    RemarkRpt.DataBind();
-                    DataReader.Close();
-                    RemarkRpt.Visible = RemarkRpt.Items.Count > 0;
-                    CanRemarkPH.Visible = (Request.Cookies["MemberName"] != null && Request.Cookies["MemberPass"] != null);
+                    Connection.Dispose();
+                    Command.Dispose();
                 }
                 else
                 {
-                    CanRemarkPH.Visible = false;
+                    Connection.Dispose();
+                    Command.Dispose();
+                    Response.Redirect("error.aspx?error=dataload");
                 }
-                Connection.Dispose();
-                Command.Dispose();
             }
-            else
+            finally
             {
                 Connection.Dispose();
                 Command.Dispose();
-                Response.Redirect("error.aspx?error=dataload");
             }
         }
         else

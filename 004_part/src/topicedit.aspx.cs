@@ -42,7 +42,8 @@ public partial class Admin_Admin_TopicEdit : System.Web.UI.Page
     {
         // Only a positive numeric id loads a topic. A missing, empty or non-positive id, or an
         // unknown id, is sent to the error page.
-        if (Request.QueryString["id"] != null && Request.QueryString["id"] != "" && Convert.ToInt32(Request.QueryString["id"]) > 0)
+        int Topicid;
+        if (Request.QueryString["id"] != null && Request.QueryString["id"] != "" && Int32.TryParse(Request.QueryString["id"], out Topicid) && Topicid > 0)
         {
             Connection = new OleDbConnection(DataProvider.ConnectionString);
             Command = new OleDbCommand();
