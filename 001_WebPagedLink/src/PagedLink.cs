@@ -147,7 +147,7 @@ namespace WebPagedLink
             if (PageCount > 1)
             {
                 //总页数大于1
-                for (int i = (CurrentPage / 10) * 10; i < (((CurrentPage / 10) * 10) + 10); i++)
+                for (int i = (CurrentPage / 10) * 10; i <= (((CurrentPage / 10) * 10) + 10); i++)
                 {
                     // The current page is tested before the range check, so it is shown as gray
                     // text even when it lies outside 1..PageCount.
@@ -193,7 +193,7 @@ namespace WebPagedLink
                         Pagination.Append("<a href=\"" + FileName + "?page=1\">[1...]</a>&nbsp;");
                     }
                 }
-                for (int i = (CurrentPage / 10) * 10; i < (((CurrentPage / 10) * 10) + 10); i++)
+                for (int i = (CurrentPage / 10) * 10; i <= (((CurrentPage / 10) * 10) + 10); i++)
                 {
                     if (i == CurrentPage)
                     {//如果是当前页，只显示数字，不加连接
@@ -244,7 +244,7 @@ namespace WebPagedLink
                         Pagination.Append("<a href=\"" + FileName + "?page=1\">[1...]</a>&nbsp;");
                     }
                 }
-                for (int i = (CurrentPage / 10) * 10; i < (((CurrentPage / 10) * 10) + 10); i++)
+                for (int i = (CurrentPage / 10) * 10; i <= (((CurrentPage / 10) * 10) + 10); i++)
                 {
                     if (i == CurrentPage)
                     {//如果是当前页，只显示数字，不加连接
@@ -293,7 +293,7 @@ namespace WebPagedLink
             {
                 //总页数大于1
                 Parameter = Parameter != null ? WebUtility.HtmlEncode(Parameter) + "&" : null;
-                for (int i = (CurrentPage / 10) * 10; i < (((CurrentPage / 10) * 10) + 10); i++)
+                for (int i = (CurrentPage / 10) * 10; i <= (((CurrentPage / 10) * 10) + 10); i++)
                 {
                     if (i == CurrentPage)
                     {//如果是当前页，只显示数字，不加连接
@@ -339,7 +339,7 @@ namespace WebPagedLink
                         Pagination.Append("<a href=\"" + FileName + "?" + Parameter + "page=1\">[1...]</a>&nbsp;");
                     }
                 }
-                for (int i = (CurrentPage / 10) * 10; i < (((CurrentPage / 10) * 10) + 10); i++)
+                for (int i = (CurrentPage / 10) * 10; i <= (((CurrentPage / 10) * 10) + 10); i++)
                 {
                     if (i == CurrentPage)
                     {//如果是当前页，只显示数字，不加连接
@@ -392,7 +392,7 @@ namespace WebPagedLink
                         Pagination.Append("<a href=\"" + FileName + "?" + Parameter + "page=1\">[1...]</a>&nbsp;");
                     }
                 }
-                for (int i = (CurrentPage / 10) * 10; i < (((CurrentPage / 10) * 10) + 10); i++)
+                for (int i = (CurrentPage / 10) * 10; i <= (((CurrentPage / 10) * 10) + 10); i++)
                 {
                     if (i == CurrentPage)
                     {//如果是当前页，只显示数字，不加连接

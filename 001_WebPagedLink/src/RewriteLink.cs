@@ -109,9 +109,9 @@ namespace WebPagedLink
             // Returns null when there is one page or fewer, as in PagedLink.
             if (PageCount > 1)
             {//页数大于1
-                // Blocks of ten start at (CurrentPage / 10) * 10, so page 5 shows 1 to 9 (0 is
-                // skipped) and page 12 shows 10 to 19.
-                for (int i = (CurrentPage / 10) * 10; i < (((CurrentPage / 10) * 10) + 10); i++)
+                // Blocks of ten start at (CurrentPage / 10) * 10 and end on the next block's first
+                // page, so page 5 shows 1 to 10 (0 is skipped) and page 12 shows 10 to 20.
+                for (int i = (CurrentPage / 10) * 10; i <= (((CurrentPage / 10) * 10) + 10); i++)
                 {
                     if (i == CurrentPage)
                     {//如果是当前页，只显示数字，不加连接
@@ -155,7 +155,7 @@ namespace WebPagedLink
                         Pagination.Append("<a href=\"" + FileName + "p1." + Extension + "\">[1...]</a>&nbsp;");
                     }
                 }
-                for (int i = (CurrentPage / 10) * 10; i < (((CurrentPage / 10) * 10) + 10); i++)
+                for (int i = (CurrentPage / 10) * 10; i <= (((CurrentPage / 10) * 10) + 10); i++)
                 {
                     if (i == CurrentPage)
                     {//如果是当前页，只显示数字，不加连接
@@ -207,7 +207,7 @@ namespace WebPagedLink
                         Pagination.Append("<a href=\"" + FileName + "p1." + Extension + "\">[1...]</a>&nbsp;");
                     }
                 }
-                for (int i = (CurrentPage / 10) * 10; i < (((CurrentPage / 10) * 10) + 10); i++)
+                for (int i = (CurrentPage / 10) * 10; i <= (((CurrentPage / 10) * 10) + 10); i++)
                 {
                     if (i == CurrentPage)
                     {//如果是当前页，只显示数字，不加连接

@@ -19,9 +19,17 @@ namespace UnitTests
         {
             string s = PagedLink.GetNumericPages("list.aspx", 25, 12, false, true);
             StringAssert.StartsWith("<a href=\"list.aspx?page=10\">[10]</a>&nbsp;<a href=\"list.aspx?page=11\">[11]</a>&nbsp;<span style=\"color: gray\">[12]</span>&nbsp;<a href=\"list.aspx?page=13\">", s);
-            StringAssert.Contains("page=19\">[19]</a>&nbsp;&nbsp;共25页", s);
-            Assert.IsFalse(s.Contains("[9]") || s.Contains("[20]"));
+            StringAssert.Contains("page=20\">[20]</a>&nbsp;&nbsp;共25页", s);
+            Assert.IsFalse(s.Contains("[9]") || s.Contains("[21]"));
             Assert.IsNull(PagedLink.GetNumericPages("list.aspx", 1, 1));
+        }
+
+        [Test]
+        public void NumericPagesLinkTheNextBlock()
+        {
+            StringAssert.EndsWith("<a href=\"list.aspx?page=10\">[10]</a>&nbsp;", PagedLink.GetNumericPages("list.aspx", 20, 5));
+            StringAssert.EndsWith("<a href=\"list.aspx?id=3&page=10\">[10]</a>&nbsp;", PagedLink.GetNumericPages("list.aspx", "id=3", 20, 5));
+            StringAssert.EndsWith("<a href=\"c5p10.aspx\">[10]</a>&nbsp;", ReWriteLink.GetNumericPages("c5", "aspx", 20, 5));
         }
 
         [Test]
