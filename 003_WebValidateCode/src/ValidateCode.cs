@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Security.Cryptography;
+using System.Web;
 
 namespace WebValidateCode
 {
@@ -20,6 +21,9 @@ namespace WebValidateCode
             ImageWidth = CharNumber * 10 + 20;
             MemoryStream ms;
             ms = GetImages(12, CharNumber, "#FFFFFF");
+            HttpContext.Current.Response.ClearContent();
+            HttpContext.Current.Response.ContentType = "image/gif";
+            HttpContext.Current.Response.BinaryWrite(ms.ToArray());
             ms.Close();        
         }
         private MemoryStream GetImages(int FontSize,int CharNumber,String BackgroundColor)
