@@ -7,7 +7,7 @@ namespace WebFilesTable
 	public class FilesInfo
 	{
 		/// <summary>
-		/// Stays zero when the folder is missing, since only GetDirectory sets it.
+		/// Zero when the folder is missing: FilesDataBind resets it and GetDirectory counts the rows.
 		/// </summary>
 		private int RowsSum;
 
@@ -23,6 +23,7 @@ namespace WebFilesTable
 		{
 			// 创建数据表格
 			FilesTable = new DataTable();
+			RowsSum = 0;
 
 			// 四个列
             FilesTable.Columns.Add("FileName", typeof(System.String));
