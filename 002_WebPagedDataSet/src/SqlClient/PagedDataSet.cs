@@ -60,8 +60,14 @@ namespace WebPagedDataSet.SqlClient
             {
                 Connection.Open();
             }
-            RowsCount = Convert.ToInt32(SelectCommand.ExecuteScalar());
-            Connection.Close();
+            try
+            {
+                RowsCount = Convert.ToInt32(SelectCommand.ExecuteScalar());
+            }
+            finally
+            {
+                Connection.Close();
+            }
 
             int currpagecount = 0;
             if (RowsCount > 0)
@@ -102,8 +108,14 @@ namespace WebPagedDataSet.SqlClient
             {
                 Connection.Open();
             }
-            RowsCount = Convert.ToInt32(SelectCommand.ExecuteScalar());
-            Connection.Close();
+            try
+            {
+                RowsCount = Convert.ToInt32(SelectCommand.ExecuteScalar());
+            }
+            finally
+            {
+                Connection.Close();
+            }
 
             int currpagecount = 0;
             if (RowsCount > 0)
