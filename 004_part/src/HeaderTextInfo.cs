@@ -5,7 +5,9 @@ using System.Web.UI;
 public class HeaderTextInfo {
     StringBuilder StrDefaultHeader;
 
+    [System.ThreadStatic]
     public static string AdminScriptPath;
+    [System.ThreadStatic]
     public static string AdminStyle;
 
     #region 通用全局样式属性
