@@ -43,10 +43,7 @@ public class Utility_Mail : Page, System.Web.SessionState.IRequiresSessionState
 			}
 			else
 			{
-				if (!this.Page.IsPostBack)
-				{
-					DataLoad();
-				}
+				DataLoad();
 			}
 		}
 		else

@@ -19,41 +19,38 @@ public partial class LinkAdd : System.Web.UI.Page
     {
         if (Request.Cookies["MemberName"] != null && Request.Cookies["MemberPass"] != null)
         {
-            if (!Page.IsPostBack)
+            Connection = new OleDbConnection(DataProvider.ConnectionString);
+            Command = new OleDbCommand();
+            Command.Connection = Connection;
+            Command.CommandText = "Select Memberid From Member Where MemberName='" + TextFormat.InString(Request.Cookies["MemberName"].Value) + "' And MemberPass='" + TextFormat.InString(Request.Cookies["MemberPass"].Value) + "'";
+            Connection.Open();
+            OleDbDataReader DataReader = Command.ExecuteReader();
+            if (DataReader.Read())
             {
-                Connection = new OleDbConnection(DataProvider.ConnectionString);
-                Command = new OleDbCommand();
-                Command.Connection = Connection;
-                Command.CommandText = "Select Memberid From Member Where MemberName='" + TextFormat.InString(Request.Cookies["MemberName"].Value) + "' And MemberPass='" + TextFormat.InString(Request.Cookies["MemberPass"].Value) + "'";
-                Connection.Open();
-                OleDbDataReader DataReader = Command.ExecuteReader();
-                if (DataReader.Read())
-                {
-                    Connection.Dispose();
-                    Command.Dispose();
-                    Header.Title = ApplicationInfo.ApplicationName + " - 友情链接";
-                    HeaderTextInfo HeaderText = new HeaderTextInfo();
-                    HeaderText.DefaultStyle = ConfigInfo.StyleSheet;
-                    HeaderText.GetDefaultHeader(this, null);
-                    LinkAddBtn.OnClientClick = @"if (this.value == '请稍候……') this.disabled = true; else if (Page_ClientValidate()) this.value = '请稍候……';";
-                    LinkNameValR.ControlToValidate = LinkNameTxt.ID;
-                    LinkUrlValR.ControlToValidate = LinkUrlTxt.ID;
-                    LinkUrlValRE.ControlToValidate = LinkUrlTxt.ID;
-                    LinkUrlValRE.ValidationExpression = @"http://([\w-]+\.)+[\w-]+(/[\w- ./?%&=]*)?";
-                    LinkRemarkValR.ControlToValidate = LinkRemarkTxt.ID;
-                    LinkNameTxt.EnableViewState = false;
-                    LinkIndexChk.EnableViewState = false;
-                    LinkUrlTxt.EnableViewState = false;
-                    LinkLogoTxt.EnableViewState = false;
-                    LinkRemarkTxt.EnableViewState = false;
-                    LinkAddBtn.EnableViewState = false;
-                }
-                else
-                {
-                    Connection.Dispose();
-                    Command.Dispose();
-                    Response.Redirect("error.aspx?error=dataload");
-                }
+                Connection.Dispose();
+                Command.Dispose();
+                Header.Title = ApplicationInfo.ApplicationName + " - 友情链接";
+                HeaderTextInfo HeaderText = new HeaderTextInfo();
+                HeaderText.DefaultStyle = ConfigInfo.StyleSheet;
+                HeaderText.GetDefaultHeader(this, null);
+                LinkAddBtn.OnClientClick = @"if (this.value == '请稍候……') this.disabled = true; else if (Page_ClientValidate()) this.value = '请稍候……';";
+                LinkNameValR.ControlToValidate = LinkNameTxt.ID;
+                LinkUrlValR.ControlToValidate = LinkUrlTxt.ID;
+                LinkUrlValRE.ControlToValidate = LinkUrlTxt.ID;
+                LinkUrlValRE.ValidationExpression = @"http://([\w-]+\.)+[\w-]+(/[\w- ./?%&=]*)?";
+                LinkRemarkValR.ControlToValidate = LinkRemarkTxt.ID;
+                LinkNameTxt.EnableViewState = false;
+                LinkIndexChk.EnableViewState = false;
+                LinkUrlTxt.EnableViewState = false;
+                LinkLogoTxt.EnableViewState = false;
+                LinkRemarkTxt.EnableViewState = false;
+                LinkAddBtn.EnableViewState = false;
+            }
+            else
+            {
+                Connection.Dispose();
+                Command.Dispose();
+                Response.Redirect("error.aspx?error=dataload");
             }
         }
         else

@@ -162,12 +162,12 @@ public partial class LinkEdit : System.Web.UI.Page
             Connection = new OleDbConnection(DataProvider.ConnectionString);
             Command = new OleDbCommand();
             Command.Connection = Connection;
-            Command.CommandText = "Update aLink Set LinkName=" + LinkNameTxt.Text + ",LinkUrl=" + LinkUrlTxt.Text + ",LinkLogo=" + LinkLogoTxt.Text + ",LinkRemark=" + LinkRemarkTxt.Text + ",LinkIndex=" + LinkIndexChk.Checked + ",LinkPassed=true" + " Where Linkid=" + Convert.ToInt32(Request.QueryString["id"]);
+            Command.CommandText = "Update aLink Set LinkName=" + LinkNameTxt.Text + ",LinkUrl=" + LinkUrlTxt.Text + ",LinkLogo=" + LinkLogoTxt.Text + ",LinkRemark=" + LinkRemarkTxt.Text + ",LinkIndex=" + LinkIndexChk.Checked + " Where Linkid=" + Convert.ToInt32(Request.QueryString["id"]);
             Connection.Open();
             Command.ExecuteNonQuery();
             Connection.Dispose();
             Command.Dispose();
+            Response.Redirect("links.aspx");
         }
-        Response.Redirect("links.aspx");
     }
 }

@@ -76,17 +76,19 @@ public partial class Remark : System.Web.UI.Page
     #region 写入留言
     private void DataWrite()
     {
-        if (Request.Cookies["MemberName"] != null && Request.Form["body"].Trim() != "" && Request.Form["body"].Length <= 255)
+        if (Request.Cookies["MemberName"] != null && Request.Cookies["MemberPass"] != null && Request.Form["body"].Trim() != "" && Request.Form["body"].Length <= 255)
         {
             Connection = new OleDbConnection(DataProvider.ConnectionString);
             Command = new OleDbCommand();
             Command.Connection = Connection;
-            Command.CommandText = "Insert Into Remark (Articleid,MemberName,RemarkBody,Face,MemberIP) Values(?,?,?,?,?)";
+            Command.CommandText = "Insert Into Remark (Articleid,MemberName,RemarkBody,Face,MemberIP) Select ?,?,?,?,? From Member Where MemberName=? And MemberPass=?";
             Command.Parameters.AddWithValue("@Articleid", Convert.ToInt32(Request.Form["id"]));
             Command.Parameters.AddWithValue("@MemberName", TextFormat.InString(Request.Cookies["MemberName"].Value));
             Command.Parameters.AddWithValue("@RemarkBody", TextFormat.InMultiLine(Request.Form["body"], 255, false));
             Command.Parameters.AddWithValue("@Face", Request.Form["face"] ?? "");
             Command.Parameters.AddWithValue("@MemberIP", Request.ServerVariables["REMOTE_ADDR"] ?? "");
+            Command.Parameters.AddWithValue("@Name", TextFormat.InString(Request.Cookies["MemberName"].Value));
+            Command.Parameters.AddWithValue("@MemberPass", TextFormat.InString(Request.Cookies["MemberPass"].Value));
             Connection.Open();
             Command.ExecuteNonQuery();
             Connection.Dispose();

@@ -172,6 +172,15 @@ def test_recommend_by_mail(s):
     assert "again%s@localhost" % t not in dict(mails())
 
 
+def test_recommend_refused_once_the_password_changed(s):
+    name, _ = register(s)
+    db("Insert Into Article (Classid,Title,Content,Summary) Values (0,'荐','页<caption>文','摘要')")
+    page = s.get(url("Utility/Mail.aspx?id=%d" % db("Select Max(Articleid) From Article")[0][0]))
+    db("Update Member Set MemberPass=? Where MemberName=?", hashlib.md5(b"other1").hexdigest().upper(), name)
+    data = {"UserNameTxt": "小明", "MailFromTxt": "me@mail.test", "MailToTxt": "friend@localhost"}
+    assert "未登录用户无法使用此服务" in post(s, page.url, data, "MailSendBtn", page=page).text
+
+
 def test_captcha_is_a_gif_with_its_cookie(s):
     r = s.get(url("Utility/VerifyImg.aspx"))
     assert r.headers["Content-Type"].startswith("image/gif") and r.content[:4] == b"GIF8"

@@ -123,6 +123,14 @@ def test_empty_comment_is_not_posted(s, cid):
     assert db("Select Count(*) From Remark Where Articleid=?", aid)[0][0] == 0
 
 
+def test_comment_not_posted_once_the_password_changed(s, cid):
+    name = member(s)
+    aid = article(cid, "改密" + tag(), ReMark=-1)
+    db("Update Member Set MemberPass=? Where MemberName=?", hashlib.md5(b"other1").hexdigest().upper(), name)
+    send(s, "remark.aspx", {"id": aid, "body": "评论", "face": ""})
+    assert db("Select Count(*) From Remark Where Articleid=?", aid)[0][0] == 0
+
+
 def test_vote_counted_once(s):
     t = tag()
     db("Insert Into aPoll (VoteTitle,VoteItems,VoteNum) Values (?,?,?)", "调查" + t, "甲\n乙", "0\n0")
@@ -163,6 +171,8 @@ def test_link_submitted_then_edited_by_owner(s):
     assert "请等待管理员审核" in r.text
     assert db("Select LinkName,MemberName,LinkPassed From aLink Where LinkUrl Like ?", "%" + t) == [("站" + t, name, 0)]
     lid = db("Select Linkid From aLink Where LinkUrl Like ?", "%" + t)[0][0]
+    post(s, "linkedit.aspx?id=%d" % lid, {"LinkRemarkTxt": "新简介"}, "LinkEditBtn")
+    assert db("Select LinkRemark,LinkPassed From aLink Where Linkid=?", lid) == [("新简介", 0)]
     db("Update aLink Set LinkPassed=-1 Where Linkid=?", lid)
     page = (db("Select Count(*) From aLink Where LinkPassed<>0 And LinkName<=?", "站" + t)[0][0] - 1) // 20 + 1
     assert 'href="linkedit.aspx?id=%d">修改</a>' % lid in s.get(url("links.aspx?page=%d" % page)).text
@@ -171,6 +181,15 @@ def test_link_submitted_then_edited_by_owner(s):
     r = post(s, "linkedit.aspx?id=%d" % lid, {"LinkNameTxt": "新站" + t}, "LinkEditBtn", page=r)
     assert r.url == url("links.aspx")
     assert db("Select LinkName From aLink Where Linkid=?", lid) == [("新站" + t,)]
+
+
+def test_link_not_added_once_the_password_changed(s):
+    name, t = member(s), tag()
+    page = s.get(url("linkadd.aspx"))
+    db("Update Member Set MemberPass=? Where MemberName=?", hashlib.md5(b"other1").hexdigest().upper(), name)
+    form = {"LinkNameTxt": "站" + t, "LinkUrlTxt": "http://example.com/" + t, "LinkRemarkTxt": "简介"}
+    post(s, "linkadd.aspx", form, "LinkAddBtn", page=page)
+    assert db("Select Count(*) From aLink Where LinkUrl Like ?", "%" + t) == [(0,)]
 
 
 def test_link_edit_refused_to_another_member(s):
