@@ -74,7 +74,7 @@ public partial class Links : System.Web.UI.Page
     protected string GetLogo(object Logo)
     {
         if (Logo != DBNull.Value)
-            return @"<img alt='Logo' src='" + Logo + "' width='88' height='31'>";
+            return @"<img alt='Logo' src='" + System.Web.HttpUtility.HtmlAttributeEncode(Logo.ToString()) + "' width='88' height='31'>";
         else
             return null;
     }

@@ -56,141 +56,149 @@ public partial class Admin_Admin_MemberEdit : System.Web.UI.Page
                 GroupDrop.Items.Add(item);
             }
             Command.CommandText = "Select * From Member Where Memberid=" + Convert.ToInt32(Request.QueryString["id"]);
-            Connection.Open();
-            DataReader = Command.ExecuteReader();
-            if (DataReader.Read())
+            try
             {
-                MemberNameTxt.Text = TextFormat.OutString(DataReader.GetString(1));
-                ViewState["MemberName"] = DataReader.GetString(1);
-                for (int i = 0; i < GroupDrop.Items.Count; i++)
+                Connection.Open();
+                DataReader = Command.ExecuteReader();
+                if (DataReader.Read())
                 {
-                    if (Convert.ToInt32(GroupDrop.Items[i].Value) == Convert.ToInt32(DataReader.GetValue(4)))
+                    MemberNameTxt.Text = TextFormat.OutString(DataReader.GetString(1));
+                    ViewState["MemberName"] = DataReader.GetString(1);
+                    ViewState["Groupid"] = DataReader.GetValue(4);
+                    for (int i = 0; i < GroupDrop.Items.Count; i++)
                     {
-                        GroupDrop.SelectedIndex = i;
-                        ViewState["Groupid"] = DataReader.GetValue(4);
-                    }
-                }
-                EmailTxt.Text = DataReader.GetString(8);
-                HideEmailChk.Checked = DataReader.GetBoolean(9);
-                QQTxt.Text = DataReader.GetValue(10).ToString();
-                IcqTxt.Text = DataReader.GetValue(11).ToString();
-                MsnTxt.Text = DataReader.GetValue(12).ToString();
-                QuestionTxt.Text = TextFormat.OutString(DataReader.GetString(13));
-                AnswerTxt.Text = TextFormat.OutString(DataReader.GetString(14));
-                SexRadl.SelectedIndex = DataReader.GetBoolean(15) ? 1 : 0;
-                BirthdayTxt.Text = DataReader.IsDBNull(16) ? DateTime.Now.ToShortDateString() : DataReader.GetDateTime(16).ToShortDateString();
-                BirthdayTxt.Enabled = !DataReader.IsDBNull(16);
-                BirthdayChk.Checked = DataReader.IsDBNull(16);
-                RealNameTxt.Text = TextFormat.OutString(DataReader.GetValue(17).ToString());
-                CountryTxt.Text = TextFormat.OutString(DataReader.GetValue(18).ToString());
-                ProvinceTxt.Text = TextFormat.OutString(DataReader.GetValue(19).ToString());
-                CityTxt.Text = TextFormat.OutString(DataReader.GetValue(20).ToString());
-                PhoneTxt.Text = TextFormat.OutString(DataReader.GetValue(21).ToString());
-                AddressTxt.Text = TextFormat.OutString(DataReader.GetValue(22).ToString());
-                PostcodeTxt.Text = TextFormat.OutString(DataReader.GetValue(23).ToString());
-                if (!DataReader.IsDBNull(24))
-                {
-                    for (int i = 0; i < BloodTypeDrop.Items.Count; i++)
-                    {
-                        if (BloodTypeDrop.Items[i].Value == DataReader.GetString(24))
+                        if (Convert.ToInt32(GroupDrop.Items[i].Value) == Convert.ToInt32(DataReader.GetValue(4)))
                         {
-                            BloodTypeDrop.SelectedIndex = i;
+                            GroupDrop.SelectedIndex = i;
                         }
                     }
-                }
-                for (int i = 0; i < JobDrop.Items.Count; i++)
-                {
-                    if (JobDrop.Items[i].Value == DataReader.GetString(25))
+                    EmailTxt.Text = DataReader.GetString(8);
+                    HideEmailChk.Checked = DataReader.GetBoolean(9);
+                    QQTxt.Text = DataReader.GetValue(10).ToString();
+                    IcqTxt.Text = DataReader.GetValue(11).ToString();
+                    MsnTxt.Text = DataReader.GetValue(12).ToString();
+                    QuestionTxt.Text = TextFormat.OutString(DataReader.GetString(13));
+                    AnswerTxt.Text = TextFormat.OutString(DataReader.GetString(14));
+                    SexRadl.SelectedIndex = DataReader.GetBoolean(15) ? 1 : 0;
+                    BirthdayTxt.Text = DataReader.IsDBNull(16) ? DateTime.Now.ToShortDateString() : DataReader.GetDateTime(16).ToShortDateString();
+                    BirthdayTxt.Enabled = !DataReader.IsDBNull(16);
+                    BirthdayChk.Checked = DataReader.IsDBNull(16);
+                    RealNameTxt.Text = TextFormat.OutString(DataReader.GetValue(17).ToString());
+                    CountryTxt.Text = TextFormat.OutString(DataReader.GetValue(18).ToString());
+                    ProvinceTxt.Text = TextFormat.OutString(DataReader.GetValue(19).ToString());
+                    CityTxt.Text = TextFormat.OutString(DataReader.GetValue(20).ToString());
+                    PhoneTxt.Text = TextFormat.OutString(DataReader.GetValue(21).ToString());
+                    AddressTxt.Text = TextFormat.OutString(DataReader.GetValue(22).ToString());
+                    PostcodeTxt.Text = TextFormat.OutString(DataReader.GetValue(23).ToString());
+                    if (!DataReader.IsDBNull(24))
                     {
-                        JobDrop.SelectedIndex = i;
+                        for (int i = 0; i < BloodTypeDrop.Items.Count; i++)
+                        {
+                            if (BloodTypeDrop.Items[i].Value == DataReader.GetString(24))
+                            {
+                                BloodTypeDrop.SelectedIndex = i;
+                            }
+                        }
                     }
-                }
-                for (int i = 0; i < EduDrop.Items.Count; i++)
-                {
-                    if (EduDrop.Items[i].Value == DataReader.GetString(26))
+                    for (int i = 0; i < JobDrop.Items.Count; i++)
                     {
-                        EduDrop.SelectedIndex = i;
+                        if (JobDrop.Items[i].Value == DataReader.GetString(25))
+                        {
+                            JobDrop.SelectedIndex = i;
+                        }
                     }
-                }
-                SchoolTxt.Text = TextFormat.OutString(DataReader.GetValue(27).ToString());
-                PhotoTxt.Text = DataReader.GetValue(28).ToString();
-                IntroductionTxt.Text = TextFormat.OutString(DataReader.GetValue(29).ToString());
+                    for (int i = 0; i < EduDrop.Items.Count; i++)
+                    {
+                        if (EduDrop.Items[i].Value == DataReader.GetString(26))
+                        {
+                            EduDrop.SelectedIndex = i;
+                        }
+                    }
+                    SchoolTxt.Text = TextFormat.OutString(DataReader.GetValue(27).ToString());
+                    PhotoTxt.Text = DataReader.GetValue(28).ToString();
+                    IntroductionTxt.Text = TextFormat.OutString(DataReader.GetValue(29).ToString());
 
-                Connection.Dispose();
-                Command.Dispose();
-                if (Convert.ToInt32(Request.QueryString["id"]) == 1)
+                    Connection.Dispose();
+                    Command.Dispose();
+                    if (Convert.ToInt32(Request.QueryString["id"]) == 1)
+                    {
+                        GroupDrop.Enabled = false;
+                    }
+                    //设置文本框属性和取消ViewState
+
+                    //Header
+                    Header.Title = ApplicationInfo.ApplicationName + " - 修改会员资料";
+                    HeaderTextInfo.Initialization();
+                    HeaderTextInfo.GetAdminHeader(this, "\t<script language=\"javascript\" src=\"../JScript/DateInput.js\" type=\"text/javascript\"></script>\r\n");
+
+                    //Text Value              
+                    MemberNameTxt.Attributes["onfocus"] = "select()";
+                    EmailTxt.Attributes["onfocus"] = "select()";
+                    BirthdayChk.Attributes["onclick"] = "BirthdayTxt.disabled = BirthdayChk.checked;";
+
+                    //Submit
+                    MemberEditBtn.OnClientClick = "if (this.value == '请稍候……') this.disabled = true; else if (Page_ClientValidate()) this.value = '请稍候……';";
+
+                    //Validator
+                    MemberNameValR.ControlToValidate = "MemberNameTxt";
+                    MemberNameValRE.ControlToValidate = "MemberNameTxt";
+                    MemberNameValRE.ValidationExpression = "[\\D].{4,}";
+                    MemberPassValC.ControlToValidate = "ReMemberPassTxt";
+                    MemberPassValC.ControlToCompare = "MemberPassTxt";
+                    EmailValR.ControlToValidate = "EmailTxt";
+                    EmailValRE.ControlToValidate = "EmailTxt";
+                    EmailValRE.ValidationExpression = "\\w+([-+.]\\w+)*@\\w+([-.]\\w+)*\\.\\w+([-.]\\w+)*";
+                    QuestionValR.ControlToValidate = "QuestionTxt";
+                    AnswerValR.ControlToValidate = "AnswerTxt";
+                    QQValRE.ControlToValidate = "QQTxt";
+                    QQValRE.ValidationExpression = "\\d+";
+                    IcqValRE.ControlToValidate = "IcqTxt";
+                    IcqValRE.ValidationExpression = "\\d+";
+                    MsnValRE.ControlToValidate = "MsnTxt";
+                    MsnValRE.ValidationExpression = "\\w+([-+.]\\w+)*@\\w+([-.]\\w+)*\\.\\w+([-.]\\w+)*";
+                    PostcodeValRE.ControlToValidate = "PostcodeTxt";
+                    PostcodeValRE.ValidationExpression = "\\d+";
+
+                    //ViewState
+                    MemberNameTxt.EnableViewState = false;
+                    MemberPassTxt.EnableViewState = false;
+                    ReMemberPassTxt.EnableViewState = false;
+                    EmailTxt.EnableViewState = false;
+                    HideEmailChk.EnableViewState = false;
+                    QuestionTxt.EnableViewState = false;
+                    AnswerTxt.EnableViewState = false;
+                    QQTxt.EnableViewState = false;
+                    IcqTxt.EnableViewState = false;
+                    MsnTxt.EnableViewState = false;
+                    RealNameTxt.EnableViewState = false;
+                    SexRadl.EnableViewState = false;
+                    BirthdayTxt.EnableViewState = false;
+                    BirthdayChk.EnableViewState = false;
+                    PhotoTxt.EnableViewState = false;
+                    BloodTypeDrop.EnableViewState = false;
+                    CountryTxt.EnableViewState = false;
+                    ProvinceTxt.EnableViewState = false;
+                    CityTxt.EnableViewState = false;
+                    PhoneTxt.EnableViewState = false;
+                    AddressTxt.EnableViewState = false;
+                    PostcodeTxt.EnableViewState = false;
+                    JobDrop.EnableViewState = false;
+                    EduDrop.EnableViewState = false;
+                    SchoolTxt.EnableViewState = false;
+                    IntroductionTxt.EnableViewState = false;
+                    MemberEditBtn.EnableViewState = false;
+                }
+                else
                 {
-                    GroupDrop.Enabled = false;
+                    Connection.Dispose();
+                    Command.Dispose();
+                    Response.Redirect("admin_error.aspx?error=dataload");
                 }
-                //设置文本框属性和取消ViewState
-
-                //Header
-                Header.Title = ApplicationInfo.ApplicationName + " - 修改会员资料";
-                HeaderTextInfo.Initialization();
-                HeaderTextInfo.GetAdminHeader(this, "\t<script language=\"javascript\" src=\"../JScript/DateInput.js\" type=\"text/javascript\"></script>\r\n");
-
-                //Text Value              
-                MemberNameTxt.Attributes["onfocus"] = "select()";
-                EmailTxt.Attributes["onfocus"] = "select()";
-                BirthdayChk.Attributes["onclick"] = "BirthdayTxt.disabled = BirthdayChk.checked;";
-
-                //Submit
-                MemberEditBtn.OnClientClick = "if (this.value == '请稍候……') this.disabled = true; else if (Page_ClientValidate()) this.value = '请稍候……';";
-
-                //Validator
-                MemberNameValR.ControlToValidate = "MemberNameTxt";
-                MemberNameValRE.ControlToValidate = "MemberNameTxt";
-                MemberNameValRE.ValidationExpression = "[\\D].{4,}";
-                MemberPassValC.ControlToValidate = "ReMemberPassTxt";
-                MemberPassValC.ControlToCompare = "MemberPassTxt";
-                EmailValR.ControlToValidate = "EmailTxt";
-                EmailValRE.ControlToValidate = "EmailTxt";
-                EmailValRE.ValidationExpression = "\\w+([-+.]\\w+)*@\\w+([-.]\\w+)*\\.\\w+([-.]\\w+)*";
-                QuestionValR.ControlToValidate = "QuestionTxt";
-                AnswerValR.ControlToValidate = "AnswerTxt";
-                QQValRE.ControlToValidate = "QQTxt";
-                QQValRE.ValidationExpression = "\\d+";
-                IcqValRE.ControlToValidate = "IcqTxt";
-                IcqValRE.ValidationExpression = "\\d+";
-                MsnValRE.ControlToValidate = "MsnTxt";
-                MsnValRE.ValidationExpression = "\\w+([-+.]\\w+)*@\\w+([-.]\\w+)*\\.\\w+([-.]\\w+)*";
-                PostcodeValRE.ControlToValidate = "PostcodeTxt";
-                PostcodeValRE.ValidationExpression = "\\d+";
-
-                //ViewState
-                MemberNameTxt.EnableViewState = false;
-                MemberPassTxt.EnableViewState = false;
-                ReMemberPassTxt.EnableViewState = false;
-                EmailTxt.EnableViewState = false;
-                HideEmailChk.EnableViewState = false;
-                QuestionTxt.EnableViewState = false;
-                AnswerTxt.EnableViewState = false;
-                QQTxt.EnableViewState = false;
-                IcqTxt.EnableViewState = false;
-                MsnTxt.EnableViewState = false;
-                RealNameTxt.EnableViewState = false;
-                SexRadl.EnableViewState = false;
-                BirthdayTxt.EnableViewState = false;
-                BirthdayChk.EnableViewState = false;
-                PhotoTxt.EnableViewState = false;
-                BloodTypeDrop.EnableViewState = false;
-                CountryTxt.EnableViewState = false;
-                ProvinceTxt.EnableViewState = false;
-                CityTxt.EnableViewState = false;
-                PhoneTxt.EnableViewState = false;
-                AddressTxt.EnableViewState = false;
-                PostcodeTxt.EnableViewState = false;
-                JobDrop.EnableViewState = false;
-                EduDrop.EnableViewState = false;
-                SchoolTxt.EnableViewState = false;
-                IntroductionTxt.EnableViewState = false;
-                MemberEditBtn.EnableViewState = false;
             }
-            else
+            finally
             {
                 Connection.Dispose();
                 Command.Dispose();
-                Response.Redirect("admin_error.aspx?error=dataload");
             }
         }
         else

@@ -106,7 +106,7 @@ public partial class MemberList : System.Web.UI.Page
     {
         if (HideEmail == false)
         {
-            return "<a href=\"mailto:" + Email + "\" target=\"_blank\">" + TextFormat.OutString(Email, Count, true) + "</a>";
+            return "<a href=\"mailto:" + HttpUtility.HtmlAttributeEncode(Email) + "\" target=\"_blank\">" + TextFormat.OutString(Email, Count, true) + "</a>";
         }
         else
         {

@@ -77,9 +77,12 @@ public partial class MemberProfile : System.Web.UI.Page
                 Connection.Dispose();
                 Command.Dispose();
                 string Field = "Articleid,Title,Summary,AddTime,HighLight,Hits";
-                string SqlStr = "AddUserName='" + MemberName + "'";
+                string SqlStr = "AddUserName=?";
                 string ParamStr = "id=" + Convert.ToInt32(Request.QueryString["id"]);
                 PagedDataSet PageSet = new PagedDataSet(DataProvider.ConnectionString);
+                PageSet.SelectCommand = new OleDbCommand();
+                PageSet.SelectCommand.Connection = PageSet.Connection;
+                PageSet.SelectCommand.Parameters.AddWithValue("@AddUserName", MemberName);
                 PageSet.DataSource("Article", "Articleid", Field, SqlStr, "Articleid", PagedDataSet.SortBy.Desc, 20, Convert.ToInt32(Request.QueryString["page"]));
                 NextPrev = WebPagedLink.PagedLink.GetNextPrev("memberprofile.aspx", ParamStr, PageSet.PageCount, PageSet.CurrentPage, true);
                 Pagination = WebPagedLink.PagedLink.GetNumericPages("memberprofile.aspx", ParamStr, PageSet.PageCount, PageSet.CurrentPage, false, true);
