@@ -60,13 +60,21 @@ public partial class Admin_Admin_LinkAdd : System.Web.UI.Page
             Command.CommandText = "Insert Into aLink (LinkName,LinkUrl,LinkLogo,LinkRemark,MemberName,LinkIndex,LinkPassed) Values("
                 + LinkNameTxt.Text + "," + LinkUrlTxt.Text + "," + LinkLogoTxt.Text + "," + LinkRemarkTxt.Text
                 + ",'" + TextFormat.InString(Request.Cookies["MemberName"].Value) + "'," + LinkIndexChk.Checked + ",true)";
-            Connection.Open();
-            Command.ExecuteNonQuery();
-            Command.CommandText = "Insert Into Logs (MemberName,LogContent) Values('" + TextFormat.InString(Request.Cookies["MemberName"].Value) + "','添加友情链接')";
-            Command.ExecuteNonQuery();
-            Connection.Dispose();
-            Command.Dispose();
+            try
+            {
+                Connection.Open();
+                Command.ExecuteNonQuery();
+                Command.CommandText = "Insert Into Logs (MemberName,LogContent) Values('" + TextFormat.InString(Request.Cookies["MemberName"].Value) + "','添加友情链接')";
+                Command.ExecuteNonQuery();
+                Connection.Dispose();
+                Command.Dispose();
+            }
+            finally
+            {
+                Connection.Dispose();
+                Command.Dispose();
+            }
+            Response.Redirect("admin_link.aspx");
         }
-        Response.Redirect("admin_link.aspx");
     }
 }

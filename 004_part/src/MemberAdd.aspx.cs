@@ -113,88 +113,96 @@ public partial class Admin_Admin_MemberAdd : System.Web.UI.Page
 			Command = new OleDbCommand();
 			Command.Connection = Connection;
 			Command.CommandText = "Select Memberid From Member Where MemberName='" + MemberNameTxt.Text + "' Or Email='" + EmailTxt.Text + "'";
-			Connection.Open();
-			DataReader = Command.ExecuteReader();
-			if (DataReader.Read())
+			try
+			{
+				Connection.Open();
+				DataReader = Command.ExecuteReader();
+				if (DataReader.Read())
+				{
+					Connection.Dispose();
+					Command.Dispose();
+					Response.Redirect("admin_error.aspx?error=reg");
+				}
+				else
+				{
+					DataReader.Close();
+					string Fields = "MemberName,MemberPass,Groupid,Email,HideEmail,QQ,ICQ,MSN,Question,Answer,Sex,Birthday,RealName,Country,Province,City,Phone,Address,Postcode,BloodType,Job,Edu,School,Photo,Introduction";
+					string Qq, Icq, Msn, Birthday, RealName, Country, Province, City, Phone, Address, Postcode, BloodType, School, Photo, Introduction;
+					Qq = Icq = Msn = Birthday = RealName = Country = Province = City = Phone = Address = Postcode = BloodType = School = Photo = Introduction = "null";
+					MemberPassTxt.Text = TextFormat.EncryptPassWord(MemberPassTxt.Text);
+					QQTxt.Text = TextFormat.InString(QQTxt.Text);
+					if (QQTxt.Text != "")
+						Qq = "'" + QQTxt.Text + "'";
+					IcqTxt.Text = TextFormat.InString(IcqTxt.Text);
+					if (IcqTxt.Text != "")
+						Icq = "'" + IcqTxt.Text + "'";
+					MsnTxt.Text = TextFormat.InStrUrl(MsnTxt.Text);
+					if (MsnTxt.Text != "")
+						Msn = "'" + MsnTxt.Text + "'";
+					QuestionTxt.Text = TextFormat.InString(QuestionTxt.Text);
+					AnswerTxt.Text = TextFormat.InString(AnswerTxt.Text);
+					if (!BirthdayChk.Checked)
+						Birthday = "#" + Convert.ToDateTime(BirthdayTxt.Text).ToString("yyyy-MM-dd") + "#";
+					RealNameTxt.Text = TextFormat.InString(RealNameTxt.Text);
+					if (RealNameTxt.Text != "")
+						RealName = "'" + RealNameTxt.Text + "'";
+					CountryTxt.Text = TextFormat.InString(CountryTxt.Text);
+					if (CountryTxt.Text != "")
+						Country = "'" + CountryTxt.Text + "'";
+					ProvinceTxt.Text = TextFormat.InString(ProvinceTxt.Text);
+					if (ProvinceTxt.Text != "")
+						Province = "'" + ProvinceTxt.Text + "'";
+					CityTxt.Text = TextFormat.InString(CityTxt.Text);
+					if (CityTxt.Text != "")
+						City = "'" + CityTxt.Text + "'";
+					PhoneTxt.Text = TextFormat.InString(PhoneTxt.Text);
+					if (PhoneTxt.Text != "")
+						Phone = "'" + PhoneTxt.Text + "'";
+					AddressTxt.Text = TextFormat.InString(AddressTxt.Text);
+					if (AddressTxt.Text != "")
+						Address = "'" + AddressTxt.Text + "'";
+					PostcodeTxt.Text = TextFormat.InString(PostcodeTxt.Text);
+					if (PostcodeTxt.Text != "")
+						Postcode = "'" + PostcodeTxt.Text + "'";
+					if (BloodTypeDrop.SelectedIndex != 0)
+						BloodType = "?";
+					SchoolTxt.Text = TextFormat.InString(SchoolTxt.Text);
+					if (SchoolTxt.Text != "")
+						School = "'" + SchoolTxt.Text + "'";
+					PhotoTxt.Text = TextFormat.InStrUrl(PhotoTxt.Text);
+					if (PhotoTxt.Text != "")
+						Photo = "'" + PhotoTxt.Text + "'";
+					IntroductionTxt.Text = TextFormat.InString(IntroductionTxt.Text);
+					if (IntroductionTxt.Text != "")
+						Introduction = "'" + TextFormat.InMultiLine(IntroductionTxt.Text, 255) + "'";
+					StringBuilder Values = new StringBuilder();
+					Values.Append("'" + MemberNameTxt.Text + "','" + MemberPassTxt.Text + "',?,'" + EmailTxt.Text + "'," + HideEmailChk.Checked + "," + Qq + "," + Icq + "," + Msn + ",'" + QuestionTxt.Text + "','" + AnswerTxt.Text + "',?," + Birthday);
+					Values.Append("," + RealName + "," + Country + "," + Province + "," + City + "," + Phone + "," + Address + "," + Postcode + "," + BloodType + ",?,?," + School + "," + Photo + "," + Introduction);
+					Command.CommandText = "Insert Into Member (" + Fields + ") Values(" + Values.ToString() + ")";
+					Command.Parameters.AddWithValue("@Groupid", GroupDrop.SelectedValue);
+					Command.Parameters.AddWithValue("@Sex", SexRadl.SelectedValue);
+					if (BloodTypeDrop.SelectedIndex != 0)
+						Command.Parameters.AddWithValue("@BloodType", BloodTypeDrop.SelectedValue);
+					Command.Parameters.AddWithValue("@Job", JobDrop.SelectedValue);
+					Command.Parameters.AddWithValue("@Edu", EduDrop.SelectedValue);
+					Command.ExecuteNonQuery();
+					Command.Parameters.Clear();
+					Command.CommandText = "Update Groups Set MemberNum=MemberNum+1 Where Groupid=?";
+					Command.Parameters.AddWithValue("@Groupid", GroupDrop.SelectedValue);
+					Command.ExecuteNonQuery();
+					Command.Parameters.Clear();
+					Command.CommandText = "Insert Into Logs (MemberName,LogContent) Values('" + TextFormat.InString(Request.Cookies["MemberName"].Value) + "','添加会员')";
+					Command.ExecuteNonQuery();
+					Connection.Dispose();
+					Command.Dispose();
+				}
+			}
+			finally
 			{
 				Connection.Dispose();
 				Command.Dispose();
-				Response.Redirect("admin_error.aspx?error=reg");
 			}
-			else
-			{
-				DataReader.Close();
-				string Fields = "MemberName,MemberPass,Groupid,Email,HideEmail,QQ,ICQ,MSN,Question,Answer,Sex,Birthday,RealName,Country,Province,City,Phone,Address,Postcode,BloodType,Job,Edu,School,Photo,Introduction";
-				string Qq, Icq, Msn, Birthday, RealName, Country, Province, City, Phone, Address, Postcode, BloodType, School, Photo, Introduction;
-				Qq = Icq = Msn = Birthday = RealName = Country = Province = City = Phone = Address = Postcode = BloodType = School = Photo = Introduction = "null";
-				MemberPassTxt.Text = TextFormat.EncryptPassWord(MemberPassTxt.Text);
-				QQTxt.Text = TextFormat.InString(QQTxt.Text);
-				if (QQTxt.Text != "")
-					Qq = "'" + QQTxt.Text + "'";
-				IcqTxt.Text = TextFormat.InString(IcqTxt.Text);
-				if (IcqTxt.Text != "")
-					Icq = "'" + IcqTxt.Text + "'";
-				MsnTxt.Text = TextFormat.InStrUrl(MsnTxt.Text);
-				if (MsnTxt.Text != "")
-					Msn = "'" + MsnTxt.Text + "'";
-				QuestionTxt.Text = TextFormat.InString(QuestionTxt.Text);
-				AnswerTxt.Text = TextFormat.InString(AnswerTxt.Text);
-				if (!BirthdayChk.Checked)
-					Birthday = "#" + Convert.ToDateTime(BirthdayTxt.Text).ToString("yyyy-MM-dd") + "#";
-				RealNameTxt.Text = TextFormat.InString(RealNameTxt.Text);
-				if (RealNameTxt.Text != "")
-					RealName = "'" + RealNameTxt.Text + "'";
-				CountryTxt.Text = TextFormat.InString(CountryTxt.Text);
-				if (CountryTxt.Text != "")
-					Country = "'" + CountryTxt.Text + "'";
-				ProvinceTxt.Text = TextFormat.InString(ProvinceTxt.Text);
-				if (ProvinceTxt.Text != "")
-					Province = "'" + ProvinceTxt.Text + "'";
-				CityTxt.Text = TextFormat.InString(CityTxt.Text);
-				if (CityTxt.Text != "")
-					City = "'" + CityTxt.Text + "'";
-				PhoneTxt.Text = TextFormat.InString(PhoneTxt.Text);
-				if (PhoneTxt.Text != "")
-					Phone = "'" + PhoneTxt.Text + "'";
-				AddressTxt.Text = TextFormat.InString(AddressTxt.Text);
-				if (AddressTxt.Text != "")
-					Address = "'" + AddressTxt.Text + "'";
-				PostcodeTxt.Text = TextFormat.InString(PostcodeTxt.Text);
-				if (PostcodeTxt.Text != "")
-					Postcode = "'" + PostcodeTxt.Text + "'";
-				if (BloodTypeDrop.SelectedIndex != 0)
-					BloodType = "?";
-				SchoolTxt.Text = TextFormat.InString(SchoolTxt.Text);
-				if (SchoolTxt.Text != "")
-					School = "'" + SchoolTxt.Text + "'";
-				PhotoTxt.Text = TextFormat.InStrUrl(PhotoTxt.Text);
-				if (PhotoTxt.Text != "")
-					Photo = "'" + PhotoTxt.Text + "'";
-				IntroductionTxt.Text = TextFormat.InString(IntroductionTxt.Text);
-				if (IntroductionTxt.Text != "")
-					Introduction = "'" + TextFormat.InMultiLine(IntroductionTxt.Text, 255) + "'";
-				StringBuilder Values = new StringBuilder();
-				Values.Append("'" + MemberNameTxt.Text + "','" + MemberPassTxt.Text + "',?,'" + EmailTxt.Text + "'," + HideEmailChk.Checked + "," + Qq + "," + Icq + "," + Msn + ",'" + QuestionTxt.Text + "','" + AnswerTxt.Text + "',?," + Birthday);
-				Values.Append("," + RealName + "," + Country + "," + Province + "," + City + "," + Phone + "," + Address + "," + Postcode + "," + BloodType + ",?,?," + School + "," + Photo + "," + Introduction);
-				Command.CommandText = "Insert Into Member (" + Fields + ") Values(" + Values.ToString() + ")";
-				Command.Parameters.AddWithValue("@Groupid", GroupDrop.SelectedValue);
-				Command.Parameters.AddWithValue("@Sex", SexRadl.SelectedValue);
-				if (BloodTypeDrop.SelectedIndex != 0)
-					Command.Parameters.AddWithValue("@BloodType", BloodTypeDrop.SelectedValue);
-				Command.Parameters.AddWithValue("@Job", JobDrop.SelectedValue);
-				Command.Parameters.AddWithValue("@Edu", EduDrop.SelectedValue);
-				Command.ExecuteNonQuery();
-				Command.Parameters.Clear();
-				Command.CommandText = "Update Groups Set MemberNum=MemberNum+1 Where Groupid=?";
-				Command.Parameters.AddWithValue("@Groupid", GroupDrop.SelectedValue);
-				Command.ExecuteNonQuery();
-				Command.Parameters.Clear();
-				Command.CommandText = "Insert Into Logs (MemberName,LogContent) Values('" + TextFormat.InString(Request.Cookies["MemberName"].Value) + "','添加会员')";
-				Command.ExecuteNonQuery();
-				Connection.Dispose();
-				Command.Dispose();
-			}
+			Response.Redirect("admin_member.aspx");
 		}
-		Response.Redirect("admin_member.aspx");
 	}
 }

@@ -50,12 +50,12 @@ String.prototype.Trim = function() {
 function ExecuteValidate() {
 	if (EmailTxt.value.Trim() != '' && QuestionLbl.innerText.Trim() == '') {
 		EmailTxt.disabled = EmailBtn.disabled = true;
-		var arg = escape(EmailTxt.value);
-		CallTheServer(EmailTxt.value);
+		var arg = escape(EmailTxt.value).replace(/\+/g, '%2B');
+		CallTheServer(arg);
 	} else if (AnswerTxt.value.Trim() != '') {
 		AnswerTxt.disabled = AnswerBtn.disabled = true;
 		var arg = EmailTxt.value + '\n'+ AnswerTxt.value;
-		arg = escape(arg);
+		arg = escape(arg).replace(/\+/g, '%2B');
 		CallTheServer(arg);
 	}
 }

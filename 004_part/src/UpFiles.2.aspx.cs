@@ -58,6 +58,7 @@ public partial class Utility_UpFiles : System.Web.UI.Page
 			{
 				DateTime NowUpTime = DateTime.Now;
 				string TimeNoExt = NowUpTime.ToString("yyyyMMddHHmmss");
+				while (File.Exists(Server.MapPath("../UpLoad/") + TimeNoExt + FileExtName)) TimeNoExt = (NowUpTime = NowUpTime.AddSeconds(1)).ToString("yyyyMMddHHmmss");
 				string PhysicalPath = Server.MapPath("../UpLoad/") + TimeNoExt + FileExtName;
 				FileUpld.SaveAs(PhysicalPath);
 				if ((FileUpld.PostedFile.ContentType == "image/pjpeg") || (FileUpld.PostedFile.ContentType == "image/jpeg"))
