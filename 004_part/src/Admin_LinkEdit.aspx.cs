@@ -97,7 +97,7 @@ public partial class Admin_Admin_LinkEdit : Page
             Command.ExecuteNonQuery();
             Connection.Dispose();
             Command.Dispose();
+            Response.Redirect("admin_link.aspx");
         }
-        Response.Redirect("admin_link.aspx");
     }
 }
