@@ -261,7 +261,7 @@ function CallTheServer(arg) {
     {
         try
         {
-            eventArgument = Server.UrlDecode(eventArgument);
+            eventArgument = Server.UrlDecode(eventArgument.Replace("+", "%2B"));
             PageInfo = eventArgument.Substring(0, eventArgument.IndexOf('&'));
             PageInfoArray = PageInfo.Split(',');
             PageIndex = Convert.ToInt32(PageInfoArray[1]);
@@ -353,7 +353,7 @@ function CallTheServer(arg) {
         Connection.Dispose();
         Command.Dispose();
         ContentArray = Regex.Split(ArticlePage, "<caption>");
-        ArticlePage = TextFormat.OutString(ContentArray[0]) + "<caption>" + TextConvert.OutputText(ContentArray[1], ResolveUrl("~")).Replace("'", "''");
+        ArticlePage = TextFormat.OutString(ContentArray[0]) + "<caption>" + TextConvert.OutputText(ContentArray[1], ResolveUrl("~"));
         return "0," + PageIndex + "," + PageCount + "&" + ArticlePage;
     }
     private string PageAdd(string eventArgument)
@@ -455,13 +455,13 @@ function CallTheServer(arg) {
             {
                 for (int i = 0; i < SplitString.Length; i++)
                 {
-                    if (i != ChangeIndex - 1)
+                    if (i != (ChangeIndex > PageIndex ? ChangeIndex - 1 : ChangeIndex))
                     {
                         AsbContent.Append(SplitString[i] + "<page>");
                     }
                 }
                 ArticleContent = AsbContent.ToString();
-                ChangeIndex--;
+                ChangeIndex = ChangeIndex > PageIndex ? ChangeIndex - 1 : ChangeIndex;
                 PageCount--;
             }
             ArticleContent = ArticleContent.Remove(ArticleContent.LastIndexOf("<page>"));
@@ -472,7 +472,7 @@ function CallTheServer(arg) {
         Connection.Dispose();
         Command.Dispose();
         ContentArray = Regex.Split(ArticlePage, "<caption>");
-        ArticlePage = TextFormat.OutString(ContentArray[0]) + "<caption>" + TextConvert.OutputText(ContentArray[1], ResolveUrl("~")).Replace("'", "''");
+        ArticlePage = TextFormat.OutString(ContentArray[0]) + "<caption>" + TextConvert.OutputText(ContentArray[1], ResolveUrl("~"));
         return "2," + ChangeIndex + "," + PageCount + "&" + ArticlePage;
     }
     protected void ArticleAddBtn_Click(object sender, System.EventArgs e)

@@ -453,7 +453,7 @@ function CallTheServer(arg) {
 	{
 		try
 		{
-			eventArgument = Server.UrlDecode(eventArgument);
+			eventArgument = Server.UrlDecode(eventArgument.Replace("+", "%2B"));
 
 			PageInfo = eventArgument.Substring(0, eventArgument.IndexOf('&'));
 
@@ -601,7 +601,7 @@ function CallTheServer(arg) {
 
 		ContentArray = Regex.Split(ArticlePage, "<caption>");
 
-		ArticlePage = TextFormat.OutString(ContentArray[0]) + "<caption>" + TextConvert.OutputText(ContentArray[1], ResolveUrl("~")).Replace("'", "''");
+		ArticlePage = TextFormat.OutString(ContentArray[0]) + "<caption>" + TextConvert.OutputText(ContentArray[1], ResolveUrl("~"));
 
 		return ("0," + PageIndex + "," + PageCount + "&" + ArticlePage);
 	}
@@ -768,7 +768,7 @@ function CallTheServer(arg) {
 			{
 				for (loop = 0; loop < TempArray.Length; loop++)
 				{
-					if (loop != ChangeIndex - 1)
+					if (loop != (ChangeIndex > PageIndex ? ChangeIndex - 1 : ChangeIndex))
 					{
 						ArticleContent_Temp.Append(TempArray[loop].Replace("'", "''") + "<page>");
 					}
@@ -776,7 +776,7 @@ function CallTheServer(arg) {
 
 				ArticleContent = ArticleContent_Temp.ToString();
 
-				ChangeIndex--;
+				ChangeIndex = ChangeIndex > PageIndex ? ChangeIndex - 1 : ChangeIndex;
 
 				PageCount--;
 			}
@@ -795,7 +795,7 @@ function CallTheServer(arg) {
 
 		ContentArray = Regex.Split(ArticlePage, "<caption>");
 
-		ArticlePage = TextFormat.OutString(ContentArray[0]) + "<caption>" + TextConvert.OutputText(ContentArray[1], ResolveUrl("~")).Replace("'", "''");
+		ArticlePage = TextFormat.OutString(ContentArray[0]) + "<caption>" + TextConvert.OutputText(ContentArray[1], ResolveUrl("~"));
 
 		return ("2," + ChangeIndex + "," + PageCount + "&" + ArticlePage);
 	}

@@ -293,7 +293,7 @@ function CallTheServer(arg)
 	{
 		try 
 		{
-			eventArgument = Server.UrlDecode(eventArgument);
+			eventArgument = Server.UrlDecode(eventArgument.Replace("+","%2B"));
 			PageInfo = eventArgument.Substring(0,eventArgument.IndexOf('&'));
 			PageInfoArray = PageInfo.Split(',');
 			PageIndex = Convert.ToInt32(PageInfoArray[1]);
@@ -380,6 +380,8 @@ function CallTheServer(arg)
 				ArticleContent = TempBuilder.ToString();
 				ArticleContent = ArticleContent.Remove(ArticleContent.LastIndexOf(@"<page>"));
 			}
+			else
+				ArticleContent = ArticleContent.Replace("'","''");
 			PageCount--;
 			Command.CommandText = @"Update Article_temp Set Content='" + ArticleContent + "' Where MemberName='" + MemberName + "'";
 			Command.ExecuteNonQuery();
@@ -387,7 +389,7 @@ function CallTheServer(arg)
 		Connection.Dispose();
 		Command.Dispose();
 		ContentArray = Regex.Split(ArticlePage,@"<caption>");
-		ArticlePage = HtmlTextFormat.TextFormat.OutString(ContentArray[0]) + "<caption>" + TextConvert.OutputText(ContentArray[1],ResolveUrl("~")).Replace("'","''");
+		ArticlePage = HtmlTextFormat.TextFormat.OutString(ContentArray[0]) + "<caption>" + TextConvert.OutputText(ContentArray[1],ResolveUrl("~"));
 		return "0," + PageIndex + "," + PageCount + "&" + ArticlePage;
 	}
 	
@@ -481,11 +483,11 @@ function CallTheServer(arg)
 			{
 				for (int i = 0;i < ArticleArray.Length;i++) 
 				{
-					if (i != ChangeIndex - 1)
+					if (i != (ChangeIndex > PageIndex ? ChangeIndex - 1 : ChangeIndex))
 						TempBuilder.Append(ArticleArray[i].Replace("'","''") + "<page>");
 				}
 				ArticleContent = TempBuilder.ToString();
-				ChangeIndex--;
+				ChangeIndex = ChangeIndex > PageIndex ? ChangeIndex - 1 : ChangeIndex;
 				PageCount--;
 			}
 			ArticleContent = ArticleContent.Remove(ArticleContent.LastIndexOf(@"<page>"));
@@ -495,7 +497,7 @@ function CallTheServer(arg)
 		Connection.Dispose();
 		Command.Dispose();
 		ContentArray = Regex.Split(ArticlePage,@"<caption>");
-		ArticlePage = HtmlTextFormat.TextFormat.OutString(ContentArray[0]) + "<caption>" + TextConvert.OutputText(ContentArray[1],ResolveUrl("~")).Replace("'","''");
+		ArticlePage = HtmlTextFormat.TextFormat.OutString(ContentArray[0]) + "<caption>" + TextConvert.OutputText(ContentArray[1],ResolveUrl("~"));
 		return "2," + ChangeIndex + "," + PageCount + "&" + ArticlePage;
 	}
 
@@ -505,6 +507,8 @@ function CallTheServer(arg)
 	
 	protected void ArticleAddBtn_Click(Object sender,EventArgs e) 
 	{
+		if (!MemberVerified())
+			Response.Redirect("error.aspx?error=notvip");
 		if (Page.IsValid) 
 		{
 			Int32 ClassId = Convert.ToInt32(ClassDrop.SelectedValue);

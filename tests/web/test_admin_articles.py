@@ -112,6 +112,23 @@ def test_write_two_page_article(admin):
     assert "第二页" in second and "乙" + u in second
 
 
+def callback(admin, page, arg):
+    return post(admin, None, {"__CALLBACKID": "__Page", "__CALLBACKPARAM": js_escape(arg)}, page=page).text
+
+
+def test_emptied_page_dropped_when_an_earlier_one_is_opened(admin):
+    u = tag()
+    cid = add_class(admin, "空" + u)
+    r = get(admin, "admin/admin_articleadd.aspx")
+    callback(admin, r, "1,0,1,admin&一<caption>甲'+%s" % u)
+    callback(admin, r, "1,1,2,admin&二<caption>乙")
+    # the third page is emptied, then the first chosen: the script drops the list's last entry
+    assert callback(admin, r, "2,2,3,admin,0&").endswith("2,0,2&一<caption>甲'+%s" % u)
+    post(admin, None, {"ClassDrop": str(cid), "TitleTxt": "空" + u, "SummaryTxt": "摘要", "PageCaption": "0,2&一",
+                       "PageContent": "甲'+" + u}, "ArticleAddBtn", page=r)
+    assert db("select Content from Article where Title=?", "空" + u) == [("一<caption>甲'+%s<page>二<caption>乙" % u,)]
+
+
 def test_edit_article_title(admin):
     u = tag()
     cid = add_class(admin, "编" + u)
@@ -121,6 +138,16 @@ def test_edit_article_title(admin):
     post(admin, None, {"TitleTxt": "新题" + u, "PageCaption": "0,2&" + fields(r.text)["PageCaption"],
                        "PageContent": "A"}, "ArticleEditBtn", page=r)
     assert db("select Title, Content from Article where Articleid=?", aid) == [("新题" + u, "一<caption>A<page>二<caption>B")]
+
+
+def test_edit_emptied_page_dropped_when_an_earlier_one_is_opened(admin):
+    u = tag()
+    aid = add_article(add_class(admin, "编" + u), "三页" + u, "一<caption>A'+1<page>二<caption>B<page>三<caption>C")
+    r = get(admin, "admin/admin_articleedit.aspx?id=%d&nc=true" % aid)
+    assert callback(admin, r, "2,0,3,admin,2&一<caption>A'+1").endswith("2,2,3&三<caption>C")
+    assert callback(admin, r, "2,2,3,admin,0&").endswith("2,0,2&一<caption>A'+1")
+    post(admin, None, {"PageCaption": "0,2&一", "PageContent": "A'+1"}, "ArticleEditBtn", page=r)
+    assert db("select Content from Article where Articleid=?", aid) == [("一<caption>A'+1<page>二<caption>B",)]
 
 
 def test_approve_submission(admin):

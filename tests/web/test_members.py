@@ -122,6 +122,28 @@ def test_submit_two_page_news(s, admin):
         [(int(cid), "第一页<caption>甲文%s<page>第二页<caption>乙文%s" % (t, t), name)]
 
 
+def test_delete_second_page_of_news(s):
+    name, _ = register(s)
+    t = tag()
+    db("Update Member Set Vip=-1 Where MemberName=?", name)
+    page = s.get(url("newsadd.aspx"))
+    callback(s, "newsadd.aspx", "1,0,1,%s&第一页<caption>甲'+文%s" % (name, t), page)
+    assert callback(s, "newsadd.aspx", "0,1,2,%s&" % name, page).endswith("0,0,1&第一页<caption>甲'+文%s" % t)
+
+
+def test_news_refused_once_vip_is_withdrawn(s):
+    name, _ = register(s)
+    t = tag()
+    db("Update Member Set Vip=-1 Where MemberName=?", name)
+    page = s.get(url("newsadd.aspx"))
+    cid = re.search(r'name="ClassDrop".*?<option value="([1-9]\d*)"', page.text, re.S).group(1)
+    db("Update Member Set Vip=0 Where MemberName=?", name)
+    r = post(s, "newsadd.aspx", {"ClassDrop": cid, "TitleTxt": "稿" + t, "SummaryTxt": "摘要", "PageCaption": "0,1&第一页",
+                                 "PageContent": "甲文"}, "ArticleAddBtn", page=page)
+    assert r.url == url("error.aspx?error=notvip")
+    assert db("Select count(*) From Article_nc Where Title=?", "稿" + t) == [(0,)]
+
+
 def png(w, h):
     """A black RGB PNG."""
     chunk = lambda kind, data: struct.pack(">I", len(data)) + kind + data + struct.pack(">I", zlib.crc32(kind + data))
