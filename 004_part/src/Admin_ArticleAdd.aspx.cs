@@ -498,83 +498,89 @@ function CallTheServer(arg) {
             Connection = new OleDbConnection(DataProvider.ConnectionString);
             Command = new OleDbCommand();
             Command.Connection = Connection;
-            Connection.Open();
-            ArticlePage = TextFormat.InString(PageCaption.Text) + "<caption>" + TextConvert.InputText(PageContent.Text);
-            if (PageCount > 1)
+            try
             {
-                Command.CommandText = "Select Content From Article_temp Where MemberName=?";
-                Command.Parameters.AddWithValue("@MemberName", MemberName);
-                DataReader = Command.ExecuteReader();
-                if (DataReader.Read())
+                Connection.Open();
+                ArticlePage = TextFormat.InString(PageCaption.Text) + "<caption>" + TextConvert.InputText(PageContent.Text);
+                if (PageCount > 1)
                 {
-                    ArticleContent = DataReader.GetString(0);
-                    DataReader.Close();
-                    if (PageIndex == PageCount - 1)
+                    Command.CommandText = "Select Content From Article_temp Where MemberName=?";
+                    Command.Parameters.AddWithValue("@MemberName", MemberName);
+                    DataReader = Command.ExecuteReader();
+                    if (DataReader.Read())
                     {
-                        ArticleContent = ArticleContent + "<page>" + ArticlePage;
-                    }
-                    else
-                    {
-                        string[] SplitString = Regex.Split(ArticleContent, "<page>");
-                        StringBuilder AsbContent = new StringBuilder();
-                        for (int i = 0; i < SplitString.Length; i++)
+                        ArticleContent = DataReader.GetString(0);
+                        DataReader.Close();
+                        if (PageIndex == PageCount - 1)
                         {
-                            if (i == PageIndex)
-                            {
-                                AsbContent.Append(ArticlePage + "<page>");
-                            }
-                            AsbContent.Append(SplitString[i] + "<page>");
+                            ArticleContent = ArticleContent + "<page>" + ArticlePage;
                         }
-                        ArticleContent = AsbContent.ToString();
-                        ArticleContent = ArticleContent.Remove(ArticleContent.LastIndexOf("<page>"));
+                        else
+                        {
+                            string[] SplitString = Regex.Split(ArticleContent, "<page>");
+                            StringBuilder AsbContent = new StringBuilder();
+                            for (int i = 0; i < SplitString.Length; i++)
+                            {
+                                if (i == PageIndex)
+                                {
+                                    AsbContent.Append(ArticlePage + "<page>");
+                                }
+                                AsbContent.Append(SplitString[i] + "<page>");
+                            }
+                            ArticleContent = AsbContent.ToString();
+                            ArticleContent = ArticleContent.Remove(ArticleContent.LastIndexOf("<page>"));
+                        }
                     }
                 }
+                else
+                {
+                    ArticleContent = ArticlePage;
+                }
+                if (ArticleContent == null)
+                {
+                    ArticleContent = string.Empty;
+                }
+                StringBuilder Sql = new StringBuilder();
+                Sql.Append("Insert Into Article (Classid,Title,Content,Summary,Nkey,IndexTop,HeadLine,HighLight,SortTop,ImgNews,TitleImg,Topicid,AddUserName,Source,SourceUrl,Author,AuthorEmail,ReMark,VipNews,MemberNews) Values");
+                Sql.Append("(?,?,?,?,?,?,?,?,?,?,?");
+                Sql.Append(",?,?,?,?,?,?,?,?,?)");
+                Command.CommandText = Sql.ToString();
+                Command.Parameters.Clear();
+                Command.Parameters.AddWithValue("@Classid", Nclassid);
+                Command.Parameters.AddWithValue("@Title", ArticleTitle);
+                Command.Parameters.Add("@Content", OleDbType.LongVarWChar).Value = ArticleContent;
+                Command.Parameters.AddWithValue("@Summary", ArticleSummary);
+                Command.Parameters.AddWithValue("@Nkey", ArticleNkey);
+                Command.Parameters.AddWithValue("@IndexTop", IndexTopChk.Checked);
+                Command.Parameters.AddWithValue("@HeadLine", HeadLineChk.Checked);
+                Command.Parameters.AddWithValue("@HighLight", HighLightChk.Checked);
+                Command.Parameters.AddWithValue("@SortTop", SortTopChk.Checked);
+                Command.Parameters.AddWithValue("@ImgNews", ImgNewsChk.Checked);
+                Command.Parameters.AddWithValue("@TitleImg", ArticleTitleImg);
+                Command.Parameters.AddWithValue("@Topicid", TopicId);
+                Command.Parameters.AddWithValue("@AddUserName", MemberName);
+                Command.Parameters.AddWithValue("@Source", ArticleSource);
+                Command.Parameters.AddWithValue("@SourceUrl", ArticleSourceUrl);
+                Command.Parameters.AddWithValue("@Author", ArticleAuthor);
+                Command.Parameters.AddWithValue("@AuthorEmail", ArticleAuthorEmail);
+                Command.Parameters.AddWithValue("@ReMark", ReMarkChk.Checked);
+                Command.Parameters.AddWithValue("@VipNews", VipNewsChk.Checked && MemberNewsChk.Checked);
+                Command.Parameters.AddWithValue("@MemberNews", MemberNewsChk.Checked);
+                Command.ExecuteNonQuery();
+                Command.CommandText = "Update Member Set AddNum=AddNum+1 Where MemberName=?";
+                Command.Parameters.Clear();
+                Command.Parameters.AddWithValue("@MemberName", MemberName);
+                Command.ExecuteNonQuery();
+                Command.CommandText = "Insert Into Logs (MemberName,LogContent) Values(?,'添加新闻')";
+                Command.Parameters.Clear();
+                Command.Parameters.AddWithValue("@MemberName", MemberName);
+                Command.ExecuteNonQuery();
             }
-            else
+            finally
             {
-                ArticleContent = ArticlePage;
+                Connection.Dispose();
+                Command.Dispose();
             }
-            if (ArticleContent == null)
-            {
-                ArticleContent = string.Empty;
-            }
-            StringBuilder Sql = new StringBuilder();
-            Sql.Append("Insert Into Article (Classid,Title,Content,Summary,Nkey,IndexTop,HeadLine,HighLight,SortTop,ImgNews,TitleImg,Topicid,AddUserName,Source,SourceUrl,Author,AuthorEmail,ReMark,VipNews,MemberNews) Values");
-            Sql.Append("(?,?,?,?,?,?,?,?,?,?,?");
-            Sql.Append(",?,?,?,?,?,?,?,?,?)");
-            Command.CommandText = Sql.ToString();
-            Command.Parameters.Clear();
-            Command.Parameters.AddWithValue("@Classid", Nclassid);
-            Command.Parameters.AddWithValue("@Title", ArticleTitle);
-            Command.Parameters.Add("@Content", OleDbType.LongVarWChar).Value = ArticleContent;
-            Command.Parameters.AddWithValue("@Summary", ArticleSummary);
-            Command.Parameters.AddWithValue("@Nkey", ArticleNkey);
-            Command.Parameters.AddWithValue("@IndexTop", IndexTopChk.Checked);
-            Command.Parameters.AddWithValue("@HeadLine", HeadLineChk.Checked);
-            Command.Parameters.AddWithValue("@HighLight", HighLightChk.Checked);
-            Command.Parameters.AddWithValue("@SortTop", SortTopChk.Checked);
-            Command.Parameters.AddWithValue("@ImgNews", ImgNewsChk.Checked);
-            Command.Parameters.AddWithValue("@TitleImg", ArticleTitleImg);
-            Command.Parameters.AddWithValue("@Topicid", TopicId);
-            Command.Parameters.AddWithValue("@AddUserName", MemberName);
-            Command.Parameters.AddWithValue("@Source", ArticleSource);
-            Command.Parameters.AddWithValue("@SourceUrl", ArticleSourceUrl);
-            Command.Parameters.AddWithValue("@Author", ArticleAuthor);
-            Command.Parameters.AddWithValue("@AuthorEmail", ArticleAuthorEmail);
-            Command.Parameters.AddWithValue("@ReMark", ReMarkChk.Checked);
-            Command.Parameters.AddWithValue("@VipNews", VipNewsChk.Checked && MemberNewsChk.Checked);
-            Command.Parameters.AddWithValue("@MemberNews", MemberNewsChk.Checked);
-            Command.ExecuteNonQuery();
-            Command.CommandText = "Update Member Set AddNum=AddNum+1 Where MemberName=?";
-            Command.Parameters.Clear();
-            Command.Parameters.AddWithValue("@MemberName", MemberName);
-            Command.ExecuteNonQuery();
-            Command.CommandText = "Insert Into Logs (MemberName,LogContent) Values(?,'添加新闻')";
-            Command.Parameters.Clear();
-            Command.Parameters.AddWithValue("@MemberName", MemberName);
-            Command.ExecuteNonQuery();
-            Connection.Dispose();
-            Command.Dispose();
             Response.Redirect("admin_article.aspx");
         }
     }

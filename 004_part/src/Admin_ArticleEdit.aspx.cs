@@ -75,177 +75,175 @@ public partial class Admin_Admin_ArticleEdit : System.Web.UI.Page, System.Web.UI
 				Command.CommandText =
 				"Select * From " + ViewState["Article"] + " Where Articleid=" + Convert.ToInt32(Request.QueryString["id"]);
 
-				Connection.Open();
-
-				DataReader = Command.ExecuteReader();
-
-				if (DataReader.Read())
+				try
 				{
-					PageContent.ConvertMedia = true;
-
-					PageContent.AutoConfigure = FreeTextBoxControls.AutoConfigure.MediaPlayer;
-
-					int ClassID = Convert.ToInt32(DataReader.GetValue(1));
-
-					TitleTxt.Text = TextFormat.OutString(DataReader.GetString(2));
-
-					ArticleContent = DataReader.GetString(3);
-
-					SummaryTxt.Text = TextFormat.OutString(DataReader.GetString(4));
-
-					NkeyTxt.Text = TextFormat.OutString(DataReader.GetValue(5).ToString());
-
-					IndexTopChk.Checked = DataReader.GetBoolean(6);
-
-					HeadLineChk.Checked = DataReader.GetBoolean(7);
-
-					HighLightChk.Checked = DataReader.GetBoolean(8);
-
-					SortTopChk.Checked = DataReader.GetBoolean(9);
-
-					int TopicID = 0;
-
-					if (ViewState["Article"].ToString() == EnumAdmin.Article.ToString())
-					{
-						ImgNewsChk.Checked = DataReader.GetBoolean(12);
-
-						TitleImgTxt.Text = DataReader.GetValue(13).ToString();
-
-						TopicID = Convert.ToInt32(DataReader.GetValue(14));
-
-						SourceTxt.Text = TextFormat.OutString(DataReader.GetValue(17).ToString());
-
-						SourceUrlTxt.Text = DataReader.GetValue(18).ToString();
-
-						AuthorTxt.Text = TextFormat.OutString(DataReader.GetValue(19).ToString());
-
-						AuthorEmailTxt.Text = DataReader.GetValue(20).ToString();
-
-						ReMarkChk.Checked = DataReader.GetBoolean(21);
-
-						VipNewsChk.Checked = DataReader.GetBoolean(23);
-
-						MemberNewsChk.Checked = DataReader.GetBoolean(24);
-					}
-					else
-					{
-						ImgNewsChk.Checked = DataReader.GetBoolean(11);
-
-						TitleImgTxt.Text = DataReader.GetValue(12).ToString();
-
-						TopicID = Convert.ToInt32(DataReader.GetValue(13));
-
-						SourceTxt.Text = TextFormat.OutString(DataReader.GetValue(15).ToString());
-
-						SourceUrlTxt.Text = DataReader.GetValue(16).ToString();
-
-						AuthorTxt.Text = TextFormat.OutString(DataReader.GetValue(17).ToString());
-
-						AuthorEmailTxt.Text = DataReader.GetValue(18).ToString();
-
-						ReMarkChk.Checked = DataReader.GetBoolean(19);
-
-						VipNewsChk.Enabled = MemberNewsChk.Enabled = false;
-					}
-
-					DataReader.Close();
-
-					Command.CommandText = "Select Topicid,Topic From aTopic Order By Topicid Desc";
-
-					DataReader = Command.ExecuteReader();
-
-					TopicDrop.DataSource = DataReader;
-
-					TopicDrop.DataTextField = "Topic";
-
-					TopicDrop.DataValueField = "Topicid";
-
-					TopicDrop.DataBind();
-
-					DataReader.Close();
-
-					string[] TempArray = Regex.Split(ArticleContent, "<page>");
-
-					ArticlePage = TempArray[0];
-
-					string[] TempArray_1 = Regex.Split(ArticlePage, "<caption>");
-
-					PageCaption.Text = TextFormat.OutString(TempArray_1[0]);
-
-					PageContent.Text = TempArray_1[1];
-
-					StringBuilder ArticleContent_Temp = new StringBuilder();
-
-					for (int loop1 = 0; loop1 < TempArray.Length; loop1++)
-					{
-						PageSelect.Items.Add("第" + (loop1 + 1) + "页");
-
-						PageSelect.Items[loop1].Value = loop1.ToString();
-
-						if (loop1 > 0)
-						{
-							ArticleContent_Temp.Append(TempArray[loop1].Replace("'", "''") + "<page>");
-						}
-					}
-
-					ArticleContent = TempArray.Length > 1 ? "'" + ArticleContent_Temp.ToString().Remove(ArticleContent_Temp.ToString().LastIndexOf("<page>")) + "'" : "null";
-
-					MemberName = "'" + TextFormat.InString(Request.Cookies["MemberName"].Value) + "'";
-
-					Command.CommandText = "Select MemberName From Article_temp Where MemberName=" + MemberName;
+					Connection.Open();
 
 					DataReader = Command.ExecuteReader();
 
 					if (DataReader.Read())
 					{
+						PageContent.ConvertMedia = true;
+
+						PageContent.AutoConfigure = FreeTextBoxControls.AutoConfigure.MediaPlayer;
+
+						int ClassID = Convert.ToInt32(DataReader.GetValue(1));
+
+						TitleTxt.Text = TextFormat.OutString(DataReader.GetString(2));
+
+						ArticleContent = DataReader.GetString(3);
+
+						SummaryTxt.Text = TextFormat.OutString(DataReader.GetString(4));
+
+						NkeyTxt.Text = TextFormat.OutString(DataReader.GetValue(5).ToString());
+
+						IndexTopChk.Checked = DataReader.GetBoolean(6);
+
+						HeadLineChk.Checked = DataReader.GetBoolean(7);
+
+						HighLightChk.Checked = DataReader.GetBoolean(8);
+
+						SortTopChk.Checked = DataReader.GetBoolean(9);
+
+						int TopicID = 0;
+
+						if (ViewState["Article"].ToString() == EnumAdmin.Article.ToString())
+						{
+							ImgNewsChk.Checked = DataReader.GetBoolean(12);
+
+							TitleImgTxt.Text = DataReader.GetValue(13).ToString();
+
+							TopicID = Convert.ToInt32(DataReader.GetValue(14));
+
+							SourceTxt.Text = TextFormat.OutString(DataReader.GetValue(17).ToString());
+
+							SourceUrlTxt.Text = DataReader.GetValue(18).ToString();
+
+							AuthorTxt.Text = TextFormat.OutString(DataReader.GetValue(19).ToString());
+
+							AuthorEmailTxt.Text = DataReader.GetValue(20).ToString();
+
+							ReMarkChk.Checked = DataReader.GetBoolean(21);
+
+							VipNewsChk.Checked = DataReader.GetBoolean(23);
+
+							MemberNewsChk.Checked = DataReader.GetBoolean(24);
+						}
+						else
+						{
+							ImgNewsChk.Checked = DataReader.GetBoolean(11);
+
+							TitleImgTxt.Text = DataReader.GetValue(12).ToString();
+
+							TopicID = Convert.ToInt32(DataReader.GetValue(13));
+
+							SourceTxt.Text = TextFormat.OutString(DataReader.GetValue(15).ToString());
+
+							SourceUrlTxt.Text = DataReader.GetValue(16).ToString();
+
+							AuthorTxt.Text = TextFormat.OutString(DataReader.GetValue(17).ToString());
+
+							AuthorEmailTxt.Text = DataReader.GetValue(18).ToString();
+
+							ReMarkChk.Checked = DataReader.GetBoolean(19);
+
+							VipNewsChk.Enabled = MemberNewsChk.Enabled = false;
+						}
+
 						DataReader.Close();
 
-						Command.CommandText = "Update Article_temp Set Content=" + ArticleContent + " Where MemberName=" + MemberName;
-					}
-					else
-					{
+						Command.CommandText = "Select Topicid,Topic From aTopic Order By Topicid Desc";
+
+						DataReader = Command.ExecuteReader();
+
+						TopicDrop.DataSource = DataReader;
+
+						TopicDrop.DataTextField = "Topic";
+
+						TopicDrop.DataValueField = "Topicid";
+
+						TopicDrop.DataBind();
+
 						DataReader.Close();
 
-						Command.CommandText = "Insert Into Article_temp (Content,MemberName) Values(" + ArticleContent + "," + MemberName + ")";
-					}
+						string[] TempArray = Regex.Split(ArticleContent, "<page>");
 
-					Command.ExecuteNonQuery();
+						ArticlePage = TempArray[0];
 
-					Connection.Dispose();
+						string[] TempArray_1 = Regex.Split(ArticlePage, "<caption>");
 
-					Command.Dispose();
+						PageCaption.Text = TextFormat.OutString(TempArray_1[0]);
 
-					for (int loop = 0; loop < WebSiteMapTree.NavigateTree.InfinityTree.Rows.Count; loop++)
-					{
-						ClassDrop.Items.Add(WebSiteMapTree.NavigateTree.InfinityTree.Rows[loop]["StrTree"].ToString());
+						PageContent.Text = TempArray_1[1];
 
-						ClassDrop.Items[loop].Value = Convert.ToBoolean(WebSiteMapTree.NavigateTree.InfinityTree.Rows[loop]["CanAdd"]) ? WebSiteMapTree.NavigateTree.InfinityTree.Rows[loop]["Classid"].ToString() : "0";
+						StringBuilder ArticleContent_Temp = new StringBuilder();
 
-						if (Convert.ToInt32(ClassDrop.Items[loop].Value) == ClassID)
+						for (int loop1 = 0; loop1 < TempArray.Length; loop1++)
 						{
-							ClassDrop.SelectedIndex = loop;
+							PageSelect.Items.Add("第" + (loop1 + 1) + "页");
+
+							PageSelect.Items[loop1].Value = loop1.ToString();
+
+							if (loop1 > 0)
+							{
+								ArticleContent_Temp.Append(TempArray[loop1].Replace("'", "''") + "<page>");
+							}
 						}
-					}
 
-					ClassDrop.Items.Insert(0, "更改分类");
+						ArticleContent = TempArray.Length > 1 ? "'" + ArticleContent_Temp.ToString().Remove(ArticleContent_Temp.ToString().LastIndexOf("<page>")) + "'" : "null";
 
-					ClassDrop.Items[0].Value = "0";
+						MemberName = "'" + TextFormat.InString(Request.Cookies["MemberName"].Value) + "'";
 
-					for (int loop = 0; loop < TopicDrop.Items.Count; loop++)
-					{
-						TopicDrop.Items[loop].Text = loop == TopicDrop.Items.Count - 1 ? "└" + TopicDrop.Items[loop].Text : "├" + TopicDrop.Items[loop].Text;
+						Command.CommandText = "Select MemberName From Article_temp Where MemberName=" + MemberName;
 
-						if (Convert.ToInt32(TopicDrop.Items[loop].Value) == TopicID)
+						DataReader = Command.ExecuteReader();
+
+						if (DataReader.Read())
 						{
-							TopicDrop.SelectedIndex = loop;
+							DataReader.Close();
+
+							Command.CommandText = "Update Article_temp Set Content=" + ArticleContent + " Where MemberName=" + MemberName;
 						}
-					}
+						else
+						{
+							DataReader.Close();
 
-					TopicDrop.Items.Insert(0, "选择专题");
+							Command.CommandText = "Insert Into Article_temp (Content,MemberName) Values(" + ArticleContent + "," + MemberName + ")";
+						}
 
-					TopicDrop.Items[0].Value = "0";
+						Command.ExecuteNonQuery();
 
-					string Javascript = @"
+						for (int loop = 0; loop < WebSiteMapTree.NavigateTree.InfinityTree.Rows.Count; loop++)
+						{
+							ClassDrop.Items.Add(WebSiteMapTree.NavigateTree.InfinityTree.Rows[loop]["StrTree"].ToString());
+
+							ClassDrop.Items[loop].Value = Convert.ToBoolean(WebSiteMapTree.NavigateTree.InfinityTree.Rows[loop]["CanAdd"]) ? WebSiteMapTree.NavigateTree.InfinityTree.Rows[loop]["Classid"].ToString() : "0";
+
+							if (Convert.ToInt32(ClassDrop.Items[loop].Value) == ClassID)
+							{
+								ClassDrop.SelectedIndex = loop;
+							}
+						}
+
+						ClassDrop.Items.Insert(0, "更改分类");
+
+						ClassDrop.Items[0].Value = "0";
+
+						for (int loop = 0; loop < TopicDrop.Items.Count; loop++)
+						{
+							TopicDrop.Items[loop].Text = loop == TopicDrop.Items.Count - 1 ? "└" + TopicDrop.Items[loop].Text : "├" + TopicDrop.Items[loop].Text;
+
+							if (Convert.ToInt32(TopicDrop.Items[loop].Value) == TopicID)
+							{
+								TopicDrop.SelectedIndex = loop;
+							}
+						}
+
+						TopicDrop.Items.Insert(0, "选择专题");
+
+						TopicDrop.Items[0].Value = "0";
+
+						string Javascript = @"
 var PageIndex = 0;
 var MemberName = '" + TextFormat.OutString(Request.Cookies["MemberName"].Value) + @"';
 var PageSelect = document.all ? document.all['PageSelect'] : document.getElementById('PageSelect');
@@ -354,86 +352,89 @@ function CallTheServer(arg) {
 }
 ";
 
-					ClientScript.RegisterStartupScript(GetType(), "CallTheServer", Javascript, true);
+						ClientScript.RegisterStartupScript(GetType(), "CallTheServer", Javascript, true);
 
-					Header.Title = ApplicationInfo.ApplicationName + " - 编辑新闻";
+						Header.Title = ApplicationInfo.ApplicationName + " - 编辑新闻";
 
-					HeaderTextInfo.Initialization();
+						HeaderTextInfo.Initialization();
 
-					HeaderTextInfo.GetAdminHeader(this, null);
+						HeaderTextInfo.GetAdminHeader(this, null);
 
-					PageSelect.Attributes["onchange"] = "ExecuteValidate(2)";
+						PageSelect.Attributes["onchange"] = "ExecuteValidate(2)";
 
-					PageAddBtn.Attributes["onclick"] = "ExecuteValidate(1)";
+						PageAddBtn.Attributes["onclick"] = "ExecuteValidate(1)";
 
-					PageDeleteBtn.Attributes["onclick"] = "ExecuteValidate(0)";
+						PageDeleteBtn.Attributes["onclick"] = "ExecuteValidate(0)";
 
-					VipNewsChk.Attributes["onclick"] = "if (this.checked) MemberNewsChk.checked = this.checked";
+						VipNewsChk.Attributes["onclick"] = "if (this.checked) MemberNewsChk.checked = this.checked";
 
-					MemberNewsChk.Attributes["onclick"] = "if (!this.checked) VipNewsChk.checked = false";
+						MemberNewsChk.Attributes["onclick"] = "if (!this.checked) VipNewsChk.checked = false";
 
-					ArticleEditBtn.OnClientClick = "if (this.value == '请稍候……') this.disabled = true; else if (Page_ClientValidate()) { this.value = '请稍候……'; ExecuteValidate(3); }";
+						ArticleEditBtn.OnClientClick = "if (this.value == '请稍候……') this.disabled = true; else if (Page_ClientValidate()) { this.value = '请稍候……'; ExecuteValidate(3); }";
 
-					ClassValRE.ControlToValidate = "ClassDrop";
+						ClassValRE.ControlToValidate = "ClassDrop";
 
-					ClassValRE.ValidationExpression = @"[1-9]\d*";
+						ClassValRE.ValidationExpression = @"[1-9]\d*";
 
-					TitleValR.ControlToValidate = "TitleTxt";
+						TitleValR.ControlToValidate = "TitleTxt";
 
-					PageCaptionValR.ControlToValidate = "PageCaption";
+						PageCaptionValR.ControlToValidate = "PageCaption";
 
-					PageContentValR.ControlToValidate = "PageContent";
+						PageContentValR.ControlToValidate = "PageContent";
 
-					SummaryValR.ControlToValidate = "SummaryTxt";
+						SummaryValR.ControlToValidate = "SummaryTxt";
 
-					NkeyValRE.ControlToValidate = "NkeyTxt";
+						NkeyValRE.ControlToValidate = "NkeyTxt";
 
-					NkeyValRE.ValidationExpression = @"[\D].+";
+						NkeyValRE.ValidationExpression = @"[\D].+";
 
-					TitleTxt.EnableViewState = false;
+						TitleTxt.EnableViewState = false;
 
-					TitleImgTxt.EnableViewState = false;
+						TitleImgTxt.EnableViewState = false;
 
-					ImgNewsChk.EnableViewState = false;
+						ImgNewsChk.EnableViewState = false;
 
-					IndexTopChk.EnableViewState = false;
+						IndexTopChk.EnableViewState = false;
 
-					HeadLineChk.EnableViewState = false;
+						HeadLineChk.EnableViewState = false;
 
-					SortTopChk.EnableViewState = false;
+						SortTopChk.EnableViewState = false;
 
-					HighLightChk.EnableViewState = false;
+						HighLightChk.EnableViewState = false;
 
-					ReMarkChk.EnableViewState = false;
+						ReMarkChk.EnableViewState = false;
 
-					PageCaption.EnableViewState = false;
+						PageCaption.EnableViewState = false;
 
-					PageSelect.EnableViewState = false;
+						PageSelect.EnableViewState = false;
 
-					PageAddBtn.EnableViewState = false;
+						PageAddBtn.EnableViewState = false;
 
-					PageDeleteBtn.EnableViewState = false;
+						PageDeleteBtn.EnableViewState = false;
 
-					SummaryTxt.EnableViewState = false;
+						SummaryTxt.EnableViewState = false;
 
-					NkeyTxt.EnableViewState = false;
+						NkeyTxt.EnableViewState = false;
 
-					AuthorTxt.EnableViewState = false;
+						AuthorTxt.EnableViewState = false;
 
-					AuthorEmailTxt.EnableViewState = false;
+						AuthorEmailTxt.EnableViewState = false;
 
-					SourceTxt.EnableViewState = false;
+						SourceTxt.EnableViewState = false;
 
-					SourceUrlTxt.EnableViewState = false;
+						SourceUrlTxt.EnableViewState = false;
 
-					ArticleEditBtn.EnableViewState = false;
+						ArticleEditBtn.EnableViewState = false;
 
-					return;
+						return;
+					}
 				}
+				finally
+				{
+					Connection.Dispose();
 
-				Connection.Dispose();
-
-				Command.Dispose();
+					Command.Dispose();
+				}
 			}
 		}
 
@@ -846,95 +847,100 @@ function CallTheServer(arg) {
 
 			Command.Connection = Connection;
 
-			Connection.Open();
-
-			ArticlePage = TextFormat.InString(PageCaption.Text) + "<caption>" + PageContent.InDataBaseText;
-
-			if (PageCount > 1)
+			try
 			{
-				Command.CommandText =
-				"Select Content From Article_temp Where MemberName=" + MemberName;
+				Connection.Open();
 
-				DataReader = Command.ExecuteReader();
+				ArticlePage = TextFormat.InString(PageCaption.Text) + "<caption>" + PageContent.InDataBaseText;
 
-				if (DataReader.Read())
+				if (PageCount > 1)
 				{
-					ArticleContent = DataReader.GetString(0);
+					Command.CommandText =
+					"Select Content From Article_temp Where MemberName=" + MemberName;
 
-					DataReader.Close();
+					DataReader = Command.ExecuteReader();
 
-					if (PageIndex == PageCount - 1)
+					if (DataReader.Read())
 					{
-						ArticleContent = ArticleContent.Replace("'", "''") + "<page>" + ArticlePage;
-					}
-					else
-					{
-						string[] TempArray = Regex.Split(ArticleContent, "<page>");
+						ArticleContent = DataReader.GetString(0);
 
-						StringBuilder ArticleContent_Temp = new StringBuilder();
+						DataReader.Close();
 
-						for (int loop = 0; loop < TempArray.Length; loop++)
+						if (PageIndex == PageCount - 1)
 						{
-							if (loop == PageIndex)
+							ArticleContent = ArticleContent.Replace("'", "''") + "<page>" + ArticlePage;
+						}
+						else
+						{
+							string[] TempArray = Regex.Split(ArticleContent, "<page>");
+
+							StringBuilder ArticleContent_Temp = new StringBuilder();
+
+							for (int loop = 0; loop < TempArray.Length; loop++)
 							{
-								ArticleContent_Temp.Append(ArticlePage + "<page>");
+								if (loop == PageIndex)
+								{
+									ArticleContent_Temp.Append(ArticlePage + "<page>");
+								}
+
+								ArticleContent_Temp.Append(TempArray[loop].Replace("'", "''") + "<page>");
 							}
 
-							ArticleContent_Temp.Append(TempArray[loop].Replace("'", "''") + "<page>");
+							ArticleContent = ArticleContent_Temp.ToString();
+
+							ArticleContent = ArticleContent.Remove(ArticleContent.LastIndexOf("<page>"));
 						}
-
-						ArticleContent = ArticleContent_Temp.ToString();
-
-						ArticleContent = ArticleContent.Remove(ArticleContent.LastIndexOf("<page>"));
 					}
 				}
+				else
+				{
+					ArticleContent = ArticlePage;
+				}
+
+				ArticleContent = "'" + ArticleContent + "'";
+
+				StringBuilder TempBuffer = new StringBuilder();
+
+				TempBuffer.Append(
+				"Update " + ViewState["Article"] + " Set Classid=" + ClassID +
+				",Title=" + Title +
+				",Content=" + ArticleContent +
+				",Summary=" + Summary +
+				",Nkey=" + Nkey +
+				",IndexTop=" + IndexTopChk.Checked +
+				",HeadLine=" + HeadLineChk.Checked +
+				",HighLight=" + HighLightChk.Checked);
+
+				TempBuffer.Append(
+				",SortTop=" + SortTopChk.Checked +
+				",ImgNews=" + ImgNewsChk.Checked +
+				",TitleImg=" + TitleImg +
+				",Topicid=" + TopicID +
+				",Source=" + Source +
+				",SourceUrl=" + SourceUrl +
+				",Author=" + Author +
+				",AuthorEmail=" + AuthorEmail +
+				",ReMark=" + ReMarkChk.Checked +
+				(ViewState["Article"].ToString() == EnumAdmin.Article.ToString() ? (",VipNews=" + (VipNewsChk.Checked && MemberNewsChk.Checked)) : null) +
+				(ViewState["Article"].ToString() == EnumAdmin.Article.ToString() ? (",MemberNews=" + MemberNewsChk.Checked) : null) +
+				" Where Articleid=" + Convert.ToInt32(Request.QueryString["id"]));
+
+				Command.CommandText = TempBuffer.ToString();
+
+				Command.ExecuteNonQuery();
+
+				Command.CommandText =
+				"Insert Into Logs (MemberName,LogContent) Values(" +
+				"'" + TextFormat.InString(Request.Cookies["MemberName"].Value) + "','修改新闻')";
+
+				Command.ExecuteNonQuery();
 			}
-			else
+			finally
 			{
-				ArticleContent = ArticlePage;
+				Connection.Dispose();
+
+				Command.Dispose();
 			}
-
-			ArticleContent = "'" + ArticleContent + "'";
-
-			StringBuilder TempBuffer = new StringBuilder();
-
-			TempBuffer.Append(
-			"Update " + ViewState["Article"] + " Set Classid=" + ClassID +
-			",Title=" + Title +
-			",Content=" + ArticleContent +
-			",Summary=" + Summary +
-			",Nkey=" + Nkey +
-			",IndexTop=" + IndexTopChk.Checked +
-			",HeadLine=" + HeadLineChk.Checked +
-			",HighLight=" + HighLightChk.Checked);
-
-			TempBuffer.Append(
-			",SortTop=" + SortTopChk.Checked +
-			",ImgNews=" + ImgNewsChk.Checked +
-			",TitleImg=" + TitleImg +
-			",Topicid=" + TopicID +
-			",Source=" + Source +
-			",SourceUrl=" + SourceUrl +
-			",Author=" + Author +
-			",AuthorEmail=" + AuthorEmail +
-			",ReMark=" + ReMarkChk.Checked +
-			(ViewState["Article"].ToString() == EnumAdmin.Article.ToString() ? (",VipNews=" + (VipNewsChk.Checked && MemberNewsChk.Checked)) : null) +
-			(ViewState["Article"].ToString() == EnumAdmin.Article.ToString() ? (",MemberNews=" + MemberNewsChk.Checked) : null) +
-			" Where Articleid=" + Convert.ToInt32(Request.QueryString["id"]));
-
-			Command.CommandText = TempBuffer.ToString();
-
-			Command.ExecuteNonQuery();
-
-			Command.CommandText =
-			"Insert Into Logs (MemberName,LogContent) Values(" +
-			"'" + TextFormat.InString(Request.Cookies["MemberName"].Value) + "','修改新闻')";
-
-			Command.ExecuteNonQuery();
-
-			Connection.Dispose();
-
-			Command.Dispose();
 
 			Response.Redirect((ViewState["Article"].ToString() == EnumAdmin.Article.ToString() ? "admin_article.aspx" : "admin_articlechk.aspx") + (Request.QueryString["url"] == null ? null : "?" + Request.QueryString["url"]));
 		}

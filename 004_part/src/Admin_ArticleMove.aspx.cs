@@ -61,16 +61,21 @@ public partial class Admin_Admin_ArticleMove : System.Web.UI.Page
             Command.Connection = Connection;
             Command.CommandText = "Update Article Set Classid=" + NewClassDrop.SelectedValue + " Where Classid=" + OldClassDrop.SelectedValue;
 
-            Connection.Open();
-            Command.ExecuteNonQuery();
+            try
+            {
+                Connection.Open();
+                Command.ExecuteNonQuery();
 
-            Command.CommandText = "Insert Into Logs (MemberName,LogContent) Values('" +
-                                  TextFormat.InString(Request.Cookies["MemberName"].Value) +
-                                  "','转移新闻')";
-            Command.ExecuteNonQuery();
-
-            Command.Dispose();
-            Connection.Dispose();
+                Command.CommandText = "Insert Into Logs (MemberName,LogContent) Values('" +
+                                      TextFormat.InString(Request.Cookies["MemberName"].Value) +
+                                      "','转移新闻')";
+                Command.ExecuteNonQuery();
+            }
+            finally
+            {
+                Command.Dispose();
+                Connection.Dispose();
+            }
         }
 
         Response.Redirect("admin_article.aspx");

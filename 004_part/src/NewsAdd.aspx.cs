@@ -532,49 +532,54 @@ function CallTheServer(arg)
 			Connection = new OleDbConnection(DataProvider.ConnectionString);
 			Command = new OleDbCommand();
 			Command.Connection = Connection;
-			Connection.Open();
-			ArticlePage = HtmlTextFormat.TextFormat.InString(PageCaption.Text) + @"<caption>" + PageContent.InDataBaseText;
-			if (PageCount > 1) 
+			try
 			{
-				Command.CommandText = "Select Content From Article_temp Where MemberName=" + MemberName;
-				DataReader = Command.ExecuteReader();
-				if (DataReader.Read()) 
+				Connection.Open();
+				ArticlePage = HtmlTextFormat.TextFormat.InString(PageCaption.Text) + @"<caption>" + PageContent.InDataBaseText;
+				if (PageCount > 1) 
 				{
-					ArticleContent = DataReader.GetString(0);
-					DataReader.Close();
-					if (PageIndex == PageCount - 1) 
-						ArticleContent = ArticleContent.Replace("'","''") + @"<page>" + ArticlePage;
-					else 
+					Command.CommandText = "Select Content From Article_temp Where MemberName=" + MemberName;
+					DataReader = Command.ExecuteReader();
+					if (DataReader.Read()) 
 					{
-						String[] ArticleArray = Regex.Split(ArticleContent,@"<page>");
-						StringBuilder TempBuilder = new StringBuilder();
-						for (int i = 0;i < ArticleArray.Length;i++) 
+						ArticleContent = DataReader.GetString(0);
+						DataReader.Close();
+						if (PageIndex == PageCount - 1) 
+							ArticleContent = ArticleContent.Replace("'","''") + @"<page>" + ArticlePage;
+						else 
 						{
-							if (i == PageIndex)
-								TempBuilder.Append(ArticlePage + @"<page>");					
-							TempBuilder.Append(ArticleArray[i].Replace("'","''") + @"<page>");
+							String[] ArticleArray = Regex.Split(ArticleContent,@"<page>");
+							StringBuilder TempBuilder = new StringBuilder();
+							for (int i = 0;i < ArticleArray.Length;i++) 
+							{
+								if (i == PageIndex)
+									TempBuilder.Append(ArticlePage + @"<page>");					
+								TempBuilder.Append(ArticleArray[i].Replace("'","''") + @"<page>");
+							}
+							ArticleContent = TempBuilder.ToString();
+							ArticleContent = ArticleContent.Remove(ArticleContent.LastIndexOf(@"<page>"));
 						}
-						ArticleContent = TempBuilder.ToString();
-						ArticleContent = ArticleContent.Remove(ArticleContent.LastIndexOf(@"<page>"));
 					}
 				}
-			}
-			else 
-				ArticleContent = ArticlePage;
-			ArticleContent = "'" + ArticleContent + "'";
+				else 
+					ArticleContent = ArticlePage;
+				ArticleContent = "'" + ArticleContent + "'";
 				
-			StringBuilder CommandBuilder = new StringBuilder();
-			CommandBuilder.Append(@"Insert Into Article_nc (Classid,Title,Content,Summary,Nkey,IndexTop,HeadLine,HighLight,SortTop,ImgNews,TitleImg,Topicid,AddUserName,Source,SourceUrl,Author,AuthorEmail,ReMark) Values");
-			CommandBuilder.Append("(" + ClassId + "," + Title + "," + ArticleContent + "," + Summary + "," + Nkey + "," + IndexTopChk.Checked + "," + HeadLineChk.Checked + "," + HighLightChk.Checked + "," + SortTopChk.Checked + "," + ImgNewsChk.Checked + "," + TitleImg + ",");
-			CommandBuilder.Append("" + Topicid + "," + AddUserName + "," + Source + "," + SourceUrl + "," + Author + "," + AuthorEmail + "," + ReMarkChk.Checked + ")");
+				StringBuilder CommandBuilder = new StringBuilder();
+				CommandBuilder.Append(@"Insert Into Article_nc (Classid,Title,Content,Summary,Nkey,IndexTop,HeadLine,HighLight,SortTop,ImgNews,TitleImg,Topicid,AddUserName,Source,SourceUrl,Author,AuthorEmail,ReMark) Values");
+				CommandBuilder.Append("(" + ClassId + "," + Title + "," + ArticleContent + "," + Summary + "," + Nkey + "," + IndexTopChk.Checked + "," + HeadLineChk.Checked + "," + HighLightChk.Checked + "," + SortTopChk.Checked + "," + ImgNewsChk.Checked + "," + TitleImg + ",");
+				CommandBuilder.Append("" + Topicid + "," + AddUserName + "," + Source + "," + SourceUrl + "," + Author + "," + AuthorEmail + "," + ReMarkChk.Checked + ")");
 			
-			Command.CommandText = CommandBuilder.ToString();
-			Command.ExecuteNonQuery();
-			Command.CommandText = @"Update Member Set AddNum=AddNum+1 Where MemberName=" + MemberName;
-			Command.ExecuteNonQuery();
-	
-			Connection.Dispose();
-			Command.Dispose();
+				Command.CommandText = CommandBuilder.ToString();
+				Command.ExecuteNonQuery();
+				Command.CommandText = @"Update Member Set AddNum=AddNum+1 Where MemberName=" + MemberName;
+				Command.ExecuteNonQuery();
+			}
+			finally
+			{
+				Connection.Dispose();
+				Command.Dispose();
+			}
 		}
 		Response.Redirect("index.aspx");
 	}
