@@ -293,7 +293,7 @@ function CallTheServer(arg)
 	{
 		try 
 		{
-			eventArgument = Server.UrlDecode(eventArgument);
+			eventArgument = Server.UrlDecode(eventArgument.Replace("+","%2B"));
 			PageInfo = eventArgument.Substring(0,eventArgument.IndexOf('&'));
 			PageInfoArray = PageInfo.Split(',');
 			PageIndex = Convert.ToInt32(PageInfoArray[1]);
@@ -380,6 +380,8 @@ function CallTheServer(arg)
 				ArticleContent = TempBuilder.ToString();
 				ArticleContent = ArticleContent.Remove(ArticleContent.LastIndexOf(@"<page>"));
 			}
+			else
+				ArticleContent = ArticleContent.Replace("'","''");
 			PageCount--;
 			Command.CommandText = @"Update Article_temp Set Content='" + ArticleContent + "' Where MemberName='" + MemberName + "'";
 			Command.ExecuteNonQuery();
@@ -387,7 +389,7 @@ function CallTheServer(arg)
 		Connection.Dispose();
 		Command.Dispose();
 		ContentArray = Regex.Split(ArticlePage,@"<caption>");
-		ArticlePage = HtmlTextFormat.TextFormat.OutString(ContentArray[0]) + "<caption>" + TextConvert.OutputText(ContentArray[1],ResolveUrl("~")).Replace("'","''");
+		ArticlePage = HtmlTextFormat.TextFormat.OutString(ContentArray[0]) + "<caption>" + TextConvert.OutputText(ContentArray[1],ResolveUrl("~"));
 		return "0," + PageIndex + "," + PageCount + "&" + ArticlePage;
 	}
 	
@@ -481,11 +483,11 @@ function CallTheServer(arg)
 			{
 				for (int i = 0;i < ArticleArray.Length;i++) 
 				{
-					if (i != ChangeIndex - 1)
+					if (i != (ChangeIndex > PageIndex ? ChangeIndex - 1 : ChangeIndex))
 						TempBuilder.Append(ArticleArray[i].Replace("'","''") + "<page>");
 				}
 				ArticleContent = TempBuilder.ToString();
-				ChangeIndex--;
+				ChangeIndex = ChangeIndex > PageIndex ? ChangeIndex - 1 : ChangeIndex;
 				PageCount--;
 			}
 			ArticleContent = ArticleContent.Remove(ArticleContent.LastIndexOf(@"<page>"));
@@ -495,7 +497,7 @@ function CallTheServer(arg)
 		Connection.Dispose();
 		Command.Dispose();
 		ContentArray = Regex.Split(ArticlePage,@"<caption>");
-		ArticlePage = HtmlTextFormat.TextFormat.OutString(ContentArray[0]) + "<caption>" + TextConvert.OutputText(ContentArray[1],ResolveUrl("~")).Replace("'","''");
+		ArticlePage = HtmlTextFormat.TextFormat.OutString(ContentArray[0]) + "<caption>" + TextConvert.OutputText(ContentArray[1],ResolveUrl("~"));
 		return "2," + ChangeIndex + "," + PageCount + "&" + ArticlePage;
 	}
 
@@ -505,6 +507,8 @@ function CallTheServer(arg)
 	
 	protected void ArticleAddBtn_Click(Object sender,EventArgs e) 
 	{
+		if (!MemberVerified())
+			Response.Redirect("error.aspx?error=notvip");
 		if (Page.IsValid) 
 		{
 			Int32 ClassId = Convert.ToInt32(ClassDrop.SelectedValue);
@@ -528,49 +532,54 @@ function CallTheServer(arg)
 			Connection = new OleDbConnection(DataProvider.ConnectionString);
 			Command = new OleDbCommand();
 			Command.Connection = Connection;
-			Connection.Open();
-			ArticlePage = HtmlTextFormat.TextFormat.InString(PageCaption.Text) + @"<caption>" + PageContent.InDataBaseText;
-			if (PageCount > 1) 
+			try
 			{
-				Command.CommandText = "Select Content From Article_temp Where MemberName=" + MemberName;
-				DataReader = Command.ExecuteReader();
-				if (DataReader.Read()) 
+				Connection.Open();
+				ArticlePage = HtmlTextFormat.TextFormat.InString(PageCaption.Text) + @"<caption>" + PageContent.InDataBaseText;
+				if (PageCount > 1) 
 				{
-					ArticleContent = DataReader.GetString(0);
-					DataReader.Close();
-					if (PageIndex == PageCount - 1) 
-						ArticleContent = ArticleContent.Replace("'","''") + @"<page>" + ArticlePage;
-					else 
+					Command.CommandText = "Select Content From Article_temp Where MemberName=" + MemberName;
+					DataReader = Command.ExecuteReader();
+					if (DataReader.Read()) 
 					{
-						String[] ArticleArray = Regex.Split(ArticleContent,@"<page>");
-						StringBuilder TempBuilder = new StringBuilder();
-						for (int i = 0;i < ArticleArray.Length;i++) 
+						ArticleContent = DataReader.GetString(0);
+						DataReader.Close();
+						if (PageIndex == PageCount - 1) 
+							ArticleContent = ArticleContent.Replace("'","''") + @"<page>" + ArticlePage;
+						else 
 						{
-							if (i == PageIndex)
-								TempBuilder.Append(ArticlePage + @"<page>");					
-							TempBuilder.Append(ArticleArray[i].Replace("'","''") + @"<page>");
+							String[] ArticleArray = Regex.Split(ArticleContent,@"<page>");
+							StringBuilder TempBuilder = new StringBuilder();
+							for (int i = 0;i < ArticleArray.Length;i++) 
+							{
+								if (i == PageIndex)
+									TempBuilder.Append(ArticlePage + @"<page>");					
+								TempBuilder.Append(ArticleArray[i].Replace("'","''") + @"<page>");
+							}
+							ArticleContent = TempBuilder.ToString();
+							ArticleContent = ArticleContent.Remove(ArticleContent.LastIndexOf(@"<page>"));
 						}
-						ArticleContent = TempBuilder.ToString();
-						ArticleContent = ArticleContent.Remove(ArticleContent.LastIndexOf(@"<page>"));
 					}
 				}
-			}
-			else 
-				ArticleContent = ArticlePage;
-			ArticleContent = "'" + ArticleContent + "'";
+				else 
+					ArticleContent = ArticlePage;
+				ArticleContent = "'" + ArticleContent + "'";
 				
-			StringBuilder CommandBuilder = new StringBuilder();
-			CommandBuilder.Append(@"Insert Into Article_nc (Classid,Title,Content,Summary,Nkey,IndexTop,HeadLine,HighLight,SortTop,ImgNews,TitleImg,Topicid,AddUserName,Source,SourceUrl,Author,AuthorEmail,ReMark) Values");
-			CommandBuilder.Append("(" + ClassId + "," + Title + "," + ArticleContent + "," + Summary + "," + Nkey + "," + IndexTopChk.Checked + "," + HeadLineChk.Checked + "," + HighLightChk.Checked + "," + SortTopChk.Checked + "," + ImgNewsChk.Checked + "," + TitleImg + ",");
-			CommandBuilder.Append("" + Topicid + "," + AddUserName + "," + Source + "," + SourceUrl + "," + Author + "," + AuthorEmail + "," + ReMarkChk.Checked + ")");
+				StringBuilder CommandBuilder = new StringBuilder();
+				CommandBuilder.Append(@"Insert Into Article_nc (Classid,Title,Content,Summary,Nkey,IndexTop,HeadLine,HighLight,SortTop,ImgNews,TitleImg,Topicid,AddUserName,Source,SourceUrl,Author,AuthorEmail,ReMark) Values");
+				CommandBuilder.Append("(" + ClassId + "," + Title + "," + ArticleContent + "," + Summary + "," + Nkey + "," + IndexTopChk.Checked + "," + HeadLineChk.Checked + "," + HighLightChk.Checked + "," + SortTopChk.Checked + "," + ImgNewsChk.Checked + "," + TitleImg + ",");
+				CommandBuilder.Append("" + Topicid + "," + AddUserName + "," + Source + "," + SourceUrl + "," + Author + "," + AuthorEmail + "," + ReMarkChk.Checked + ")");
 			
-			Command.CommandText = CommandBuilder.ToString();
-			Command.ExecuteNonQuery();
-			Command.CommandText = @"Update Member Set AddNum=AddNum+1 Where MemberName=" + MemberName;
-			Command.ExecuteNonQuery();
-	
-			Connection.Dispose();
-			Command.Dispose();
+				Command.CommandText = CommandBuilder.ToString();
+				Command.ExecuteNonQuery();
+				Command.CommandText = @"Update Member Set AddNum=AddNum+1 Where MemberName=" + MemberName;
+				Command.ExecuteNonQuery();
+			}
+			finally
+			{
+				Connection.Dispose();
+				Command.Dispose();
+			}
 		}
 		Response.Redirect("index.aspx");
 	}
