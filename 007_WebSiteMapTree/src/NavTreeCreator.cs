@@ -201,13 +201,15 @@ namespace WebSiteMapTree
 
                     NavigateTree.InfinityTree.Rows.Add(TreeRow);
                     // A child is appended to every siteMapNode whose id equals its Parentid, so
-                    // duplicate ids give duplicated children. Rewriting InnerXml builds new nodes,
-                    // which is why the lookup is repeated on each pass.
-                    for (int j = 0; j < NavigateTree.Document.GetElementsByTagName("siteMapNode").Count; j++)
+                    // duplicate ids give duplicated children. Rewriting InnerXml builds new nodes;
+                    // the list is live, so it follows each rewrite. It is taken once a row, since
+                    // every list taken listens to every later change of the document.
+                    XmlNodeList SiteMapNodes = NavigateTree.Document.GetElementsByTagName("siteMapNode");
+                    for (int j = 0; j < SiteMapNodes.Count; j++)
                     {
-                        if (NavigateTree.Document.GetElementsByTagName("siteMapNode").Item(j).Attributes["id"].Value == ClassTable.Rows[i]["Parentid"].ToString())
+                        if (SiteMapNodes.Item(j).Attributes["id"].Value == ClassTable.Rows[i]["Parentid"].ToString())
                         {
-                            XmlNode RewriteNode = NavigateTree.Document.GetElementsByTagName("siteMapNode").Item(j);
+                            XmlNode RewriteNode = SiteMapNodes.Item(j);
                             // ClassName is inserted without escaping, so quotes, '<' or '&' in a
                             // name make this InnerXml assignment throw. CreateTreeTable reports
                             // that as a malformed sitemap file.

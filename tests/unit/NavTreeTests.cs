@@ -49,6 +49,17 @@ namespace UnitTests
             4, "World", 1, true, false,   5, "Sport", 0, true, true,   6, "Ball", 5, true, true };
 
         [Test]
+        public void ManyClassesBuildQuickly()
+        {
+            object[] rows = new object[5 * 300];
+            for (int i = 0; i < 300; i++)
+                Array.Copy(new object[] { i + 1, "C" + i, i < 100 ? 0 : i / 3, false, true }, 0, rows, i * 5, 5);
+            DateTime start = DateTime.Now;
+            Build("/newslist.aspx?id", null, rows);
+            Assert.Less((DateTime.Now - start).TotalSeconds, 5);
+        }
+
+        [Test]
         public void TreeSymbolsFollowDepthAndLastNode()
         {
             Build("/newslist.aspx?id", null, Classes);
