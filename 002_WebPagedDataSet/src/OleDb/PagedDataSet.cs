@@ -149,7 +149,7 @@ namespace WebPagedDataSet.OleDb
 
         // The middle query takes the last rows: every column of the order is reversed, and a
         // column without its own word is ascending, so it is descending there.
-        private static string Reverse(string Order)
+        internal static string Reverse(string Order)
         {
             string[] Fields = Order.Split(',');
             for (int i = 0; i < Fields.Length; i++)

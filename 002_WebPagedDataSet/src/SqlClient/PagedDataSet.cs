@@ -88,7 +88,7 @@ namespace WebPagedDataSet.SqlClient
                               " Where " + PrimaryKey + " In (" +
                               "Select Top " + ((CurrentPage * PageSize)) + " " + PrimaryKey +
                               " From " + SelectTable +
-                              " Order By " + OrderField + " " + (Sort == SortBy.Desc ? "Desc" : "Asc") + ") Order By " + Reverse(OrderField + " " + (Sort == SortBy.Desc ? "Desc" : "Asc")) + ") Order By " + OrderField + " " + (Sort == SortBy.Desc ? "Desc" : "Asc");
+                              " Order By " + OrderField + " " + (Sort == SortBy.Desc ? "Desc" : "Asc") + ") Order By " + OleDb.PagedDataSet.Reverse(OrderField + " " + (Sort == SortBy.Desc ? "Desc" : "Asc")) + ") Order By " + OrderField + " " + (Sort == SortBy.Desc ? "Desc" : "Asc");
             }
             else
             {
@@ -136,7 +136,7 @@ namespace WebPagedDataSet.SqlClient
                               " Where " + PrimaryKey + " In (" +
                               "Select Top " + ((CurrPage * PageSize)) + " " + PrimaryKey +
                               " From " + SelectTable + SelectWhere + 
-                              " Order By " + OrderField + " " + (Sort == SortBy.Desc ? "Desc" : "Asc") + ") Order By " + Reverse(OrderField + " " + (Sort == SortBy.Desc ? "Desc" : "Asc")) + ") Order By " + OrderField + " " + (Sort == SortBy.Desc ? "Desc" : "Asc");
+                              " Order By " + OrderField + " " + (Sort == SortBy.Desc ? "Desc" : "Asc") + ") Order By " + OleDb.PagedDataSet.Reverse(OrderField + " " + (Sort == SortBy.Desc ? "Desc" : "Asc")) + ") Order By " + OrderField + " " + (Sort == SortBy.Desc ? "Desc" : "Asc");
             }
             else
             {
@@ -145,21 +145,6 @@ namespace WebPagedDataSet.SqlClient
 
             SelectCommand.CommandText = CommandText;
             return currpagecount;
-        }
-
-        // The middle query takes the last rows: every column of the order is reversed, and a
-        // column without its own word is ascending, so it is descending there.
-        private static string Reverse(string Order)
-        {
-            string[] Fields = Order.Split(',');
-            for (int i = 0; i < Fields.Length; i++)
-            {
-                string Field = Fields[i].Trim();
-                if (Field.EndsWith(" Desc", StringComparison.OrdinalIgnoreCase)) Fields[i] = Field.Substring(0, Field.Length - 5) + " Asc";
-                else if (Field.EndsWith(" Asc", StringComparison.OrdinalIgnoreCase)) Fields[i] = Field.Substring(0, Field.Length - 4) + " Desc";
-                else Fields[i] = Field + " Desc";
-            }
-            return String.Join(",", Fields);
         }
 
         public enum SortBy
