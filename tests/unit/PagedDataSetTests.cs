@@ -8,7 +8,7 @@ using WebPagedDataSet.OleDb;
 
 namespace UnitTests
 {
-    // PagedDataSet (002, OleDb) and the Jet SQL of the pages, run through the Jet stand-in
+    // WebPagedDataSet.OleDb.PagedDataSet and the Jet SQL of the pages, run through the Jet stand-in
     // against a database made from 004_part/App_Data/schema.sql.
     [TestFixture]
     public class PagedDataSetTests
