@@ -1,4 +1,4 @@
-# Admin: articles, review, keywords, comments, categories and topics (issue 8), signed in as the administrator.
+# Admin: articles, review, keywords, comments, categories and topics, signed in as the administrator.
 import os, re
 import pytest
 from conftest import url, db, fields, post, row, tag, SITE

@@ -1,4 +1,4 @@
-# Admin pages of issue 9: navigation menu, bulletins, polls, links and the guestbook, seen on the public site.
+# Admin pages: navigation menu, bulletins, polls, links and the guestbook, seen on the public site.
 import re
 from conftest import click, db, post, row, tag, url
 
