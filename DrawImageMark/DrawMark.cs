@@ -23,18 +23,18 @@ namespace DrawImageMark
             File.Copy(ImagePath, ImagePath + ".bak");
             File.Delete(ImagePath);
             Image image = Image.FromFile(ImagePath + ".bak");
-            Image copyImage = Image.FromFile(MarkPath);
-            // The logo must be strictly larger-free in both dimensions; an equal width or height
-            // returns false.
-            if (image.Width > copyImage.Width && image.Height > copyImage.Height)
+            Image markImage = Image.FromFile(MarkPath);
+            // The photo must be strictly larger than the logo in both dimensions; an equal width or
+            // height returns false.
+            if (image.Width > markImage.Width && image.Height > markImage.Height)
             {
                 Graphics g = Graphics.FromImage(image);
                 g.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighQuality;
                 g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
                 g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
                 int x, y;
-                int width = copyImage.Width;
-                int height = copyImage.Height;
+                int width = markImage.Width;
+                int height = markImage.Height;
                 switch (Locus)
                 {
                     case Location.LeftTop: x = 0; y = 0; break;
@@ -48,20 +48,20 @@ namespace DrawImageMark
                     default: x = image.Width - width; y = image.Height - height; break;
                 }
                 // The logo is drawn at its own pixel size, with no scaling.
-                g.DrawImage(copyImage, new Rectangle(x, y, width, height), 0, 0, copyImage.Width, copyImage.Height, GraphicsUnit.Pixel);
+                g.DrawImage(markImage, new Rectangle(x, y, width, height), 0, 0, markImage.Width, markImage.Height, GraphicsUnit.Pixel);
                 g.Dispose();
                 // Save has to run before Dispose, while the bitmap is still valid.
                 image.Save(ImagePath);
                 image.Dispose();
 
-                copyImage.Dispose();
+                markImage.Dispose();
                 File.Delete(ImagePath + ".bak");
                 return true;
             }
             else
             {
                 image.Dispose();
-                copyImage.Dispose();
+                markImage.Dispose();
                 File.Move(ImagePath + ".bak", ImagePath);
                 return false;
             }
