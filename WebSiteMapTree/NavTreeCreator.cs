@@ -302,7 +302,7 @@ namespace WebSiteMapTree
                     }
                 }
                 TreeSymbol.StrTreeSymbol = Convert.ToString(TreeChar[0]);
-                TreeSymbol.ImgTreeSymbol = Convert.ToString(ImageString[0]);
+                TreeSymbol.ImgTreeSymbol = ImageString[0];
                 // Slot 0 was copied above, so this loop fills only the middle slots, turning every
                 // slot not already blank into a line.
                 for (int i = 1; i < TreeChar.Length - 1; i++)
