@@ -31,15 +31,15 @@ public class Utility_VerifyImg : System.Web.UI.Page, System.Web.SessionState.IRe
 		string CodeStr = null;
 		string CharVar = null;//获得的验证码字母
 		Rnd = new Random();//实例化随机对象
-		int index = 0;//当前字号的值
+		int CharSize = 0;//当前字号的值
 		for (int i = 0; i < CharNumber; i++)
 		{
 			CharVar = GetChar();//字母
 			CodeStr = CodeStr + CharVar;
-			index = Convert.ToInt32(3 * Rnd.NextDouble() + (FontSize - 2));
+			CharSize = Convert.ToInt32(3 * Rnd.NextDouble() + (FontSize - 2));
 			Color CharColor = ColorTranslator.FromHtml(GetColor());//字体随机颜色
-			Font CharFont = new Font("Verdana", index, FontStyle.Bold);//设置当前字的字体
-			grap.DrawString(CharVar, CharFont, new SolidBrush(CharColor), Convert.ToInt32((FontSize / 2) + i * FontSize), Convert.ToInt32(0.125 * ImageHeight * Rnd.NextDouble() + 0.08 * ImageHeight));
+			Font CharFont = new Font("Verdana", CharSize, FontStyle.Bold);//设置当前字的字体
+			grap.DrawString(CharVar, CharFont, new SolidBrush(CharColor), (FontSize / 2) + i * FontSize, Convert.ToInt32(0.125 * ImageHeight * Rnd.NextDouble() + 0.08 * ImageHeight));
 		}
 		StrCode = CodeStr.Trim();
 		FontSize = FontSize * 4;
@@ -69,8 +69,8 @@ public class Utility_VerifyImg : System.Web.UI.Page, System.Web.SessionState.IRe
 		(char) (48 + Rnd.Next(0, 10)),
 		(char) (65 + Rnd.Next(0, 6))
 		};
-		int p2 = Rnd.Next(0, 2);
-		return (Vars[p2].ToString());
+		int VarIndex = Rnd.Next(0, 2);
+		return (Vars[VarIndex].ToString());
 	}
 	#endregion
 
