@@ -50,18 +50,18 @@ public class Controls_NavigateList : UserControl {
         if ((Cache["PopMenu"] != null)) {
             return Cache["PopMenu"].ToString();
         }
-        DataTable dt1 = new DataTable();
-        DataTable dt2 = new DataTable();
+        DataTable MenuTable = new DataTable();
+        DataTable SubMenuTable = new DataTable();
         OleDbConnection conn = new OleDbConnection(DataProvider.ConnectionString);
         OleDbCommand cmd = new OleDbCommand();
         cmd.Connection = conn;
         cmd.CommandText = "Select * From PopMenu Where Parentid=0 Order By Orderid";
         OleDbDataAdapter oda = new OleDbDataAdapter();
         oda.SelectCommand = cmd;
-        oda.Fill(dt1);
+        oda.Fill(MenuTable);
         // Sorting by Parentid keeps each parent's submenu entries in their Orderid order.
         cmd.CommandText = "Select * From PopMenu Where Parentid>0 Order By Parentid,Orderid";
-        oda.Fill(dt2);
+        oda.Fill(SubMenuTable);
         conn.Dispose();
         cmd.Dispose();
         oda.Dispose();
@@ -74,25 +74,25 @@ public class Controls_NavigateList : UserControl {
         JScript.Append(("<script language=\"javascript\" type=\"text/javascript\">\r\n"
                     + ("<!--\r\n"
                     + "")));
-        for (int i = 0; (i < dt1.Rows.Count); i = (i + 1)) {
-            for (int j = 0; (j < dt2.Rows.Count); j = (j + 1)) {
-                if ((System.Convert.ToInt32(dt2.Rows[j]["Parentid"]) == System.Convert.ToInt32(dt1.Rows[i]["Menuid"]))) {
+        for (int i = 0; (i < MenuTable.Rows.Count); i = (i + 1)) {
+            for (int j = 0; (j < SubMenuTable.Rows.Count); j = (j + 1)) {
+                if ((System.Convert.ToInt32(SubMenuTable.Rows[j]["Parentid"]) == System.Convert.ToInt32(MenuTable.Rows[i]["Menuid"]))) {
                     // count restarts at 0 for each top-level entry, so the script array for that
                     // entry is declared only before its first child.
                     if ((count == 0)) {
                         JScript.Append((("\tlinkset[" 
-                                    + (dt1.Rows[i]["Menuid"] + ("] = new Array();" 
+                                    + (MenuTable.Rows[i]["Menuid"] + ("] = new Array();" 
                                     + (Environment.NewLine + ""))))));
                     }
                     JScript.Append(("\tlinkset[" 
-                                + (dt1.Rows[i]["Menuid"] + ("][" 
+                                + (MenuTable.Rows[i]["Menuid"] + ("][" 
                                 + (count + ("] = \"<div class=\'menuitems\'><a" 
-                                + ((dt2.Rows[j]["MenuUrl"] != DBNull.Value ? (" href=\'" + (dt2.Rows[j]["MenuUrl"] + "\'")) : null) 
+                                + ((SubMenuTable.Rows[j]["MenuUrl"] != DBNull.Value ? (" href=\'" + (SubMenuTable.Rows[j]["MenuUrl"] + "\'")) : null) 
                                 + (" title=\'" 
-                                + (dt2.Rows[j]["MenuAlt"] + ("\'" 
-                                + ((System.Convert.ToBoolean(dt2.Rows[j]["Target"]) ? " target=\'_blank\'" : null) 
+                                + (SubMenuTable.Rows[j]["MenuAlt"] + ("\'" 
+                                + ((System.Convert.ToBoolean(SubMenuTable.Rows[j]["Target"]) ? " target=\'_blank\'" : null) 
                                 + (">" 
-                                + (dt2.Rows[j]["MenuName"] + ("</a></div>\";" 
+                                + (SubMenuTable.Rows[j]["MenuName"] + ("</a></div>\";" 
                                 + Environment.NewLine))))))))))))));
                     count = (count + 1);
                 }
@@ -100,24 +100,24 @@ public class Controls_NavigateList : UserControl {
             // Entries with children get the hover handlers that open the menu; entries without
             // children stay plain links.
             if ((count > 0)) {
-                dt1.Rows[i]["MenuName"] = ("<a onmouseover=\"showmenu(event," 
-                            + (dt1.Rows[i]["Menuid"] + (",1,false)\" onmouseout=\"delayhidemenu()\"" 
-                            + ((dt1.Rows[i]["MenuUrl"] != DBNull.Value ? (" href=\"" + (dt1.Rows[i]["MenuUrl"] + "\"")) : null) 
+                MenuTable.Rows[i]["MenuName"] = ("<a onmouseover=\"showmenu(event," 
+                            + (MenuTable.Rows[i]["Menuid"] + (",1,false)\" onmouseout=\"delayhidemenu()\"" 
+                            + ((MenuTable.Rows[i]["MenuUrl"] != DBNull.Value ? (" href=\"" + (MenuTable.Rows[i]["MenuUrl"] + "\"")) : null) 
                             + (" title=\"" 
-                            + (dt1.Rows[i]["MenuAlt"] + ("\"" 
-                            + ((System.Convert.ToBoolean(dt1.Rows[i]["Target"]) ? " target=\"_blank\"" : null) 
+                            + (MenuTable.Rows[i]["MenuAlt"] + ("\"" 
+                            + ((System.Convert.ToBoolean(MenuTable.Rows[i]["Target"]) ? " target=\"_blank\"" : null) 
                             + (">" 
-                            + (dt1.Rows[i]["MenuName"] + "</a>"))))))))));
+                            + (MenuTable.Rows[i]["MenuName"] + "</a>"))))))))));
                 count = 0;
             }
             else {
-                dt1.Rows[i]["MenuName"] = ("<a" 
-                            + ((dt1.Rows[i]["MenuUrl"] != DBNull.Value ? (" href=\"" + (dt1.Rows[i]["MenuUrl"] + "\"")) : null) 
+                MenuTable.Rows[i]["MenuName"] = ("<a" 
+                            + ((MenuTable.Rows[i]["MenuUrl"] != DBNull.Value ? (" href=\"" + (MenuTable.Rows[i]["MenuUrl"] + "\"")) : null) 
                             + (" title=\"" 
-                            + (dt1.Rows[i]["MenuAlt"] + ("\"" 
-                            + ((System.Convert.ToBoolean(dt1.Rows[i]["Target"]) ? " target=\"_blank\"" : null) 
+                            + (MenuTable.Rows[i]["MenuAlt"] + ("\"" 
+                            + ((System.Convert.ToBoolean(MenuTable.Rows[i]["Target"]) ? " target=\"_blank\"" : null) 
                             + (">" 
-                            + (dt1.Rows[i]["MenuName"] + "</a>"))))))));
+                            + (MenuTable.Rows[i]["MenuName"] + "</a>"))))))));
             }
         }
         // jsdone is set to true only after every linkset entry has been written.
@@ -138,9 +138,9 @@ public class Controls_NavigateList : UserControl {
                             + Environment.NewLine))));
             }
             // The last entry is written after the loop so that no separator follows it.
-            for (int i = 0; (i < (dt1.Rows.Count - 1)); i = (i + 1)) {
+            for (int i = 0; (i < (MenuTable.Rows.Count - 1)); i = (i + 1)) {
                 Navigation.Append((("\t<span>" 
-                            + (dt1.Rows[i]["MenuName"] + ("</span>" 
+                            + (MenuTable.Rows[i]["MenuName"] + ("</span>" 
                             + (Environment.NewLine + "")))) 
                             + ""));
                 // After every RepeatColumns entries a break (or a new table row) is inserted
@@ -154,9 +154,9 @@ public class Controls_NavigateList : UserControl {
                     Navigation.Append(AlternatingImage);
                 }
             }
-            if (dt1.Rows.Count > 0) {
+            if (MenuTable.Rows.Count > 0) {
                 Navigation.Append((("\t<span>" 
-                            + (dt1.Rows[(dt1.Rows.Count - 1)]["MenuName"] + ("</span>" 
+                            + (MenuTable.Rows[(MenuTable.Rows.Count - 1)]["MenuName"] + ("</span>" 
                             + (Environment.NewLine + ""))))));
             }
             Navigation.Append(("</span>" 
@@ -172,9 +172,9 @@ public class Controls_NavigateList : UserControl {
                             + (AlternatingImage + ("\" /></td>" 
                             + Environment.NewLine))));
             }
-            for (int i = 0; (i < (dt1.Rows.Count - 1)); i = (i + 1)) {
+            for (int i = 0; (i < (MenuTable.Rows.Count - 1)); i = (i + 1)) {
                 Navigation.Append((("\t\t<td align=\"center\">" 
-                            + (dt1.Rows[i]["MenuName"] + ("</td>" 
+                            + (MenuTable.Rows[i]["MenuName"] + ("</td>" 
                             + (Environment.NewLine + "")))) 
                             + ""));
                 if ((((i + 1) % RepeatColumns) == 0)) {
@@ -186,14 +186,14 @@ public class Controls_NavigateList : UserControl {
                     Navigation.Append(AlternatingImage);
                 }
             }
-            if (dt1.Rows.Count > 0) {
+            if (MenuTable.Rows.Count > 0) {
                 Navigation.Append((("\t\t<td align=\"center\">" 
-                            + (dt1.Rows[(dt1.Rows.Count - 1)]["MenuName"] + ("</td>" 
+                            + (MenuTable.Rows[(MenuTable.Rows.Count - 1)]["MenuName"] + ("</td>" 
                             + (Environment.NewLine + ""))))));
             }
             // Pads the final row with blank cells; for 7 entries in 3 columns this adds 3 - 7 % 3 = 2
             // cells.
-            for (int i = 0; (i < ((RepeatColumns - (dt1.Rows.Count % RepeatColumns)) % RepeatColumns)); i = (i + 1)) {
+            for (int i = 0; (i < ((RepeatColumns - (MenuTable.Rows.Count % RepeatColumns)) % RepeatColumns)); i = (i + 1)) {
                 Navigation.Append(AlternatingImage);
                 Navigation.Append(("\t\t<td align=\"center\">&nbsp;</td>" 
                             + Environment.NewLine));
