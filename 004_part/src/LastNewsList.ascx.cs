@@ -23,7 +23,7 @@ public class Controls_LastNewsList : UserControl {
     /// Working buffer for the comma-separated id list of one top-level category and all its
     /// descendants; it is reset per category.
     /// </summary>
-    private string Classid;
+    private string ClassidList;
     
     protected new DefaultProfile Profile {
         get {
@@ -61,7 +61,7 @@ public class Controls_LastNewsList : UserControl {
             oda.Fill(ds, "ParentClass");
             if ((ds.Tables["ParentClass"].Rows.Count > 0)) {
                 for (int i = 0; (i < ds.Tables["ParentClass"].Rows.Count); i = (i + 1)) {
-                    Classid = ds.Tables["ParentClass"].Rows[i]["Classid"].ToString();
+                    ClassidList = ds.Tables["ParentClass"].Rows[i]["Classid"].ToString();
                     // Appends every descendant id, so for parent 3 with children 7 and 9 the list
                     // becomes "3,7,9".
                     GetChildClass(System.Convert.ToInt32(ds.Tables["ParentClass"].Rows[i]["Classid"]));
@@ -70,7 +70,7 @@ public class Controls_LastNewsList : UserControl {
                     cmd.CommandText = ("Select Top " 
                                 + (Common.ConfigInfo.NewsNum + (" Articleid,Title,AddTime,HighLight," 
                                 + (ds.Tables["ParentClass"].Rows[i]["Classid"] + (" As Parentid From Article Where Classid in (" 
-                                + (Classid + ") Order By Articleid Desc"))))));
+                                + (ClassidList + ") Order By Articleid Desc"))))));
                     oda.Fill(ds, "Article");
                 }
                 // Only reached when at least one top-level category exists, so the "Article" table
@@ -80,7 +80,7 @@ public class Controls_LastNewsList : UserControl {
                 ds.Relations.Add("Relation_Article", parentColumn, childColumn);
                 // A copy is cached because the local DataSet is disposed below.
                 Cache["LastNews"] = ds.Copy();
-                ArticleList.DataSource = ((DataView)(ds.Tables["ParentClass"].DefaultView));
+                ArticleList.DataSource = ds.Tables["ParentClass"].DefaultView;
                 ArticleList.DataBind();
             }
             conn.Dispose();
@@ -93,12 +93,12 @@ public class Controls_LastNewsList : UserControl {
     
     /// <summary>
     /// Walks the tree depth-first, appending each child of Pid and then that child's own children
-    /// to Classid.
+    /// to ClassidList.
     /// </summary>
     private void GetChildClass(int Pid) {
         for (int i = 0; (i < WebSiteMapTree.NavigateTree.InfinityTree.Rows.Count); i = (i + 1)) {
             if ((System.Convert.ToInt32(WebSiteMapTree.NavigateTree.InfinityTree.Rows[i]["Parentid"]) == Pid)) {
-                Classid = (Classid 
+                ClassidList = (ClassidList 
                             + ("," + WebSiteMapTree.NavigateTree.InfinityTree.Rows[i]["Classid"]));
                 this.GetChildClass(System.Convert.ToInt32(WebSiteMapTree.NavigateTree.InfinityTree.Rows[i]["Classid"]));
             }
