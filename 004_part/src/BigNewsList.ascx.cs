@@ -56,7 +56,7 @@ public class Controls_BigNewsList : UserControl {
         PictureRpt.Visible = (PictureRpt.Items.Count != 0);
         NoPicturePH.Visible = !(PictureRpt.Visible);
         if ((Cache["BigNews"] != null)) {
-            ArticleRpt.DataSource = ((DataTable)(Cache["BigNews"]));
+            ArticleRpt.DataSource = Cache["BigNews"];
             ArticleRpt.DataBind();
             ArticleRpt.Visible = (ArticleRpt.Items.Count != 0);
             NoArticleLit.Visible = !(ArticleRpt.Visible);

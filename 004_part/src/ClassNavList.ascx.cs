@@ -39,7 +39,7 @@ public class Controls_ClassNavList : UserControl {
         if ((Cache["ClassNavigation"] != null)) {
             // The cached DataSet is bound directly, while a fresh load binds the ParentClass view;
             // the relation rides along in both cases.
-            ParentClassRpt.DataSource = ((DataSet)(Cache["ClassNavigation"]));
+            ParentClassRpt.DataSource = Cache["ClassNavigation"];
             ParentClassRpt.DataBind();
         }
         else {
@@ -63,7 +63,7 @@ public class Controls_ClassNavList : UserControl {
             ds.Relations.Add("Relation_ChildClass", parentColumn, childColumn);
             // A copy is cached because the local DataSet is disposed right after binding.
             Cache["ClassNavigation"] = ds.Copy();
-            ParentClassRpt.DataSource = ((DataView)(ds.Tables["ParentClass"].DefaultView));
+            ParentClassRpt.DataSource = ds.Tables["ParentClass"].DefaultView;
             ParentClassRpt.DataBind();
             ds.Dispose();
         }
