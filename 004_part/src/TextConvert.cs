@@ -10,16 +10,16 @@ public static class TextConvert
 	/// </summary>
 	public static string GetNewImage(DateTime Time)
 	{
-		TimeSpan DateLnv = DateTime.Now - Time;
-		if (DateLnv.Days < 1)
+		TimeSpan Elapsed = DateTime.Now - Time;
+		if (Elapsed.Days < 1)
 		{
-			if (DateLnv.Hours < 6)
+			if (Elapsed.Hours < 6)
 			{
 				return "<img alt=\"\" src=\"" + ApplicationInfo.ApplicationPath + "/Images/new1.gif\" />";
 			}
 			else
 			{
-				if (DateLnv.Hours < 12)
+				if (Elapsed.Hours < 12)
 				{
 					return "<img alt=\"\" src=\"" + ApplicationInfo.ApplicationPath + "/Images/new2.gif\" />";
 				}
