@@ -32,17 +32,17 @@ public partial class Admin_Admin_Key : System.Web.UI.Page
     }
     private void DataLoad()
     {
-        PagedDataSet PagedDataSetMyDataSet = new PagedDataSet(DataProvider.ConnectionString);
-        PagedDataSetMyDataSet.DataSource("aKey", "Keyid", "*", "KeyName", PagedDataSet.SortBy.Asc, 20, Convert.ToInt32(Request.QueryString["page"]));
-        NextPrev = PagedLink.GetNextPrev("admin_key.aspx", PagedDataSetMyDataSet.PageCount, PagedDataSetMyDataSet.CurrentPage, true);
-        Pagination = PagedLink.GetNumericPages("admin_key.aspx", PagedDataSetMyDataSet.PageCount, PagedDataSetMyDataSet.CurrentPage, false, true);
-        PagedDataSetMyDataSet.Connection.Open();
-        KeyGrid.DataSource = PagedDataSetMyDataSet.SelectCommand.ExecuteReader();
+        PagedDataSet MyPaged = new PagedDataSet(DataProvider.ConnectionString);
+        MyPaged.DataSource("aKey", "Keyid", "*", "KeyName", PagedDataSet.SortBy.Asc, 20, Convert.ToInt32(Request.QueryString["page"]));
+        NextPrev = PagedLink.GetNextPrev("admin_key.aspx", MyPaged.PageCount, MyPaged.CurrentPage, true);
+        Pagination = PagedLink.GetNumericPages("admin_key.aspx", MyPaged.PageCount, MyPaged.CurrentPage, false, true);
+        MyPaged.Connection.Open();
+        KeyGrid.DataSource = MyPaged.SelectCommand.ExecuteReader();
         KeyGrid.DataKeyField = "Keyid";
         KeyGrid.AutoGenerateColumns = false;
         KeyGrid.DataBind();
-        PagedDataSetMyDataSet.Connection.Close();
-        PagedDataSetMyDataSet.Dispose();
+        MyPaged.Connection.Close();
+        MyPaged.Dispose();
         
         Header.Title = ApplicationInfo.ApplicationName + " - 管理关键字";
 
