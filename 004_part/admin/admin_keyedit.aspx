@@ -10,7 +10,7 @@
 		<td width="15%" align="right">关键字：</td>
 		<td>
 			<asp:TextBox ID="KeyNameTxt" runat="server" Columns="30" MaxLength="50" />
-			<asp:RequiredFieldValidator ID="LinkNameValR" runat="server" ControlToValidate="KeyNameTxt" Display="Dynamic" ErrorMessage="请输入关键字" />
+			<asp:RequiredFieldValidator ID="KeyNameValR" runat="server" ControlToValidate="KeyNameTxt" Display="Dynamic" ErrorMessage="请输入关键字" />
 			<asp:RegularExpressionValidator ID="KeyNameValRE" runat="server" ControlToValidate="KeyNameTxt" ValidationExpression="[\D].+" Display="Dynamic" ErrorMessage="关键字至少两个字符，且不能以数字开头" />
 		</td>
 	</tr>

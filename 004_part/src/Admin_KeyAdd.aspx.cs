@@ -29,7 +29,7 @@ public partial class Admin_Admin_KeyAdd : System.Web.UI.Page
         HeaderTextInfo.GetAdminHeader(this, null);
 
         KeyAddBtn.OnClientClick = "if (this.value == '请稍候……') this.disabled = true; else if (Page_ClientValidate()) this.value = '请稍候……';";
-        LinkNameValR.ControlToValidate = "KeyNameTxt";
+        KeyNameValR.ControlToValidate = "KeyNameTxt";
 
         KeyNameValRE.ControlToValidate = "KeyNameTxt";
         KeyNameValRE.ValidationExpression = @"[\D].+";
