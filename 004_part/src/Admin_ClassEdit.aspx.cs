@@ -2,8 +2,6 @@ using System;
 using System.Web.Profile;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
-using Session = System.Web.SessionState.HttpSessionState;
-using Application = System.Web.HttpApplication;
 using System.Text;
 using System.Data;
 using System.Data.OleDb;
