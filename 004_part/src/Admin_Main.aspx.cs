@@ -66,7 +66,7 @@ public partial class Admin_Admin_Main : System.Web.UI.Page
 
     private void DataLoad()
     {
-        DateTime AddTime = DateTime.Now;
+        DateTime StartTime = DateTime.Now;
 
         MemberName = Request.Cookies["MemberName"].Value;
         if (Convert.ToInt32(Session["Admin"]) == 1)
@@ -176,8 +176,7 @@ public partial class Admin_Admin_Main : System.Web.UI.Page
 
         this.EnableViewState = false;
 
-        DateTime RunTimes = DateTime.Now;
-        RunTime = (RunTimes - AddTime).TotalMilliseconds.ToString();
+        RunTime = (DateTime.Now - StartTime).TotalMilliseconds.ToString();
     }
 
     private string GetServerAppN()
@@ -210,9 +209,7 @@ public partial class Admin_Admin_Main : System.Web.UI.Page
     {
         try
         {
-            TimeSpan aspnetCpu = System.Diagnostics.Process.GetCurrentProcess().TotalProcessorTime;
-            double aspnetCpuTotal = aspnetCpu.TotalSeconds;
-            return aspnetCpuTotal.ToString("N0");
+            return System.Diagnostics.Process.GetCurrentProcess().TotalProcessorTime.TotalSeconds.ToString("N0");
         }
         catch
         {
@@ -224,8 +221,7 @@ public partial class Admin_Admin_Main : System.Web.UI.Page
     {
         try
         {
-            DateTime systemStart = System.Diagnostics.Process.GetCurrentProcess().StartTime;
-            return systemStart.ToString();
+            return System.Diagnostics.Process.GetCurrentProcess().StartTime.ToString();
         }
         catch
         {
@@ -233,11 +229,11 @@ public partial class Admin_Admin_Main : System.Web.UI.Page
         }
     }
 
-    private string Check(string obj)
+    private string Check(string ProgId)
     {
         try
         {
-            Server.CreateObject(obj);
+            Server.CreateObject(ProgId);
             return "支持";
         }
         catch
