@@ -142,9 +142,9 @@ public class Admin_Admin_Link : System.Web.UI.Page
     {
         if (Logo != DBNull.Value)
         {
-            string str = Logo.ToString();
-            string[] LogoArray = str.Split('/');
-            string src = HttpUtility.HtmlEncode(str).Replace("'", "&#39;");
+            string LogoUrl = Logo.ToString();
+            string[] LogoArray = LogoUrl.Split('/');
+            string src = HttpUtility.HtmlEncode(LogoUrl).Replace("'", "&#39;");
             if (LogoArray[0].ToLower() == "upload")
                 return "<img alt='友情链接' src='../" + src + "' width='88' height='31' />";
             else
