@@ -50,7 +50,7 @@ public partial class Admin_Admin_Class : System.Web.UI.Page
         HeaderTextInfo.Initialization();
         HeaderTextInfo.GetAdminHeader(this, null);
 
-        InitBtn.OnClientClick = "return confirm('此操作将清除所有分类详细信息，执行后不可还原，确实要执行吗？')"; ;
+        InitBtn.OnClientClick = "return confirm('此操作将清除所有分类详细信息，执行后不可还原，确实要执行吗？')";
         UpdateHtmlBtn.OnClientClick = "return confirm('执行后不可还原，确实要删除吗？')";
         //关闭列表、按钮控件的ViewState
         ClassGrid.Controls[0].EnableViewState = false;
