@@ -34,7 +34,7 @@ public partial class Admin_Admin_Maintain : System.Web.UI.Page
 	{
 		DataBaseFilePath = Server.MapPath("../" + ConfigurationManager.ConnectionStrings["ConnectionString"]);
 		FileInfo DataBaseFileInfo = new FileInfo(DataBaseFilePath);
-		DataBaseSize = Convert.ToString(DataBaseFileInfo.Length / 1024) + "kb";
+		DataBaseSize = DataBaseFileInfo.Length / 1024 + "kb";
 		Document = new XmlDocument();
 		Document.Load(Server.MapPath("../Config/State.xml"));
 		bool Open = Convert.ToBoolean(Document.GetElementsByTagName("Open").Item(0).Attributes["value"].Value);
