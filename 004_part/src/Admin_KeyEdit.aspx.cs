@@ -2,8 +2,6 @@ using System;
 using System.Web.Profile;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
-using Session = System.Web.SessionState.HttpSessionState;
-using Application = System.Web.HttpApplication;
 using System.Data;
 using System.Data.OleDb;
 using System.Web.Security;
@@ -61,7 +59,7 @@ public partial class Admin_Admin_KeyEdit : System.Web.UI.Page
                 HeaderTextInfo.GetAdminHeader(this, null);
 
                 KeyEditBtn.OnClientClick = "if (this.value == '请稍候……') this.disabled = true; else if (Page_ClientValidate()) this.value = '请稍候……';";
-                LinkNameValR.ControlToValidate = "KeyNameTxt";
+                KeyNameValR.ControlToValidate = "KeyNameTxt";
                 KeyNameValRE.ControlToValidate = "KeyNameTxt";
                 KeyNameValRE.ValidationExpression = "[\\D].+";
                 KeyUrlValRE.ControlToValidate = "KeyUrlTxt";
