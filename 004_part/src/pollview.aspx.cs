@@ -47,7 +47,7 @@ public partial class PollView : System.Web.UI.Page
         {
             if (Request.QueryString["poll"] == "view" || Request.QueryString["poll"] == "over")
             {
-                ShowVote(Convert.ToInt32(Request.QueryString["id"]), ((Request.Cookies["Vote" + Request.QueryString["id"]] != null) ? true : false));
+                ShowVote(Convert.ToInt32(Request.QueryString["id"]), Request.Cookies["Vote" + Request.QueryString["id"]] != null);
             }
             else if (Request.Cookies["Vote" + Request.QueryString["id"]] == null)
             {
@@ -161,7 +161,7 @@ public partial class PollView : System.Web.UI.Page
                     sb.Append("<img alt=\"\" src=\"Images/voteBar_m.gif\" height=\"20\" width=\"" + (vSum == 0 ? 0 : Convert.ToInt32(strArrayNum[i]) * 100 / vSum) * 2 + "\" />");
                     sb.Append("<img src=\"Images/voteBar_r.gif\" height=\"20\" width=\"10\" />" + Environment.NewLine);
                     sb.Append("\t\t</td>" + Environment.NewLine);
-                    sb.Append("\t\t<td>&nbsp;" + (vSum == 0 ? 0 : Math.Round((float)Convert.ToSingle(strArrayNum[i]) * 100 / vSum, 2)) + "%&nbsp;&nbsp;Ballot:" + strArrayNum[i] + "</td>" + Environment.NewLine);
+                    sb.Append("\t\t<td>&nbsp;" + (vSum == 0 ? 0 : Math.Round(Convert.ToSingle(strArrayNum[i]) * 100 / vSum, 2)) + "%&nbsp;&nbsp;Ballot:" + strArrayNum[i] + "</td>" + Environment.NewLine);
                     sb.Append("\t</tr>" + Environment.NewLine);
                     sb.Append("</table>" + Environment.NewLine);
                     sb.Append("\t\t</td>" + Environment.NewLine);
@@ -189,7 +189,7 @@ public partial class PollView : System.Web.UI.Page
 
     void WriteVote(int Voteid)
     {
-        string strItem = (string)Request.Form["item"];
+        string strItem = Request.Form["item"];
         string[] strArrayItem = strItem.Split(',');
         StringBuilder sb = new StringBuilder();
         Connection = new OleDbConnection(DataProvider.ConnectionString);
