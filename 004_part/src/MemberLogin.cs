@@ -100,12 +100,12 @@ public partial class MemberLogin : System.Web.UI.Page
         Comm.Parameters.AddWithValue("@MemberName", MemberName);
         Comm.Parameters.AddWithValue("@MemberPass", MemberPass);
         Conn.Open();
-        OleDbDataReader data = Comm.ExecuteReader();
-        if (data.Read())    //记录存在
+        OleDbDataReader DataReader = Comm.ExecuteReader();
+        if (DataReader.Read())    //记录存在
         {
-            if (data.GetBoolean(1) == false) //账户激活
+            if (DataReader.GetBoolean(1) == false) //账户激活
             {
-                data.Close();
+                DataReader.Close();
                 Comm.Parameters.Clear();
                 Comm.CommandText = "Update Member Set LogTimes=LogTimes+1,LastLog=Now() Where MemberName=?";
                 Comm.Parameters.AddWithValue("@MemberName", MemberName);
