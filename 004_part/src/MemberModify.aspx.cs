@@ -119,9 +119,9 @@ public partial class MemberModify: Page
 			Connection.Dispose();
 			Command.Dispose();
 			Header.Title = ApplicationInfo.ApplicationName + " - 修改资料";
-			HeaderTextInfo hi = new HeaderTextInfo();
-			hi.DefaultStyle = ConfigInfo.StyleSheet;
-			hi.GetDefaultHeader(this, "	<script language=\"javascript\" src=\"JScript/DateInput.js\" type=\"text/javascript\"></script>\r\n");
+			HeaderTextInfo HeaderText = new HeaderTextInfo();
+			HeaderText.DefaultStyle = ConfigInfo.StyleSheet;
+			HeaderText.GetDefaultHeader(this, "	<script language=\"javascript\" src=\"JScript/DateInput.js\" type=\"text/javascript\"></script>\r\n");
 			EmailTxt.Attributes["onfocus"] = "select()";
 			BirthdayChk.Attributes["onclick"] = "BirthdayTxt.disabled = BirthdayChk.checked;";
 			EditBtn.OnClientClick = "if (this.value == '请稍候……') this.disabled = true; else if (Page_ClientValidate()) this.value = '请稍候……';";
