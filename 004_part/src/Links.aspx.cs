@@ -41,22 +41,22 @@ public partial class Links : System.Web.UI.Page
             }
             OleDbReader.Dispose();
         }
-        DataTable LinkDt = new DataTable();
+        DataTable MemberDt = new DataTable();
         OleDbCmd.CommandText = @"Select Memberid,MemberName,Groupid From Member";
         OleDbDataAdapter OleDbAdapter = new OleDbDataAdapter();
         OleDbAdapter.SelectCommand = OleDbCmd;
-        OleDbAdapter.Fill(LinkDt);
+        OleDbAdapter.Fill(MemberDt);
         OleDbConn.Dispose();
         OleDbCmd.Dispose();
         OleDbAdapter.Dispose();
         LinkPagedDs.PagedTable.Columns.Add("Memberid", System.Type.GetType("System.Int32"));
         for (int I = 0; I < LinkPagedDs.PagedTable.Rows.Count; I++)
         {
-            for (int i = 0; i < LinkDt.Rows.Count; i++)
+            for (int i = 0; i < MemberDt.Rows.Count; i++)
             {
-                if (LinkPagedDs.PagedTable.Rows[I]["MemberName"].ToString() == LinkDt.Rows[i]["MemberName"].ToString())
+                if (LinkPagedDs.PagedTable.Rows[I]["MemberName"].ToString() == MemberDt.Rows[i]["MemberName"].ToString())
                 {
-                    LinkPagedDs.PagedTable.Rows[I]["Memberid"] = LinkDt.Rows[i]["Memberid"];
+                    LinkPagedDs.PagedTable.Rows[I]["Memberid"] = MemberDt.Rows[i]["Memberid"];
                 }
             }
         }
