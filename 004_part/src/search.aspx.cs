@@ -14,7 +14,7 @@ public partial class Search : System.Web.UI.Page
     protected string ArticleSearch;
     protected string Pagination;
     protected string NextPrev;
-    private string[] sArray;
+    private string[] KeyWordArray;
     #region 定义处理页面
     protected void Page_Load(object sender, EventArgs e)
     {
@@ -34,7 +34,7 @@ public partial class Search : System.Web.UI.Page
         {
             if (Request.QueryString["where"] == "title" || Request.QueryString["where"] == "content" || Request.QueryString["where"] == "author")
             {
-                sArray = Request.QueryString["keyword"].Split(' ');
+                KeyWordArray = Request.QueryString["keyword"].Split(' ');
                 string ClassidString = null;
                 string TextParams = null;
                 if (Convert.ToInt32(Request.QueryString["id"]) > 0)
@@ -82,12 +82,12 @@ public partial class Search : System.Web.UI.Page
     #region 关键词高亮
     protected string HeighLight(int Pageid, string PageTitle, int Count, DateTime Time)
     {
-        return "<a href=\"" + ApplicationInfo.ApplicationPath + (ConfigInfo.Rewriter ? "/n" + Pageid + ".aspx" : "/shownews.aspx?id=" + Pageid) + "\" target=\"_blank\" title=\"" + PageTitle + "\">" + TextConvert.KeyWordHeighLight(TextFormat.OutString(PageTitle, Count, true), sArray) + "</a>" + TextConvert.GetNewImage(Time);
+        return "<a href=\"" + ApplicationInfo.ApplicationPath + (ConfigInfo.Rewriter ? "/n" + Pageid + ".aspx" : "/shownews.aspx?id=" + Pageid) + "\" target=\"_blank\" title=\"" + PageTitle + "\">" + TextConvert.KeyWordHeighLight(TextFormat.OutString(PageTitle, Count, true), KeyWordArray) + "</a>" + TextConvert.GetNewImage(Time);
     }
 
     protected string HeighLight(string instr)
     {
-        return TextConvert.KeyWordHeighLight(instr, sArray);
+        return TextConvert.KeyWordHeighLight(instr, KeyWordArray);
     }
     #endregion
 }
