@@ -122,31 +122,31 @@ public partial class ShowNews : System.Web.UI.Page
                     if (CanMember == true)
                     {
                         string[] strArticle = System.Text.RegularExpressions.Regex.Split(strContent, "<page>");
-                        int strPage = 1;
+                        int PageIndex = 1;
                         if (Convert.ToInt32(Request.QueryString["page"]) < 1)
                         {
-                            strPage = 1;
+                            PageIndex = 1;
                         }
                         else if (Convert.ToInt32(Request.QueryString["page"]) > strArticle.Length)
                         {
-                            strPage = strArticle.Length;
+                            PageIndex = strArticle.Length;
                         }
                         else
                         {
-                            strPage = Convert.ToInt32(Request.QueryString["page"]);
+                            PageIndex = Convert.ToInt32(Request.QueryString["page"]);
                         }
-                        string strArticleItem = strArticle[strPage - 1];
-                        string[] str2 = Regex.Split(strArticleItem, "<caption>");
-                        PageTitle = str2[0];
+                        string strArticleItem = strArticle[PageIndex - 1];
+                        string[] strTitleContent = Regex.Split(strArticleItem, "<caption>");
+                        PageTitle = strTitleContent[0];
                         HeaderText.Description = PageTitle;
-                        PageContent = str2[1];
+                        PageContent = strTitleContent[1];
                         if (Common.ConfigInfo.Rewriter == true)
                         {
-                            Pagination = ReWriteLink.GetNumericPages("n" + Articleid, "aspx", strArticle.Length, strPage, true, true);
+                            Pagination = ReWriteLink.GetNumericPages("n" + Articleid, "aspx", strArticle.Length, PageIndex, true, true);
                         }
                         else
                         {
-                            Pagination = PagedLink.GetNumericPages("shownews.aspx", "id=" + Articleid, strArticle.Length, strPage, true, true);
+                            Pagination = PagedLink.GetNumericPages("shownews.aspx", "id=" + Articleid, strArticle.Length, PageIndex, true, true);
                         }
                         Command.CommandText = "Select * From aKey Order By KeyName";
                         DataTable KeyTable = new DataTable();
