@@ -82,11 +82,11 @@ public partial class NewsList : System.Web.UI.Page
                 Command.Dispose();
 
                 //绑定子类栏目
-                for (int ChildReader = 0; ChildReader < WebSiteMapTree.NavigateTree.Document.GetElementsByTagName("siteMapNode").Count; ChildReader++)
+                for (int i = 0; i < WebSiteMapTree.NavigateTree.Document.GetElementsByTagName("siteMapNode").Count; i++)
                 {
-                    if (WebSiteMapTree.NavigateTree.Document.GetElementsByTagName("siteMapNode").Item(ChildReader).Attributes["id"].Value == Classid.ToString())
+                    if (WebSiteMapTree.NavigateTree.Document.GetElementsByTagName("siteMapNode").Item(i).Attributes["id"].Value == Classid.ToString())
                     {
-                        Node = WebSiteMapTree.NavigateTree.Document.GetElementsByTagName("siteMapNode").Item(ChildReader);
+                        Node = WebSiteMapTree.NavigateTree.Document.GetElementsByTagName("siteMapNode").Item(i);
                         NavigateMenu = Node.Attributes["title"].Value;
                         CreateClassNavigate();
                         //显示相关子类

@@ -30,9 +30,9 @@ public partial class Picture : System.Web.UI.Page
             string PictureCmd = "Select Top 4 Articleid,Classid,Title,AddTime,HighLight,TitleImg From Article Where Classid=" + Convert.ToInt32(PictureDs.Tables["ParentClass"].Rows[0]["Classid"]) + " And ImgNews=true Order By Articleid Desc";
             if (PictureDs.Tables["ParentClass"].Rows.Count > 1)
             {
-                for (int ParentClassId = 1; ParentClassId < PictureDs.Tables["ParentClass"].Rows.Count; ParentClassId++)
+                for (int i = 1; i < PictureDs.Tables["ParentClass"].Rows.Count; i++)
                 {
-                    ClassId = Convert.ToInt32(PictureDs.Tables["ParentClass"].Rows[ParentClassId]["Classid"]);
+                    ClassId = Convert.ToInt32(PictureDs.Tables["ParentClass"].Rows[i]["Classid"]);
                     PictureCmd = PictureCmd + " Union All (Select Top 4 Articleid,Classid,Title,AddTime,HighLight,TitleImg From Article Where Classid=" + ClassId + " And ImgNews=true Order By Articleid Desc)";
                 }
             }
