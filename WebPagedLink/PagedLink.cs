@@ -85,8 +85,7 @@ namespace WebPagedLink
             // The previous and next anchors are always emitted; FirstLast only adds the outer
             // first and last anchors. Example: GetNextPrev("Index.aspx",10,1,true) gives a bare
             // first and previous, then next to page=2 and last to page=10.
-            string strResult = (FirstLast ? "<a" + lnkFirst + ">首页</a>&nbsp;|&nbsp;" : "") + "<a" + lnkPrev + ">前页</a>&nbsp;|&nbsp;<a" + lnkNext + ">后页</a>" + (FirstLast ? "&nbsp;|&nbsp;<a" + lnkLast + ">尾页</a>" : "");
-            return strResult;
+            return (FirstLast ? "<a" + lnkFirst + ">首页</a>&nbsp;|&nbsp;" : "") + "<a" + lnkPrev + ">前页</a>&nbsp;|&nbsp;<a" + lnkNext + ">后页</a>" + (FirstLast ? "&nbsp;|&nbsp;<a" + lnkLast + ">尾页</a>" : "");
         }
 
         /// <summary>
@@ -121,8 +120,7 @@ namespace WebPagedLink
                 lnkNext = " href=\"" + FileName + "?" + Parameter + "page=" + (CurrentPage + 1) + "\"";
                 lnkLast = " href=\"" + FileName + "?" + Parameter + "page=" + PageCount + "\"";
             }
-            string strResult = (FirstLast ? "<a" + lnkFirst + ">首页</a>&nbsp;|&nbsp;" : "") + "<a" + lnkPrev + ">前页</a>&nbsp;|&nbsp;<a" + lnkNext + ">后页</a>" + (FirstLast ? "&nbsp;|&nbsp;<a" + lnkLast + ">尾页</a>" : "");
-            return strResult;
+            return (FirstLast ? "<a" + lnkFirst + ">首页</a>&nbsp;|&nbsp;" : "") + "<a" + lnkPrev + ">前页</a>&nbsp;|&nbsp;<a" + lnkNext + ">后页</a>" + (FirstLast ? "&nbsp;|&nbsp;<a" + lnkLast + ">尾页</a>" : "");
         }
         #endregion
 

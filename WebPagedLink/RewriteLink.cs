@@ -83,8 +83,7 @@ namespace WebPagedLink
             }
             // Previous and next anchors are always present; FirstLast wraps them with first and
             // last.
-            string strResult = (FirstLast ? "<a" + lnkFirst + ">首页</a>&nbsp;|&nbsp;" : "") + "<a" + lnkPrev + ">前页</a>&nbsp;|&nbsp;<a" + lnkNext + ">后页</a>" + (FirstLast ? "&nbsp;|&nbsp;<a" + lnkLast + ">尾页</a>" : "");
-            return strResult;
+            return (FirstLast ? "<a" + lnkFirst + ">首页</a>&nbsp;|&nbsp;" : "") + "<a" + lnkPrev + ">前页</a>&nbsp;|&nbsp;<a" + lnkNext + ">后页</a>" + (FirstLast ? "&nbsp;|&nbsp;<a" + lnkLast + ">尾页</a>" : "");
         }
         #endregion
 
