@@ -37,7 +37,7 @@ namespace WebValidateCode
             graphic.FillRectangle(new SolidBrush(back), new Rectangle(0, 0, ImageWidth, 5 * FontHeight));
             String Str=null;
             String Chr = null;
-            int i, ColorNumber;
+            int i, CharFontSize;
             Rnd = new Random();
             Color tempcolor;
 
@@ -48,11 +48,11 @@ namespace WebValidateCode
                 Str=Str+Chr;
 
                 // Size is FontSize-2 plus 0..3, rounded. With FontSize 12 that gives 10 to 13.
-                ColorNumber = Convert.ToInt32(3.0 * Rnd.NextDouble() + (FontSize - 2));
+                CharFontSize = Convert.ToInt32(3.0 * Rnd.NextDouble() + (FontSize - 2));
 
                 tempcolor = ColorTranslator.FromHtml(GetColor());
-                font = new Font("Verdana", ColorNumber, FontStyle.Bold);
-                graphic.DrawString(Chr, font, new SolidBrush(tempcolor), Convert.ToInt32(FontSize / 2) + i * FontSize, Convert.ToInt32(FontHeight * 0.125 * Rnd.NextDouble() + FontHeight * 0.08));                
+                font = new Font("Verdana", CharFontSize, FontStyle.Bold);
+                graphic.DrawString(Chr, font, new SolidBrush(tempcolor), FontSize / 2 + i * FontSize, Convert.ToInt32(FontHeight * 0.125 * Rnd.NextDouble() + FontHeight * 0.08));                
             }          
             StrCode = Str.Trim();
             FontSize = FontSize * 4;
@@ -68,12 +68,12 @@ namespace WebValidateCode
         }
         private string GetChar()
         {
-            char[] scz=new char[2];
-            scz[0] = (char)(48 + NextSecure(10));
-            scz[1] = (char)(65 + NextSecure(6));
+            char[] Candidates=new char[2];
+            Candidates[0] = (char)(48 + NextSecure(10));
+            Candidates[1] = (char)(65 + NextSecure(6));
             // Digit or letter is chosen first with equal odds. Each of A–F therefore comes up with
             // chance 1/12, and each digit with 1/20.
-            return scz[NextSecure(2)].ToString();
+            return Candidates[NextSecure(2)].ToString();
         }
 
         private static int NextSecure(int maxValue)
