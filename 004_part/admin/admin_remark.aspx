@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeFile="~/src/remark.aspx.cs" Inherits="Admin_Admin_Remark" %>
+<%@ Page Language="C#" AutoEventWireup="true" CodeFile="~/src/Admin_Remark.aspx.cs" Inherits="Admin_Admin_Remark" %>
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server"><title></title></head>
