@@ -170,23 +170,23 @@ public partial class Admin_Admin_ArticleEdit : System.Web.UI.Page, System.Web.UI
 
 						ArticlePage = TempArray[0];
 
-						string[] TempArray_1 = Regex.Split(ArticlePage, "<caption>");
+						string[] FirstPageArray = Regex.Split(ArticlePage, "<caption>");
 
-						PageCaption.Text = TextFormat.OutString(TempArray_1[0]);
+						PageCaption.Text = TextFormat.OutString(FirstPageArray[0]);
 
-						PageContent.Text = TempArray_1[1];
+						PageContent.Text = FirstPageArray[1];
 
 						StringBuilder ArticleContent_Temp = new StringBuilder();
 
-						for (int loop1 = 0; loop1 < TempArray.Length; loop1++)
+						for (int loop = 0; loop < TempArray.Length; loop++)
 						{
-							PageSelect.Items.Add("第" + (loop1 + 1) + "页");
+							PageSelect.Items.Add("第" + (loop + 1) + "页");
 
-							PageSelect.Items[loop1].Value = loop1.ToString();
+							PageSelect.Items[loop].Value = loop.ToString();
 
-							if (loop1 > 0)
+							if (loop > 0)
 							{
-								ArticleContent_Temp.Append(TempArray[loop1].Replace("'", "''") + "<page>");
+								ArticleContent_Temp.Append(TempArray[loop].Replace("'", "''") + "<page>");
 							}
 						}
 
