@@ -213,18 +213,17 @@ public partial class Admin_Admin_Article : System.Web.UI.Page
     /// <param name="e">事件参数</param>
     protected void UpdateHtmlBtn_Click(object sender, EventArgs e)
     {
-        string PhysicalApplicationPath = Request.PhysicalApplicationPath;
-        DirectoryInfo MyDir = new DirectoryInfo(PhysicalApplicationPath);
+        DirectoryInfo MyDir = new DirectoryInfo(Request.PhysicalApplicationPath);
         // The pattern is not anchored, so it matches names such as "n12.html" or "n12p3.html"
         // anywhere in the file name, ignoring case.
         string myPattern = "n\\d+p?\\d*\\.html";
-        Regex r = new Regex(myPattern, RegexOptions.IgnoreCase);
+        Regex HtmlFileRegex = new Regex(myPattern, RegexOptions.IgnoreCase);
 
         // Only files directly in the application root are scanned; subfolders are not searched.
         // Matching files are deleted and get rebuilt later.
         foreach (FileInfo MyFile in MyDir.GetFiles())
         {
-            if (r.IsMatch(MyFile.Name)) //正则表达式匹配后删除文件
+            if (HtmlFileRegex.IsMatch(MyFile.Name)) //正则表达式匹配后删除文件
                 MyFile.Delete();
         }
         Response.Redirect("admin_article.aspx");
