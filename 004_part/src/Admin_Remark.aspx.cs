@@ -81,7 +81,7 @@ public partial class Admin_Admin_Remark : System.Web.UI.Page
         {
             CheckBox RemarkChk = (CheckBox)ItemInfo.FindControl("RemarkChk");
             if (RemarkChk.Checked)
-                RemarkChkList += "," + this.RemarkGrid.DataKeys[ItemInfo.ItemIndex]+"";
+                RemarkChkList += "," + this.RemarkGrid.DataKeys[ItemInfo.ItemIndex];
         }
 
         if (RemarkChkList!=null)

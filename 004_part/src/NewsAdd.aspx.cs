@@ -568,7 +568,7 @@ function CallTheServer(arg)
 				StringBuilder CommandBuilder = new StringBuilder();
 				CommandBuilder.Append(@"Insert Into Article_nc (Classid,Title,Content,Summary,Nkey,IndexTop,HeadLine,HighLight,SortTop,ImgNews,TitleImg,Topicid,AddUserName,Source,SourceUrl,Author,AuthorEmail,ReMark) Values");
 				CommandBuilder.Append("(" + ClassId + "," + Title + "," + ArticleContent + "," + Summary + "," + Nkey + "," + IndexTopChk.Checked + "," + HeadLineChk.Checked + "," + HighLightChk.Checked + "," + SortTopChk.Checked + "," + ImgNewsChk.Checked + "," + TitleImg + ",");
-				CommandBuilder.Append("" + Topicid + "," + AddUserName + "," + Source + "," + SourceUrl + "," + Author + "," + AuthorEmail + "," + ReMarkChk.Checked + ")");
+				CommandBuilder.Append(Topicid + "," + AddUserName + "," + Source + "," + SourceUrl + "," + Author + "," + AuthorEmail + "," + ReMarkChk.Checked + ")");
 			
 				Command.CommandText = CommandBuilder.ToString();
 				Command.ExecuteNonQuery();
