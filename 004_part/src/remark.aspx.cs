@@ -1,128 +1,100 @@
+using static Common;
+using HtmlTextFormat;
 using System;
 using System.Data.OleDb;
-using System.Web.UI.WebControls;
+using WebMessageBox;
 using WebPagedDataSet.OleDb;
-using WebPagedLink;
-using HtmlTextFormat;
 
-/// <summary>
-///		评论管理类
-/// </summary>
-public partial class Admin_Admin_Remark : System.Web.UI.Page
+public partial class Remark : System.Web.UI.Page
 {
-    /// <summary>
-    ///		数字分页
-    /// </summary>
+    private OleDbConnection Connection;
+    private OleDbCommand Command;
+    private OleDbDataReader DataReader;
+    #region 属性定义
+    protected int Articleid;
+    protected int Layer;
+    protected string ArticleTitle;
     protected string Pagination;
-
-    /// <summary>
-    ///		上下页
-    /// </summary>
     protected string NextPrev;
+    #endregion
 
-    /// <summary>
-    ///		页载入时执行 
-    /// </summary>
-    /// <param name="sender">事件引发对象</param>
-    /// <param name="e">事件参数</param>
     protected void Page_Load(object sender, EventArgs e)
     {
-        // Comment moderation uses the same "Article" permission as article management.
-        if (AdminCheck.Check(this, "Article"))
+        if (Request.Form["id"] != null)
         {
-            if (!Page.IsPostBack)
-                DataLoad();
+            DataWrite();
         }
-        else
-            Response.Redirect(AdminCheck.RedirectPage);
+        else if (Request.QueryString["id"] != null)
+        {
+            DataLoad();
+        }
     }
 
-    /// <summary>
-    ///		DataBinder数据绑定方法
-    /// </summary>
+    #region 显示页面
     private void DataLoad()
     {
-        PagedDataSet data = new PagedDataSet(DataProvider.ConnectionString);
-        // This lists every Remark column, 20 rows per page, newest Remarkid first, with no filter.
-        data.DataSource("Remark", "Remarkid", "*", "Remarkid", PagedDataSet.SortBy.Desc, 20, Convert.ToInt32(Request.QueryString["page"]));
-
-        this.NextPrev = PagedLink.GetNextPrev("admin_remark.aspx", data.PageCount, data.CurrentPage, true); //上下页
-        this.Pagination = PagedLink.GetNumericPages("admin_remark.aspx", data.PageCount, data.CurrentPage, false, true); //数字分页
-
-        // The grid binds to a live reader, so the connection must stay open until DataBind has
-        // finished and can only be closed after that.
-        data.Connection.Open();
-        this.RemarkGrid.DataSource = data.SelectCommand.ExecuteReader();
-        this.RemarkGrid.DataKeyField = "Remarkid";
-        this.RemarkGrid.AutoGenerateColumns = false;
-        this.RemarkGrid.DataBind();
-        data.Connection.Close();
-        data.Dispose();
-
-        this.DeleteBtn.OnClientClick = "return confirm('执行后不可还原，确实要删除吗？')";
-        this.Header.Title = ApplicationInfo.ApplicationName + " - 管理评论";
-        HeaderTextInfo.Initialization();
-        HeaderTextInfo.GetAdminHeader(this, "	<script language=\"javascript\" src=\"../JScript/CheckAll.js\" type=\"text/javascript\"></script>\r\n");
-
-        this.RemarkGrid.Controls[0].EnableViewState = false;
-        this.DeleteBtn.EnableViewState = false;
-    }
-
-    /// <summary>
-    ///		单击删除按钮时发生
-    /// </summary>
-    /// <param name="sender">事件引发对象</param>
-    /// <param name="e">事件参数</param>
-    protected void DeleteBtn_Click(object sender, EventArgs e)
-    {
-        string RemarkChkList = null;
-
-        foreach (DataGridItem ItemInfo in this.RemarkGrid.Items)
+        if (Request.QueryString["id"] != null && Request.QueryString["id"] != "" && Convert.ToInt32(Request.QueryString["id"]) > 0)
         {
-            CheckBox RemarkChk = (CheckBox)ItemInfo.FindControl("RemarkChk");
-            if (RemarkChk.Checked)
-                RemarkChkList += "," + this.RemarkGrid.DataKeys[ItemInfo.ItemIndex]+"";
-        }
-
-        if (RemarkChkList!=null)
-        {
-            OleDbConnection Connection = new OleDbConnection(DataProvider.ConnectionString);
-            OleDbCommand Command = new OleDbCommand();
+            Articleid = Convert.ToInt32(Request.QueryString["id"]);
+            Connection = new OleDbConnection(DataProvider.ConnectionString);
+            Command = new OleDbCommand();
             Command.Connection = Connection;
-            Command.CommandText = "Delete From Remark Where Remarkid in (" + RemarkChkList.TrimStart(',') + ")";
+            Command.CommandText = "Select Title,Remark From Article Where Articleid=" + Articleid;
             Connection.Open();
-            Command.ExecuteNonQuery();
-            Command.CommandText = "Insert Into Logs (MemberName,LogContent) Values(?,'删除新闻评论')";
-            Command.Parameters.AddWithValue("MemberName", TextFormat.InString(Request.Cookies["MemberName"].Value));
+            DataReader = Command.ExecuteReader();
+            if (DataReader.Read())
+            {
+                ArticleTitle = TextFormat.OutString(DataReader.GetString(0), 32, true);
+                Header.Title = ArticleTitle + " 的评论 - " + Header.Title;
+                CanRemarkPH.Visible = Convert.ToBoolean(DataReader.GetValue(1)) && Request.Cookies["MemberName"] != null && Request.Cookies["MemberPass"] != null;
+                Connection.Close();
+                PagedDataSet PageSet = new PagedDataSet(DataProvider.ConnectionString);
+                PageSet.DataSource("Remark", "Remarkid", "*", "Articleid=" + Articleid, "Remarkid", PagedDataSet.SortBy.Desc, 20, Convert.ToInt32(Request.QueryString["page"]));
+                NextPrev = WebPagedLink.PagedLink.GetNextPrev("remark.aspx", "id=" + Articleid, PageSet.PageCount, PageSet.CurrentPage, true);
+                Pagination = WebPagedLink.PagedLink.GetNumericPages("remark.aspx", "id=" + Articleid, PageSet.PageCount, PageSet.CurrentPage, false, true);
+                Layer = PageSet.RowsCount - (PageSet.CurrentPage - 1) * 20;
+                PageSet.Connection.Open();
+                RemarkList.DataSource = PageSet.SelectCommand.ExecuteReader();
+                RemarkList.DataBind();
+                PageSet.Connection.Close();
+                PageSet.Dispose();
+            }
+            Connection.Dispose();
+            Command.Dispose();
+            Header.Title += ApplicationInfo.ApplicationName;
+            HeaderTextInfo HeaderText = new HeaderTextInfo();
+            HeaderText.DefaultStyle = ConfigInfo.StyleSheet;
+            HeaderText.GetDefaultHeader(this, "\t<script language=\"javascript\" src=\"JScript/TextManage.js\" type=\"text/javascript\"></script>\r\n");
+        }
+        else
+        {
+            Response.Redirect("error.aspx?error=dataload");
+        }
+    }
+    #endregion
+
+    #region 写入留言
+    private void DataWrite()
+    {
+        if (Request.Cookies["MemberName"] != null && Request.Cookies["MemberPass"] != null && Request.Form["body"].Trim() != "" && Request.Form["body"].Length <= 255)
+        {
+            Connection = new OleDbConnection(DataProvider.ConnectionString);
+            Command = new OleDbCommand();
+            Command.Connection = Connection;
+            Command.CommandText = "Insert Into Remark (Articleid,MemberName,RemarkBody,Face,MemberIP) Select ?,?,?,?,? From Member Where MemberName=? And MemberPass=?";
+            Command.Parameters.AddWithValue("@Articleid", Convert.ToInt32(Request.Form["id"]));
+            Command.Parameters.AddWithValue("@MemberName", TextFormat.InString(Request.Cookies["MemberName"].Value));
+            Command.Parameters.AddWithValue("@RemarkBody", TextFormat.InMultiLine(Request.Form["body"], 255, false));
+            Command.Parameters.AddWithValue("@Face", Request.Form["face"] ?? "");
+            Command.Parameters.AddWithValue("@MemberIP", Request.ServerVariables["REMOTE_ADDR"] ?? "");
+            Command.Parameters.AddWithValue("@Name", TextFormat.InString(Request.Cookies["MemberName"].Value));
+            Command.Parameters.AddWithValue("@MemberPass", TextFormat.InString(Request.Cookies["MemberPass"].Value));
+            Connection.Open();
             Command.ExecuteNonQuery();
             Connection.Dispose();
             Command.Dispose();
         }
-        Response.Redirect("admin_remark.aspx");
+        Response.Redirect("remark.aspx?id=" + Request.Form["id"]);
     }
-
-    /// <summary>
-    ///		标题格式化
-    /// </summary>
-    /// <param name="instr">输入字符串</param>
-    /// <param name="Count">字符长度</param>
-    /// <returns>返回输出字符串</returns>
-    protected static string Format(string instr, int Count)
-    {
-        return TextFormat.OutString(instr, Count, true);
-    }
-
-    /// <summary>
-    ///		绑定数据行时发生
-    /// </summary>
-    /// <param name="sender">事件引发对象</param>
-    /// <param name="e">事件参数</param>
-    protected void RemarkGrid_ItemDataBound(object sender, DataGridItemEventArgs e)
-    {
-        if (e.Item.ItemType != ListItemType.Header & e.Item.ItemType != ListItemType.Footer)
-        {
-            e.Item.Attributes["onmouseover"] = "this.className='tdbg-dark'";
-            e.Item.Attributes["onmouseout"] = "this.className='tdbg'";
-        }
-    }
+    #endregion
 }
