@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeFile="~/src/UpFiles.2.aspx.cs" Inherits="Utility_UpFiles" %>
+<%@ Page Language="C#" AutoEventWireup="true" CodeFile="~/src/UpFiles.aspx.cs" Inherits="Utility_UpFiles" %>
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server"><title></title></head>
