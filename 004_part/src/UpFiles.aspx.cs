@@ -52,7 +52,7 @@ public partial class Utility_UpFiles : System.Web.UI.Page
 		}
 		if (Page.IsValid && FileUpld.HasFile)
 		{
-			string FileUrl, FileExtName = Path.GetExtension(FileUpld.FileName).ToUpper();
+			string FileExtName = Path.GetExtension(FileUpld.FileName).ToUpper();
 			if ((FileExtName == ".GIF") || (FileExtName == ".JPG") || (FileExtName == ".JPEG") ||
 				(FileExtName == ".PNG") || (FileExtName == ".SWF") || (FileExtName == ".RAR") || (FileExtName == ".ZIP"))
 			{
@@ -79,10 +79,10 @@ public partial class Utility_UpFiles : System.Web.UI.Page
 								FileName.ToLower().StartsWith("upload")) FileName = "../" + FileName;
 							if (File.Exists(Server.MapPath(FileName)))
 							{
-								byte Markloc_ = Convert.ToByte(XmlDoc.GetElementsByTagName("MarkLocus").Item(0).Attributes["value"].Value);
+								byte MarkLocus = Convert.ToByte(XmlDoc.GetElementsByTagName("MarkLocus").Item(0).Attributes["value"].Value);
 								DrawMark DrawImgMak = new DrawMark();
 								DrawImgMak.GetImage(PhysicalPath, Server.MapPath(FileName),
-									(DrawMark.Location)Markloc_);
+									(DrawMark.Location)MarkLocus);
 							}
 						}
 					}
@@ -92,8 +92,7 @@ public partial class Utility_UpFiles : System.Web.UI.Page
 					Response.Cookies["Uploaded"].Expires = DateTime.Now.AddMinutes(1);
 					Response.Cookies["Uploaded"].Value = TimeNoExt;
 				}
-				FileUrl = "upfiles.aspx?fileid=" + TimeNoExt + FileExtName;
-				Response.Redirect(FileUrl);
+				Response.Redirect("upfiles.aspx?fileid=" + TimeNoExt + FileExtName);
 			}
 			else
 			{
