@@ -61,7 +61,7 @@ public partial class Admin_Admin_Statistic : Page
             objXmlDoc.XmlResolver = null;
             objXmlDoc.Load(ApplicationInfo.PhysicalApplicationPath + "Config/Statistic.xml");
             // Each Visitor element is one visit, so the element count is the total that is shown.
-            int TotalVisitor = Convert.ToInt32(objXmlDoc.GetElementsByTagName("Visitor").Count);
+            int TotalVisitor = objXmlDoc.GetElementsByTagName("Visitor").Count;
 
             DataTable VisitorTable = new DataTable();
             VisitorTable.Columns.Add("AccessTime", typeof(DateTime));
@@ -102,7 +102,7 @@ public partial class Admin_Admin_Statistic : Page
                 this.StatisticGrid.AutoGenerateColumns = false;
                 this.StatisticGrid.DataBind();
 
-                this.StatisticInfo = "今日访问量：" + TotalVisitor + "";
+                this.StatisticInfo = "今日访问量：" + TotalVisitor;
             }
             else
                 this.StatisticInfo = "今日尚无访问记录。";

@@ -95,7 +95,7 @@ public partial class Admin_Admin_TopicEdit : System.Web.UI.Page
             Connection.Open();
             // The topic id is taken again from the query string on postback, so the form must post
             // back to the same URL that carries the id.
-            Command.CommandText = "Update aTopic Set Topic=? Where Topicid=" + Convert.ToInt32(Request.QueryString["id"]) + "";
+            Command.CommandText = "Update aTopic Set Topic=? Where Topicid=" + Convert.ToInt32(Request.QueryString["id"]);
             Command.Parameters.AddWithValue("Topic", TextFormat.InString(TopicTxt.Text));
             Command.ExecuteNonQuery();
             // The parameters are cleared before the command is reused for the log row, so it binds
