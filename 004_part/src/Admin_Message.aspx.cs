@@ -66,9 +66,9 @@ public partial class Admin_Admin_Message : System.Web.UI.Page
         string Checked = null;
         foreach (DataGridItem MessageItem in MessageGrid.Items)
         {
-            CheckBox chk = (CheckBox)MessageItem.FindControl("MessageChk");
+            CheckBox MessageChk = (CheckBox)MessageItem.FindControl("MessageChk");
 
-            if (chk.Checked)
+            if (MessageChk.Checked)
             {
                 Checked += "," + MessageGrid.DataKeys[MessageItem.ItemIndex];
             }

@@ -62,11 +62,11 @@ public partial class Admin_Admin_Poll : Page
     {
         CheckBox PollChk;
         string Voteid = null;
-        foreach (DataGridItem Items in PollGrid.Items)
+        foreach (DataGridItem PollItem in PollGrid.Items)
         {
-            PollChk = (CheckBox)Items.FindControl("PollChk");
+            PollChk = (CheckBox)PollItem.FindControl("PollChk");
             if (PollChk.Checked)
-                Voteid += "," + PollGrid.DataKeys[Items.ItemIndex];
+                Voteid += "," + PollGrid.DataKeys[PollItem.ItemIndex];
         }
         if (Voteid != null)
         {

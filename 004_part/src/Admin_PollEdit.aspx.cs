@@ -117,8 +117,8 @@ public partial class Admin_Admin_PollEdit : System.Web.UI.Page
             VoteTitleTxt.Text = TextFormat.InString(VoteTitleTxt.Text);
             VoteItemsTxt.Text = TextFormat.InMultiLine(VoteItemsTxt.Text, 255, false);
             string VoteNum = "";
-            string[] VoteNumArray = VoteItemsTxt.Text.Split('\x0A');
-            for (int i = 0; i < VoteNumArray.Length; i++)
+            string[] VoteItemArray = VoteItemsTxt.Text.Split('\x0A');
+            for (int i = 0; i < VoteItemArray.Length; i++)
             {
                 VoteNum = VoteNum + "0" + Environment.NewLine;
             }

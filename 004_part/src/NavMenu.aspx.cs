@@ -132,8 +132,8 @@ public partial class Admin_Admin_NavMenu : System.Web.UI.Page
             e.Item.Attributes["onmouseover"]="this.className='tdbg-dark'";
             e.Item.Attributes["onmouseout"]="this.className='tdbg'";
 
-            LinkButton TempBtn=(LinkButton)e.Item.FindControl("DeleteBtn");
-            TempBtn.OnClientClick="return confirm('执行后不可还原，确实要删除吗？')";
+            LinkButton DeleteBtn=(LinkButton)e.Item.FindControl("DeleteBtn");
+            DeleteBtn.OnClientClick="return confirm('执行后不可还原，确实要删除吗？')";
         }
     }
 

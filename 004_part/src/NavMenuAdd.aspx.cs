@@ -83,12 +83,12 @@ public partial class Admin_Admin_NavMenuAdd : System.Web.UI.Page
             url = url == "" ? "null" : "'" + url + "'";
             string alt = TextFormat.InString(MenuAltTxt.Text);
             alt = alt == "" ? "null" : "'" + alt + "'";
-            int type = Convert.ToInt32(MenuTypeDrop.SelectedValue);
+            int parentId = Convert.ToInt32(MenuTypeDrop.SelectedValue);
             int order = 1;
             Connection = new OleDbConnection(DataProvider.ConnectionString);
             Command = new OleDbCommand();
             Command.Connection = Connection;
-            Command.CommandText = "Select Top 1 Orderid From PopMenu Where Parentid=" + type + " Order By Orderid Desc";
+            Command.CommandText = "Select Top 1 Orderid From PopMenu Where Parentid=" + parentId + " Order By Orderid Desc";
             Connection.Open();
             OleDbDataReader reader = Command.ExecuteReader();
             if (reader.Read())
@@ -97,7 +97,7 @@ public partial class Admin_Admin_NavMenuAdd : System.Web.UI.Page
             }
             reader.Close();
             //添加PopMenu表记录
-            Command.CommandText = "Insert Into PopMenu (MenuName,Parentid,Orderid,MenuUrl,MenuAlt,Target) Values('" + name + "'," + type + "," + order + "," + url + "," + alt + "," + TargetChk.Checked + ")";
+            Command.CommandText = "Insert Into PopMenu (MenuName,Parentid,Orderid,MenuUrl,MenuAlt,Target) Values('" + name + "'," + parentId + "," + order + "," + url + "," + alt + "," + TargetChk.Checked + ")";
             Command.ExecuteNonQuery();
             //写入日志
             Command.CommandText = "Insert Into Logs (MemberName,LogContent) Values('" + TextFormat.InString(Request.Cookies["MemberName"].Value) + "','添加导航菜单')";
