@@ -40,31 +40,31 @@ public partial class Admin_Admin_Member : System.Web.UI.Page
 
     private void DataLoad()
     {
-        string NowPage = null;
+        string PageParameter = null;
         string sWhere = null;
         if (Request.QueryString["gid"] != null && Request.QueryString["gid"] == "admin")
         {
             sWhere = "Groupid>0";
             MemberGroup = "<a href=\"admin_member.aspx\"><strong>查看所有会员</strong></a>";
-            NowPage = "gid=admin";
+            PageParameter = "gid=admin";
         }
         else if (Request.QueryString["gid"] != null && Convert.ToInt32(Request.QueryString["gid"]) > 0)
         {
             sWhere = "Groupid=" + Convert.ToInt32(Request.QueryString["gid"]);
             MemberGroup = "<a href=\"admin_member.aspx\"><strong>查看所有会员</strong></a>";
-            NowPage = "gid=" + Convert.ToInt32(Request.QueryString["gid"]);
+            PageParameter = "gid=" + Convert.ToInt32(Request.QueryString["gid"]);
         }
         else if (Request.QueryString["gid"] != null && Convert.ToInt32(Request.QueryString["gid"]) == 0)
         {
             sWhere = "Groupid=" + Convert.ToInt32(Request.QueryString["gid"]);
             MemberGroup = "<a href=\"admin_member.aspx\"><strong>查看所有会员</strong></a>";
-            NowPage = "gid=" + Convert.ToInt32(Request.QueryString["gid"]);
+            PageParameter = "gid=" + Convert.ToInt32(Request.QueryString["gid"]);
         }
         else if (Request.QueryString["who"] != null && Request.QueryString["who"].Trim() != "")
         {
             sWhere = "MemberName Like '%" + TextFormat.InString(Request.QueryString["who"]).Replace(" ", "%") + "%'";
             MemberGroup = "<a href=\"admin_member.aspx\"><strong>查看所有会员</strong></a>";
-            NowPage = "who=" + Server.UrlEncode(Request.QueryString["who"]);
+            PageParameter = "who=" + Server.UrlEncode(Request.QueryString["who"]);
         }
         else
         {
@@ -79,10 +79,10 @@ public partial class Admin_Admin_Member : System.Web.UI.Page
                                 Convert.ToInt32(Request.QueryString["page"]));
         PagedTable.DataBind();
 
-        NextPrev = PagedLink.GetNextPrev("admin_member.aspx", NowPage,
+        NextPrev = PagedLink.GetNextPrev("admin_member.aspx", PageParameter,
                                            PagedTable.PageCount, PagedTable.CurrentPage, true);
 
-        Pagination = PagedLink.GetNumericPages("admin_member.aspx", NowPage,
+        Pagination = PagedLink.GetNumericPages("admin_member.aspx", PageParameter,
                                                PagedTable.PageCount, PagedTable.CurrentPage, false, true);
 
         PagedTable.PagedTable.Columns.Add("GroupName", typeof (string));
