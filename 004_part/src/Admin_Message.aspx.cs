@@ -63,23 +63,23 @@ public partial class Admin_Admin_Message : System.Web.UI.Page
 
     protected void DeleteBtn_Click(object sender, EventArgs e)
     {
-        string Checked = null;
+        string MessageidList = null;
         foreach (DataGridItem MessageItem in MessageGrid.Items)
         {
             CheckBox MessageChk = (CheckBox)MessageItem.FindControl("MessageChk");
 
             if (MessageChk.Checked)
             {
-                Checked += "," + MessageGrid.DataKeys[MessageItem.ItemIndex];
+                MessageidList += "," + MessageGrid.DataKeys[MessageItem.ItemIndex];
             }
         }
 
-        if (Checked != null)
+        if (MessageidList != null)
         {
             OleDbConnection Connection = new OleDbConnection(DataProvider.ConnectionString);
             OleDbCommand Command = new OleDbCommand();
             Command.Connection = Connection;
-            Command.CommandText = "Delete From GuestBook Where Messageid in (" + Checked.TrimStart(',') + ")";
+            Command.CommandText = "Delete From GuestBook Where Messageid in (" + MessageidList.TrimStart(',') + ")";
 
             Connection.Open();
             Command.ExecuteNonQuery();

@@ -61,19 +61,19 @@ public partial class Admin_Admin_Poll : Page
     protected void DeleteBtn_Click(object sender, EventArgs e)
     {
         CheckBox PollChk;
-        string Voteid = null;
+        string VoteidList = null;
         foreach (DataGridItem PollItem in PollGrid.Items)
         {
             PollChk = (CheckBox)PollItem.FindControl("PollChk");
             if (PollChk.Checked)
-                Voteid += "," + PollGrid.DataKeys[PollItem.ItemIndex];
+                VoteidList += "," + PollGrid.DataKeys[PollItem.ItemIndex];
         }
-        if (Voteid != null)
+        if (VoteidList != null)
         {
             Connection = new OleDbConnection(DataProvider.ConnectionString);
             Command = new OleDbCommand();
             Command.Connection = Connection;
-            Command.CommandText = "Delete From aPoll Where Voteid in (" + Voteid.TrimStart(',') + ")";
+            Command.CommandText = "Delete From aPoll Where Voteid in (" + VoteidList.TrimStart(',') + ")";
             Connection.Open();
             Command.ExecuteNonQuery();
             Command.CommandText = "Insert Into Logs (MemberName,LogContent) Values(?,'删除调查项目')";

@@ -11,7 +11,7 @@ using System.Data.OleDb;
 /// </summary>
 public partial class Hot : System.Web.UI.Page
 {
-    private string Classid;
+    private string ClassidList;
 
     /// <summary>
     /// 初始页面加载
@@ -34,9 +34,9 @@ public partial class Hot : System.Web.UI.Page
         {
             for (int i = 0; i < NewsDataSet.Tables["ParentClass"].Rows.Count; i++)
             {
-                Classid = NewsDataSet.Tables["ParentClass"].Rows[i]["Classid"].ToString();
+                ClassidList = NewsDataSet.Tables["ParentClass"].Rows[i]["Classid"].ToString();
                 GetChildClass(Convert.ToInt32(NewsDataSet.Tables["ParentClass"].Rows[i]["Classid"]));
-                Comm.CommandText = "Select Top 10 Articleid,Classid,Title,AddTime,HighLight,Hits,RemarkNum," + NewsDataSet.Tables["ParentClass"].Rows[i]["Classid"] + " As Parentid From Article Where Classid in (" + Classid + ") Order By Hits Desc,Articleid Desc";
+                Comm.CommandText = "Select Top 10 Articleid,Classid,Title,AddTime,HighLight,Hits,RemarkNum," + NewsDataSet.Tables["ParentClass"].Rows[i]["Classid"] + " As Parentid From Article Where Classid in (" + ClassidList + ") Order By Hits Desc,Articleid Desc";
                 Adapter.Fill(NewsDataSet, "Article");
             }
             DataColumn Dparent = NewsDataSet.Tables["ParentClass"].Columns["Classid"];
@@ -62,7 +62,7 @@ public partial class Hot : System.Web.UI.Page
         {
             if (Convert.ToInt32(NavigateTree.InfinityTree.Rows[j]["Parentid"]) == pid)
             {
-                Classid = Classid + "," + NavigateTree.InfinityTree.Rows[j]["Classid"];
+                ClassidList = ClassidList + "," + NavigateTree.InfinityTree.Rows[j]["Classid"];
                 GetChildClass(Convert.ToInt32(NavigateTree.InfinityTree.Rows[j]["Classid"]));
             }
         }

@@ -42,15 +42,15 @@ public partial class Topic : System.Web.UI.Page
         Pagination = PagedLink.GetNumericPages("topic.aspx", Data.PageCount, Data.CurrentPage, false, true);
         if (Topic.Tables["Topic"].Rows.Count > 0)
         {
-            string Topicid = null;
+            string TopicidList = null;
             for (int i = 0; i < Topic.Tables["Topic"].Rows.Count; i++)
             {
-                Topicid += "," + Topic.Tables["Topic"].Rows[i]["Topicid"].ToString();
+                TopicidList += "," + Topic.Tables["Topic"].Rows[i]["Topicid"].ToString();
             }
             OleDbConnection Conn = new OleDbConnection(DataProvider.ConnectionString);
             OleDbCommand Comm = new OleDbCommand();
             Comm.Connection = Conn;
-            Comm.CommandText = "Select Articleid,Title,AddTime,HighLight,Topicid From Article Where Topicid In (" + Topicid.TrimStart(',') + ") Order By Articleid";
+            Comm.CommandText = "Select Articleid,Title,AddTime,HighLight,Topicid From Article Where Topicid In (" + TopicidList.TrimStart(',') + ") Order By Articleid";
             OleDbDataAdapter Adapter = new OleDbDataAdapter();
             Adapter.SelectCommand = Comm;
             Adapter.Fill(Topic, "Article");
